@@ -1,0 +1,2 @@
+public class App_Mgr_Error {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class PlaceLights_Lava_script : MonoBehaviour {
+
+    public static bool READFILES;
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MouseState_script : MonoBehaviour
+{
+    public bool mouseOver;
+
+	public void Awake () {
+        mouseOver = false;
+    }
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public struct ProjTreePayload {
+	public int nodeNum;
+	public float distance;
+	public float branchProb;
+
+}//end struct

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Whack_Goober_Session
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PairGraph : MonoBehaviour
+{
+    public int[][] journeys;
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Dungeon_Torches_Flames
+{
+	public Dungeon_Torches_Flames () {}
+}
