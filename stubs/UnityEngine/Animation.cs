@@ -1,0 +1,45 @@
+// Plain stand-in for the Unity engine: legacy animation that records what plays and moves nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4 }
+
+	public class TrackedReference {}
+
+	public sealed class AnimationClip : Object {
+		float clipLength = 1f;
+		public float length { get { return clipLength; } internal set { clipLength = value; } }
+	}
+
+	public sealed class AnimationState : TrackedReference {
+		public float time;
+		public float length = 1f;
+		public WrapMode wrapMode;
+		public float normalizedTime { get { return time / length; } }
+	}
+
+	// Every state that a script asks for exists; the one last played is "playing" until Stop.
+	public sealed class Animation : Behaviour {
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		string playing;
+		public WrapMode wrapMode;
+
+		internal override void Reset() { states = new Dictionary<string, AnimationState>(); }
+
+		public AnimationState this[string name] {
+			get {
+				AnimationState s;
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
+				return s;
+			}
+		}
+		public bool isPlaying { get { return playing != null; } }
+		public bool IsPlaying(string name) { return playing == name; }
+		public bool Play(string animation) { playing = animation; return true; }
+		public void CrossFade(string animation) { playing = animation; }
+		public void Blend(string animation) { playing = animation; }
+		public void Blend(string animation, float targetWeight) { playing = animation; }
+		public void Stop() { playing = null; }
+		public void Stop(string name) { if (playing == name) playing = null; }
+	}
+}

@@ -1,0 +1,103 @@
+// Plain stand-in for the Unity engine: WWW reads file:// addresses from disk and talks HTTP to this machine only;
+// every other host is refused as if it could not be found. Also TextAsset and AssetBundle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine {
+	public sealed class WWWForm {
+		List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) {
+			files.Add(Tuple.Create(fieldName, contents, fileName, mimeType));
+		}
+		// multipart/form-data when there is a file, as Unity sends it, else an empty url-encoded body.
+		internal HttpContent Content() {
+			if (files.Count == 0) return new FormUrlEncodedContent(new KeyValuePair<string, string>[0]);
+			MultipartFormDataContent m = new MultipartFormDataContent();
+			foreach (Tuple<string, byte[], string, string> f in files) {
+				ByteArrayContent b = new ByteArrayContent(f.Item2);
+				b.Headers.TryAddWithoutValidation("Content-Type", f.Item4 ?? "application/octet-stream");
+				m.Add(b, f.Item1, f.Item3);
+			}
+			return m;
+		}
+	}
+
+	public sealed class WWW : IDisposable {
+		static readonly HttpClient client = new HttpClient();
+		volatile bool done;
+		byte[] result = new byte[0];
+		string failure, url;
+
+		public WWW(string url) : this(url, (WWWForm)null) {}
+		public WWW(string url, WWWForm form) {
+			this.url = url;
+			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
+				string path = Uri.UnescapeDataString(url.Substring(7));
+				try { result = File.ReadAllBytes(path); } catch (Exception) { failure = "Couldn't open file " + path; }
+				done = true;
+				return;
+			}
+			Uri uri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https")) { Fail("Malformed URL: " + url); return; }
+			if (!uri.IsLoopback) { Fail("Could not resolve host: " + uri.Host); return; }
+			Task.Run(async delegate {
+				try {
+					HttpResponseMessage r = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
+					result = await r.Content.ReadAsByteArrayAsync();
+					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
+				} catch (Exception e) {
+					failure = e.GetBaseException().Message;
+				}
+				done = true;
+			});
+		}
+		void Fail(string message) { failure = message; done = true; }
+
+		public bool isDone { get { return done; } }
+		public string error { get { return done ? failure : null; } }
+		public byte[] bytes { get { return done ? result : new byte[0]; } }
+		public string data { get { return Encoding.UTF8.GetString(bytes); } }
+		public AssetBundle assetBundle { get { return done && failure == null ? new AssetBundle(url, result) : null; } }
+		public void Dispose() {}
+
+		public static string EscapeURL(string s) {
+			StringBuilder b = new StringBuilder();
+			foreach (byte c in Encoding.UTF8.GetBytes(s)) {
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.') b.Append((char)c);
+				else if (c == ' ') b.Append('+');
+				else b.Append('%').Append(c.ToString("x2"));
+			}
+			return b.ToString();
+		}
+	}
+
+	public class TextAsset : Object {
+		string contents = "";
+		public TextAsset(string text) { contents = text ?? ""; }
+		public string text { get { return contents; } }
+	}
+
+	// A real bundle cannot be decoded here. Its main asset is guessed from the file's bytes: a PNG gives a blank
+	// Texture2D of its size, a Unity bundle ("UnityWeb") or nothing gives the blank placeholder prefab of its name
+	// (as Resources.Load does), and anything else a TextAsset of its text.
+	public sealed class AssetBundle : Object {
+		public Object mainAsset;
+		internal AssetBundle(string url, byte[] data) {
+			string file = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url);
+			name = file;
+			string head = Encoding.ASCII.GetString(data, 0, Math.Min(data.Length, 8));
+			if (head.StartsWith("\u0089PNG") || (data.Length >= 24 && data[0] == 137 && data[1] == 80)) {
+				int w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+				mainAsset = new Texture2D(w, h);
+			}
+			else if (data.Length == 0 || head == "UnityWeb") mainAsset = Engine.LoadResource(file);
+			else mainAsset = new TextAsset(Encoding.UTF8.GetString(data));
+			mainAsset.name = file;
+		}
+		public void Unload(bool unloadAllLoadedObjects) {}
+	}
+}
