@@ -67,7 +67,7 @@ public class FileIO_script : MonoBehaviour
 			else
 			if (Application.platform == RuntimePlatform.OSXPlayer)
 			{
-				GetURL geturl = new GetURL(URL, filename);
+				GetURLFromPluginUsingFileMessages geturl = new GetURLFromPluginUsingFileMessages(URL, filename);
 				geturl.MakeRequest();
 				float startGetTime = Time.time;
 				while (true)

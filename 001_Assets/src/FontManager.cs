@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class FontManager {
-    protected static FontData[] fonts;
+    protected static SingleFontData[] fonts;
     public FontManager(){}
 
     protected static int numFonts = 7;
@@ -29,15 +29,15 @@ public class FontManager {
     }
 
     protected static void _Init(){
-        fonts = new FontData[numFonts];
+        fonts = new SingleFontData[numFonts];
 
-        fonts[0] = new FontData(DropBox_FontMgr.A.taFontFullSize, 4, 32, DropBox_FontMgr.A.taFontFullSizeWidths, 0, 0, 16f, 0);
-        fonts[1] = new FontData(DropBox_FontMgr.A.taFontHalfSize, 4, 32, DropBox_FontMgr.A.taFontHalfSizeWidths, 0, 0, 16f, 0);
-        fonts[2] = new FontData(DropBox_FontMgr.A.arialNarrowBold16, 10, 10, DropBox_FontMgr.A.arialNarrowBold16Widths, 6, 6, 20f, 32);
-        fonts[3] = new FontData(DropBox_FontMgr.A.arialNarrowBold24, 10, 10, DropBox_FontMgr.A.arialNarrowBold24Widths, 6, 6, 30f, 32);
-        fonts[4] = new FontData(DropBox_FontMgr.A.arialNarrowBold32, 10, 10, DropBox_FontMgr.A.arialNarrowBold32Widths, 12, 12, 40f, 32);
-        fonts[5] = new FontData(DropBox_FontMgr.A.arialNarrowBold48, 10, 10, DropBox_FontMgr.A.arialNarrowBold48Widths, 12, 14, 60f, 32);
-        fonts[6] = new FontData(DropBox_FontMgr.A.comicSansMSBold12, 10, 10, DropBox_FontMgr.A.comicSansMSBold12Widths, 6, 6, 15f, 32);
+        fonts[0] = new SingleFontData(DropBox_FontMgr.A.taFontFullSize, 4, 32, DropBox_FontMgr.A.taFontFullSizeWidths, 0, 0, 16f, 0);
+        fonts[1] = new SingleFontData(DropBox_FontMgr.A.taFontHalfSize, 4, 32, DropBox_FontMgr.A.taFontHalfSizeWidths, 0, 0, 16f, 0);
+        fonts[2] = new SingleFontData(DropBox_FontMgr.A.arialNarrowBold16, 10, 10, DropBox_FontMgr.A.arialNarrowBold16Widths, 6, 6, 20f, 32);
+        fonts[3] = new SingleFontData(DropBox_FontMgr.A.arialNarrowBold24, 10, 10, DropBox_FontMgr.A.arialNarrowBold24Widths, 6, 6, 30f, 32);
+        fonts[4] = new SingleFontData(DropBox_FontMgr.A.arialNarrowBold32, 10, 10, DropBox_FontMgr.A.arialNarrowBold32Widths, 12, 12, 40f, 32);
+        fonts[5] = new SingleFontData(DropBox_FontMgr.A.arialNarrowBold48, 10, 10, DropBox_FontMgr.A.arialNarrowBold48Widths, 12, 14, 60f, 32);
+        fonts[6] = new SingleFontData(DropBox_FontMgr.A.comicSansMSBold12, 10, 10, DropBox_FontMgr.A.comicSansMSBold12Widths, 6, 6, 15f, 32);
 
         return;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class TASound {
     protected static TAAudioClip[] clipList;
-    protected static Exc_Ctl_Core_SoundControl SC;
+    protected static SoundAssets_Common_script SC;
     protected static GameObject audioSourceBabysitter;
     protected static int maxEntry;
     protected static Vector3 cameraAudioOffset;

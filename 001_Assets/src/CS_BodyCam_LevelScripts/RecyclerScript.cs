@@ -48,7 +48,7 @@ class Recycler : MonoBehaviour {
 			DoFirstFrame();	
 		
 		if (App_Top_Root.callDoFrame) {
-			PC_Standard_Walking_Package player = G.player;
+			Scratch player = G.player;
 			int flinch = player.DoFrame();
 		 	G.cam.DoFrame(player, flinch);
 		}

@@ -112,7 +112,7 @@ public class Locomotor
       steering = turnDir * l.maxCentri;
 
       Vector3 circleCenter = xzPos + (turnDir * minTurnRadius);
-      DebugExtra.AxialCircle(circleCenter, minTurnRadius, N, Color.red);
+      GizmoExtra.AxialCircle(circleCenter, minTurnRadius, N);
 
       // Figure out whether we are too close to the turning circle.
       float dist = PerpDistFromLine(prevTarget, target, circleCenter);

@@ -734,7 +734,7 @@ public class GB : MonoBehaviour
      return GameModeEnum.GM_RUNNING_FWD;
   if( WalkScratch_script.isRunningBackward )
      return GameModeEnum.GM_RUNNING_BCK;
-  if( WalkScratch_script.jumpState != WalkScratch_script.JumpState.NotJumping ) // for now, not interruptible for checkpoint
+  if( WalkScratch_script.jumpState != WalkScratch_script.JumpStateEnum.NOT ) // for now, not interruptible for checkpoint
      return GameModeEnum.GM_JUMPING;
   return GameModeEnum.GM_STANDING;
  }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class G : MonoBehaviour
 {
 	static public G A;
-	static public Exc_Ctl_Core_SoundControl Snd;
+	static public SoundAssets_Common_script Snd;
 	static public Scratch player;
 	static public TACamera cam;
 	static public OnPostRenderDelegate onPostRenderDelegate;
@@ -133,7 +133,7 @@ public class G : MonoBehaviour
     {
         A = (G)this.GetComponent(typeof(G));
 
-        Snd = (Exc_Ctl_Core_SoundControl)this.GetComponent(typeof(Exc_Ctl_Core_SoundControl));
+        Snd = (SoundAssets_Common_script)this.GetComponent(typeof(SoundAssets_Common_script));
 
         onPostRenderDelegate = new OnPostRenderDelegate( DummyOnPostRender );
 	}

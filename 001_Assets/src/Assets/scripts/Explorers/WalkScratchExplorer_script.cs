@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class WalkScratchExplorer_script : MonoBehaviour 
+public class WalkScratch_script : MonoBehaviour 
 {
 	public Texture2D S1;
 	public Texture2D S2;

@@ -42,7 +42,7 @@ public class RestartDiedCover : TextureWindow
 	//*:-----------------------------
 	///*:- HandleDraw
 	///*:-----------------------------
-	protected override bool HandleDraw( WA.Window.EventData eventData )
+	protected override bool HandleDraw( Window.EventData eventData )
 	{	
 		float elapsedTime = Time.time - startTime;
 		if( startedLoad == false )
@@ -186,7 +186,7 @@ public class ResultsFrame : TextureWindow
 	//*:-----------------------------
 	///*:- HandleDraw
 	///*:-----------------------------
-	protected override bool HandleDraw( WA.Window.EventData eventData )
+	protected override bool HandleDraw( Window.EventData eventData )
 	{
 		if( mode == 0 )
 		{

@@ -45,7 +45,7 @@ public class RetraceDiedCover : TextureWindow
 	//*:-----------------------------
 	///*:- HandleDraw
 	///*:-----------------------------
-	protected override bool HandleDraw( WA.Window.EventData eventData )
+	protected override bool HandleDraw( Window.EventData eventData )
 	{	
 		float elapsedTime = Time.time - startTime;
 		

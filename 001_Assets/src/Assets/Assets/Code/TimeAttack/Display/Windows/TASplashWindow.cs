@@ -43,7 +43,7 @@ public class IntroSplashWindow : TextureWindow
 	//*:-----------------------------
 	///*:- HandleDraw
 	///*:-----------------------------
-	protected override bool HandleDraw( WA.Window.EventData eventData )
+	protected override bool HandleDraw( Window.EventData eventData )
 	{
 		// screen is black
 		

@@ -48,7 +48,7 @@ public partial class ExitSplashWindow : TextureWindow
 	//*:-----------------------------
 	///*:- HandleDraw
 	///*:-----------------------------
-	protected override bool HandleDraw( WA.Window.EventData eventData )
+	protected override bool HandleDraw( Window.EventData eventData )
 	{
 		// screen is black
 		
