@@ -55,7 +55,7 @@ namespace UnityEngine {
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
 		public void SetTextureScale(string propertyName, Vector2 scale) { props[propertyName + "_Scale"] = scale; }
 		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_Scale", new Vector2(1f, 1f)); }
-		// The pass is "drawn" by the GL batches that follow: they take this material's main texture.
+		// The pass is "drawn" by the GL batches that follow: they show the texture that this material binds.
 		public bool SetPass(int pass) { GL.SetMaterial(this); return true; }
 	}
 

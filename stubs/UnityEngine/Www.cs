@@ -31,6 +31,7 @@ namespace UnityEngine {
 		volatile bool done;
 		byte[] result = new byte[0];
 		string failure, url;
+		AssetBundle bundle;
 
 		public WWW(string url) : this(url, (WWWForm)null) {}
 		public WWW(string url, WWWForm form) {
@@ -61,15 +62,18 @@ namespace UnityEngine {
 		public string error { get { return done ? failure : null; } }
 		public byte[] bytes { get { return done ? result : new byte[0]; } }
 		public string data { get { return Encoding.UTF8.GetString(bytes); } }
-		public AssetBundle assetBundle { get { return done && failure == null ? new AssetBundle(url, result) : null; } }
+		public AssetBundle assetBundle {
+			get { if (bundle == null && done && failure == null) bundle = new AssetBundle(url, result); return bundle; }
+		}
 		public void Dispose() {}
 
+		// As Unity's: a space is '+', control, non-ASCII and reserved characters are %xx (lower case).
 		public static string EscapeURL(string s) {
 			StringBuilder b = new StringBuilder();
 			foreach (byte c in Encoding.UTF8.GetBytes(s)) {
-				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.') b.Append((char)c);
-				else if (c == ' ') b.Append('+');
-				else b.Append('%').Append(c.ToString("x2"));
+				if (c == ' ') b.Append('+');
+				else if (c < 32 || c > 126 || "@&;:<>=?\"'/\\!#%+$,{}|^[]`".IndexOf((char)c) >= 0) b.Append('%').Append(c.ToString("x2"));
+				else b.Append((char)c);
 			}
 			return b.ToString();
 		}
@@ -87,14 +91,13 @@ namespace UnityEngine {
 	public sealed class AssetBundle : Object {
 		public Object mainAsset;
 		internal AssetBundle(string url, byte[] data) {
-			string file = Path.GetFileNameWithoutExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url);
+			string file = Path.GetFileNameWithoutExtension(url.Split('?')[0]);
 			name = file;
-			string head = Encoding.ASCII.GetString(data, 0, Math.Min(data.Length, 8));
-			if (head.StartsWith("\u0089PNG") || (data.Length >= 24 && data[0] == 137 && data[1] == 80)) {
+			if (data.Length >= 24 && data[0] == 137 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
 				int w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
 				mainAsset = new Texture2D(w, h);
 			}
-			else if (data.Length == 0 || head == "UnityWeb") mainAsset = Engine.LoadResource(file);
+			else if (data.Length == 0 || Encoding.ASCII.GetString(data, 0, Math.Min(data.Length, 8)) == "UnityWeb") mainAsset = Engine.LoadResource(file);
 			else mainAsset = new TextAsset(Encoding.UTF8.GetString(data));
 			mainAsset.name = file;
 		}
