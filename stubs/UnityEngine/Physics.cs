@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine: physics that keeps its state, finds no hits and moves a character freely.
 namespace UnityEngine {
-	public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
 
 	public sealed class Physics {
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
