@@ -750,7 +750,7 @@ public class StateController : MessageExchanger
 	
 	// Methods for sending messages.
 	
-	public void SendMessage(MessageExchanger addressee, string msgID, System.Object attach, float delay)
+	public void SendMessage(MessageExchanger addressee, string msgID, System.Object attach, float delay = 0.0f)
 	{
 		Message m = new Message(target, addressee, msgID, attach, delay);
 		relay.Post(m);
@@ -793,7 +793,7 @@ public class StateController : MessageExchanger
 	// These methods introduce the capability of sending messages to oneself, although this is not
 	// guaranteed to be immediate, as messages may arrive ahead of it.
 	
-	public void SendSelfMessage(string msgID, System.Object attach, float delay)
+	public void SendSelfMessage(string msgID, System.Object attach, float delay = 0.0f)
 	{
 		Message m = new Message(target, target, msgID, attach, delay);
 		relay.Post(m);
