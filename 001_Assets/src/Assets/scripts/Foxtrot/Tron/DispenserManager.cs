@@ -17,6 +17,22 @@ public class DispenserManager : MessageExchanger {
 
     Vector2 arenaCentre;
 
+    public DispenserManager(MessageRelay newRelay, Transform newDispenser, Transform newBall, float gravity,
+                            float angSpeed, ArenaParams arenaParams, string name) {
+        relay = newRelay;
+        state = new StateController(this, "Ready", relay);
+        state.StartJournaling(name);
+        dispenser = newDispenser;
+        ball = newBall;
+        grav = gravity;
+        ballAngSpeed = angSpeed;
+        xz = Vector3.right + Vector3.forward;
+        // the arena lies in the xz plane; its first corner is turned yAngle degrees about y
+        arenaCentre = new Vector2(arenaParams.centre.x, arenaParams.centre.z);
+        Vector3 startVec = Quaternion.Euler(0, arenaParams.yAngle, 0) * Vector3.right;
+        arena = new PolyHit(arenaCentre, arenaParams.numSides, arenaParams.radius, new Vector2(startVec.x, startVec.z), true);
+    }
+
     public StateController mailbox {
         get { return state; }
     }
