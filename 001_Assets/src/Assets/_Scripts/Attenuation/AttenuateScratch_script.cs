@@ -47,6 +47,15 @@ public class AttenuateScratch_script : MonoBehaviour
 	protected static float timePlayedSteamSound = 0;
 	
 	///////////////////////////////////////
+	// Called by the level's GB script once Scratch stands at his start location
+	public static void SynchronousAwake()
+	{
+		scratchWrapper = GameObject.Find( "ScratchWrapper" );
+		scratchMaterial = scratchWrapper.transform.Find( "Scratch/R01:globalMover/R01:mover/R01:root" ).renderer.material;
+		AVAList = new ArrayList();
+	}
+	
+	///////////////////////////////////////
 	public void Update()
 	{
 		if ( GB.noUpdate )
