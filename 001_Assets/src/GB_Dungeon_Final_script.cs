@@ -56,6 +56,7 @@ public class GB_Dungeon_Final_script : MonoBehaviour
 	public static bool canTriggerCheckpoint = false;
 
 	public static int finalMode = 0;
+	public enum FinalModeEnum { FM_COLLECT_LAST_ENERGY_BALLS = 5 }; // codes of finalMode
 	public static int countdownIdx;
 	public static float countdownTimer;
 

@@ -37,6 +37,7 @@ public class BattleControl_script   : MonoBehaviour {
    static public AudioSource           s_audio;
    
    // battle control var ---------------
+   public enum ModeEnum { OUT = 0 };   // codes of mode
    static public int                   mode;       // 0: not battling ... 1: card is shown ... 2: fighting the battle creature and using the card to his advantage
    
    static public int miniBossTimeser;

@@ -702,7 +702,7 @@ public class DragonAI_Lava_script : MonoBehaviour
 	ScoreControl_script.EndBasketBossBattle();
 
 	FileIO_script.SetFactPair_Completed(BattleControl_script.miniBossTimeser, BattleControl_script.miniBossTimesee);
-	BattleControl_script.mode = BattleControl_script.BMode.BM_NONE;
+	BattleControl_script.mode = (int)BattleControl_script.ModeEnum.OUT;
 	}
 
   if (dragonMode == DragonModeEnum.OM_CHECK_LOCATION)

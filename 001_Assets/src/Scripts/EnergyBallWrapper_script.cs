@@ -11,9 +11,9 @@ public class EnergyBallWrapper_script : MonoBehaviour {
 
     public void OnCollisionEnter(Collision collision)
     {
-        if (parentScript.mode >= PickupBundle_script.PickupBundleEnum.PB_EXPLODE_AND_RESPAWN)
+        if (parentScript.mode >= (int)PickupBundle_script.PickupBundleEnum.PB_EXPLODE_AND_RESPAWN)
             return;
-        if (parentScript.mode == PickupBundle_script.PickupBundleEnum.PB_PICKED_UP)
+        if (parentScript.mode == (int)PickupBundle_script.PickupBundleEnum.PB_PICKED_UP)
         {
             bool explode = false;
             if (BattleControl_script.battleRoomIdx == 0)
@@ -47,7 +47,7 @@ public class EnergyBallWrapper_script : MonoBehaviour {
             {
                 audio.PlayOneShot(SndC.C.energyBall2);
                 GameHUD_Pickups.numThrown++;
-                parentScript.mode = PickupBundle_script.PickupBundleEnum.PB_EXPLODE_AND_RESPAWN;
+                parentScript.mode = (int)PickupBundle_script.PickupBundleEnum.PB_EXPLODE_AND_RESPAWN;
                 Vector3 dirToCam = (Camera.main.transform.position - transform.position).normalized; ;
                 PickupBundle_Parent_script.explosionLocation = transform.position + dirToCam * 2.0f;
             }
@@ -60,7 +60,7 @@ public class EnergyBallWrapper_script : MonoBehaviour {
                     GameHUD_Pickups.numPickedUp--;
 
                     parentScript.startTime = Time.time;
-                    parentScript.mode = PickupBundle_script.PickupBundleEnum.PB_RESPAWNING;
+                    parentScript.mode = (int)PickupBundle_script.PickupBundleEnum.PB_RESPAWNING;
                     parentScript.pickedUp = false;
                 }    
             }

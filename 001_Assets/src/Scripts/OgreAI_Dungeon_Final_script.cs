@@ -352,7 +352,7 @@ public class OgreAI_Final_Dungeon_script : MonoBehaviour
                         ogreMode = OgreModeEnum.OM_WAITING_FOR_DESCENT;
                         ScoreControl_script.EndFinalBossBattle();
                         ClearBellyNumbers();
-                        GB_Dungeon_Final_script.finalMode = GB_Dungeon_Final_script.FinalModeEnum.FM_COLLECT_LAST_ENERGY_BALLS;
+                        GB_Dungeon_Final_script.finalMode = (int)GB_Dungeon_Final_script.FinalModeEnum.FM_COLLECT_LAST_ENERGY_BALLS;
                     }
                 }
             }
@@ -374,7 +374,7 @@ public class OgreAI_Final_Dungeon_script : MonoBehaviour
                         ogreMode = OgreModeEnum.OM_WAITING_FOR_DESCENT;
                         ScoreControl_script.EndFinalBossBattle();
                         ClearBellyNumbers();
-                        GB_Dungeon_Final_script.finalMode = GB_Dungeon_Final_script.FinalModeEnum.FM_COLLECT_LAST_ENERGY_BALLS;
+                        GB_Dungeon_Final_script.finalMode = (int)GB_Dungeon_Final_script.FinalModeEnum.FM_COLLECT_LAST_ENERGY_BALLS;
                     }
                 }
             }
@@ -428,7 +428,7 @@ public class OgreAI_Final_Dungeon_script : MonoBehaviour
                     startTime = Time.time;
                     if (ScoreControl_script.timeRanOut)
                     {
-                        AnswerInput_script.mode = AnswerInput_script.AnswerInputEnum.IM_WAITING_FOR_FLASH_TIME_OUT;
+                        AnswerInput_script.mode = (int)AnswerInput_script.AnswerInputEnum.IM_WAITING_FOR_FLASH_TIME_OUT;
                         AnswerInput_script.tmpTime = Time.time;
                         audio.PlayOneShot(SndC.C.timeExpire);
                     }

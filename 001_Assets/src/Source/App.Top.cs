@@ -25,7 +25,7 @@ public class App_Top_Root: MonoBehaviour
     {
         if (G.startWorld == G.GameWorldsEnum.EDITOR_VIEW)
             G.startWorld = G.GameWorldsEnum.CELL;
-        if (G.startWorld == G.GameWorldsEnum.UNINITIALIZED)
+        if (G.startWorld == G.GameWorldsEnum.RELEASE_BUILD)
             G.startWorld = G.GameWorldsEnum.CELL;
 
         FontManager.Init();

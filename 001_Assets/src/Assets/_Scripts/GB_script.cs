@@ -474,6 +474,7 @@ public class AnswerInput_script : MonoBehaviour
 	public	AudioClip tmp;
 	static public float tmpTime;
 	static public int mode;
+	public enum AnswerInputEnum { IM_WAITING_FOR_FLASH_TIME_OUT = 1 }; // codes of mode
 	static public bool firstFrameCursorOn = false;
 	static public bool firstFrameCursorOff = false;
 	
@@ -758,10 +759,10 @@ public class AnswerInput_script : MonoBehaviour
 				|| ( Time.time - tmpTime > 0.5f
 					&& FileIO_script.GetCurrentWorld() == 2 
 					&& ScoreControl_script.battleInProgress 
-					&& ScoreControl_script.battleTypeInProgress == ScoreControl_script.BattleTypeInProgress.GLADIATOR ) 
+					&& ScoreControl_script.battleTypeInProgress == (int)ScoreControl_script.BattleTypeInProgress.GLADIATOR ) 
 				|| ( FileIO_script.GetCurrentWorld() == 1 
 					&& ScoreControl_script.battleInProgress 
-					&& ScoreControl_script.battleTypeInProgress == ScoreControl_script.BattleTypeInProgress.GLADIATOR ) )
+					&& ScoreControl_script.battleTypeInProgress == (int)ScoreControl_script.BattleTypeInProgress.GLADIATOR ) )
 			{
 				doneWithInput = true;
 				mode = -1;

@@ -22,7 +22,9 @@ public class GB : MonoBehaviour
 
  public static bool testHardware;
 
- public enum GameVersionEnum {FULL, PILOT, FREE};
+ public enum GameVersionEnum {FULL, PILOT, FREE, DEV, ASSEMBLY, online};
+
+ public enum CodeLocEnum {nWINDOW};
 
  public static GameVersionEnum gameVersion;
 

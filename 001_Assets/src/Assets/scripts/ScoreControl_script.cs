@@ -5,6 +5,7 @@ public class ScoreControl_script : MonoBehaviour {
 	//// STATIC VARIABLES ////
 	public static bool battleInProgress;
 	public static int battleTypeInProgress; // 0 = mini boss (1st & 2nd), 1 = basket boss
+	public enum BattleTypeInProgress { GLADIATOR = 0 }; // the mini boss battles in the battle rooms
 	public static bool factInProgress;
 	protected static float startFactTime;
 	protected static int numAnsweredCorrectly;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public class PickupBundle_script : PickupBundle_Parent_script {
+	public enum PickupBundleEnum { PB_RESPAWNING = 5, PB_PICKED_UP = 15, PB_EXPLODE_AND_RESPAWN = 16 }; // codes of mode
 
 	public void Awake() {
 		

@@ -1,4 +1,4 @@
 using UnityEngine;
 
 [System.Serializable]
-public enum GateStates { open, closed, ready }; //0 = open, 1 = closed, 2 = ready
+public enum GateStates { open, closed, ready, off }; //0 = open, 1 = closed, 2 = ready, 3 = off

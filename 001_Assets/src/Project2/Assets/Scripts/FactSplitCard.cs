@@ -6,6 +6,9 @@ public class Play_Fact_SplitCard
 
 internal class FactSplitCard : FactBase
 {
+	// what DoFrame returns
+	public enum CardState { STATE_CORRECT = 1, STATE_WRONG, STATE_FINISHED, STATE_CORRECT_DONE_DELAY, STATE_WRONG_DONE_DELAY, STATE_CORRECT_DONE };
+
 	public GameObject factGameObject;
 	public GameObject answerGameObject;
 	public GameObject factPanel;

@@ -799,7 +799,7 @@ public class OgreAI_Basket_Dungeon_script : MonoBehaviour
 			ScoreControl_script.EndMiniBossBattle();
 			ScoreControl_script.EndBasketBossBattle();
 			FileIO_script.SetFactPair_Completed(BattleControl_script.miniBossTimeser, BattleControl_script.miniBossTimesee);
-			BattleControl_script.mode = BattleControl_script.ModeEnum.OUT;
+			BattleControl_script.mode = (int)BattleControl_script.ModeEnum.OUT;
 		}
 		
 		if (ogreMode == OgreModeEnum.OM_CHECK_LOCATION)

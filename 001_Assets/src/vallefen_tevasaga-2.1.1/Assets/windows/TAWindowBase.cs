@@ -1026,7 +1026,7 @@ public class TAWindowBase : MonoBehaviour
     {
         if (numPendingActions >= maxNumPendingActions)
         {
-            GB.Err(GB.CodeLocEnum.nWINDOW, "action list overflow");
+            GB.Err((int)GB.CodeLocEnum.nWINDOW, "action list overflow");
         }
         else
         {

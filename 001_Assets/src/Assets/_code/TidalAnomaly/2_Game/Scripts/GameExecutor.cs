@@ -55,7 +55,7 @@ class GameExecutor
 
         mode = 1;
 
-        if (G.startWorld == G.GameWorldsEnum.DEFAULT) { mode = 0; }
+        if (G.startWorld == G.GameWorldsEnum.RELEASE_BUILD) { mode = 0; }
         if (G.startWorld == G.GameWorldsEnum.CELL) { mode = 0; }
         if (G.startWorld == G.GameWorldsEnum.ENDGAME) { mode = 2; }
     }
