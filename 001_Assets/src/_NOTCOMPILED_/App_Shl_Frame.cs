@@ -19,8 +19,8 @@ class ShellFrame2
     protected ShellContext_Tutorial shellContext_Tutorial;
     protected ShellContext_Quit shellContext_Quit;
 
-    protected Options options;
-    protected OptionsFrame optionsFrame;
+    protected GameOptions options;
+    protected OptionsDlg optionsFrame;
 
     protected MousePointer mousePointer;
 
@@ -74,8 +74,8 @@ class ShellFrame2
         shellContext_Tutorial = new ShellContext_Tutorial();
         shellContext_Quit = new ShellContext_Quit();
 
-        options = new Options();
-        optionsFrame = new OptionsFrame();
+        options = new GameOptions();
+        optionsFrame = TAWindowBase.optionsDlg;
 
         mousePointer = new MousePointer();
     }
