@@ -3,7 +3,7 @@
 namespace UnityEngine {
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2 }
 	public enum LightType { Point = 2 }
-	public enum LightRenderMode { Auto = 0, ForceVertex = 2 }
+	public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
 
 	public sealed class Camera : Behaviour {
 		float? fixedAspect;

@@ -125,9 +125,9 @@ class DungeonTorches
       {
         // ...Find the light, and cache its shadow script...
         GameObject thisLight;
-        Exc_Shdw_CharacterShadow scriptShadow;
+        CharacterShadow scriptShadow;
         thisLight = thisTorch.transform.FindChild("PointLight").gameObject;
-        scriptShadow = (Exc_Shdw_CharacterShadow)thisLight.GetComponent(typeof(Exc_Shdw_CharacterShadow));
+        scriptShadow = (CharacterShadow)thisLight.GetComponent(typeof(CharacterShadow));
         scriptShadow.idx = i;
         torchLightsHigh[i] = thisLight;
 
