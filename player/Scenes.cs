@@ -1,9 +1,17 @@
 // The scenes of the game, built in code (there are no scene files): for each level name that the scripts load, the
-// objects that its scripts need, with the scripts they carry, and nothing more.
+// objects that its scripts need, with the scripts they carry, and nothing more. Scripts are added by class name (an
+// unknown name only logs an error); Inspector.Fill gives their asset fields blank placeholders.
+using System;
+using System.Reflection;
+using System.Text;
 using UnityEngine;
 
 public static class Scenes {
 	public static void RegisterAll() {
+		Engine.RegisterScene("PreSplash", PreSplash);
+		Engine.RegisterScene("Shell", Shell);
+		Engine.RegisterScene("Null", Null);
+		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 	}
 
@@ -11,6 +19,149 @@ public static class Scenes {
 		GameObject cam = new GameObject(name, typeof(Camera), typeof(GUILayer));
 		cam.tag = "MainCamera";
 		return cam;
+	}
+
+	// A new object under parent (or at the root). A GUITexture shows a blank texture named after its object and is
+	// sized by its pixelInset alone (scale 0), as the scripts size it.
+	static GameObject Obj(string name, Transform parent, params Type[] components) {
+		GameObject go = new GameObject(name, components);
+		if (parent != null) go.transform.parent = parent;
+		if (go.guiTexture != null) {
+			go.guiTexture.texture = Inspector.Blank(name);
+			go.transform.localScale = Vector3.zero;
+		}
+		return go;
+	}
+
+	static Component Script(GameObject go, string className) {
+		Component c = go.AddComponent(className);
+		Inspector.Fill(c);
+		return c;
+	}
+
+	// An inspector value of a script known only by name; an enum field takes the name of its value.
+	static void Set(Component c, string field, object value) {
+		if (c == null) return;
+		FieldInfo f = c.GetType().GetField(field);
+		f.SetValue(c, f.FieldType.IsEnum && value is string ? Enum.Parse(f.FieldType, (string)value) : value);
+	}
+
+	// The font sheets that FontManager reads from DropBox_FontMgr: field, rows x columns of glyphs, glyph height.
+	// Every glyph is half as wide as it is high; its width table lists "<code>\t<width>\r\n" for each glyph.
+	static readonly object[,] fontSheets = {
+		{ "taFontFullSize", 4, 32, 32 }, { "taFontHalfSize", 4, 32, 16 }, { "arialNarrowBold16", 10, 10, 16 },
+		{ "arialNarrowBold24", 10, 10, 24 }, { "arialNarrowBold32", 10, 10, 32 }, { "arialNarrowBold48", 10, 10, 48 },
+		{ "comicSansMSBold12", 10, 10, 12 } };
+	static void FontMgr(GameObject go) {
+		Component c = Script(go, "DropBox_FontMgr");
+		for (int i = 0; i < fontSheets.GetLength(0); i++) {
+			string field = (string)fontSheets[i, 0];
+			int rows = (int)fontSheets[i, 1], cols = (int)fontSheets[i, 2], h = (int)fontSheets[i, 3];
+			Texture2D sheet = new Texture2D(cols * h / 2, rows * h);
+			sheet.name = field;
+			StringBuilder widths = new StringBuilder();
+			for (int g = 0; g < rows * cols; g++) widths.Append(g).Append('\t').Append(h / 2).Append("\r\n");
+			TextAsset table = new TextAsset(widths.ToString());
+			table.name = field + "Widths";
+			Set(c, field, sheet);
+			Set(c, field + "Widths", table);
+		}
+	}
+
+	// The first scene: the PreSplash picture fades in and loads "Shell"; the font sheets stay for the whole game.
+	static void PreSplash() {
+		Script(Camera("Main Camera"), "PreSplashCamera_script");
+		Obj("Background", null);
+		Script(Obj("PreSplash", null, typeof(GUITexture)), "PreSplash_script");
+		FontMgr(Obj("DropBox_FontMgr", null));
+	}
+
+	// Shell buttons: object name, GUIButton_script.ButtonID, and for the buttons that place themselves in Awake
+	// (xMin, yMin) the top row, in the order in which MousePointer_script tests them.
+	static readonly object[,] shellButtons = {
+		{ "Button_Play", "PLAY", 20 }, { "Button_Tutorial", "TUTORIAL", 120 }, { "Button_Map", "MAP", 120 },
+		{ "Button_Options", "OPTIONS", 220 }, { "Button_Upgrade", "UPGRADE", 320 }, { "Button_Quit", "QUIT", 420 },
+		{ "Button_ReallyQuit", "REALLYQUIT", 0 }, { "Button_Apply", "APPLY", 0 }, { "Button_Reset", "RESET", 0 },
+		{ "Button_Go", "GO", 0 }, { "Padlock", "PADLOCK", 0 }, { "Button_Add", "ADD", 0 },
+		{ "Button_NewGame", "NEWGAME", 0 }, { "Button_Rename", "RENAME", 0 }, { "Button_Okay", "OKAY", 0 },
+		{ "Button_Yes", "YES", 0 }, { "Button_No", "NO", 0 }, { "NewGameTextBase", "NEWGAMEBASE", 0 },
+		{ "Button_Restart", "RESTART", 0 }, { "Button_Home?", "HOME2", 0 }, { "Button_Close", "CLOSE", 0 },
+		{ "Button_Select", "SELECT", 0 }, { "Button_Delete", "DELETE", 0 }, { "Button_ReallyDelete", "REALLYDELETE", 0 },
+		{ "ButtonBig_TutorialGraphic", "CLICKEDTUTORIAL", 0 }, { "SavedGamesTextBase1", "SG1", 0 },
+		{ "SavedGamesTextBase2", "SG2", 0 }, { "SavedGamesTextBase3", "SG3", 0 }, { "SavedGamesTextBase4", "SG4", 0 },
+		{ "SavedGamesTextBase5", "SG5", 0 } };
+	static readonly string[] shellTexts = { "NewGameFinalText", "NewGameInstructions", "NewGameText", "SavedGamesFinalText1",
+		"SavedGamesFinalText2", "SavedGamesFinalText3", "SavedGamesFinalText4", "SavedGamesFinalText5", "SelectedGameText",
+		"ShellCoverText", "MessageText", "MessageTextAriel", "ShellHardwareTestText1", "ShellHardwareTestText2" };
+	static readonly string[] shellPictures = { "NewGameFrame", "SavedGamesFrame_Home", "SavedGamesFrame_SelectClass",
+		"SavedGamesFrame_SelectClassGame", "SelectedGameFrame", "ShellBase", "ShellCover", "ReallyQuitBackground",
+		"ReallyQuit3Background", "MessageFrame", "MessageFrameRed", "ShellHardwareTest", "TutorialMessageIcon" };
+	static readonly string[] shellSliders = { "SliderVert_ScreenRes", "SliderVert_Window", "SliderVert_Camera",
+		"SliderVert_Sound", "SliderVert_Brightness" };
+	// Found by ShellControl_script but only moved or switched on and off.
+	static readonly string[] shellBare = { "NewGame", "Splash", "SplashBase", "SplashText1", "SplashText2", "OptionsFrame",
+		"ShellFrame", "ShellTop", "SliderVert_Version" };
+	static readonly string[] audioSources = { "ASObject_.5Rolloff", "ASObject_1Rolloff", "ASObject_.5Rolloff_Machine1",
+		"ASObject_Machine2", "ASObject_Machine3", "ASObject_.5Rolloff_Machine4", "ASObject_.25Rolloff_Machine5",
+		"ASObject_Lava1", "ASObject_.5Rolloff_Lava2", "ASObject_.5Rolloff_Lava3" };
+
+	// Scene "Shell": GameBrain (GB and the scripts beside it), the shell's GUI under ShellAndMouse/Shell, and the
+	// objects that GB keeps across levels (DebugText, TAWinPrototypes, Jukebox, the ASObject_* sound sources).
+	static void Shell() {
+		Camera("Main Camera");
+		GameObject brain = Obj("GameBrain", null, typeof(AudioSource));
+		foreach (string s in new string[] { "GB", "ShellControl_script", "FileIO_script", "ScoreControl_script", "TAWindowBase",
+				"ShellWindows_script", "InternetIO_script", "HardwareTest_script", "SoundAssets_Common_script", "AudioUtils_script" })
+			Script(brain, s);
+		Obj("DebugText", null, typeof(GUIText));
+		Obj("TAWProto_GUITopBorder", Obj("TAWinPrototypes", null).transform);
+		Script(Obj("Jukebox", null), "Jukebox_script");
+		Script(Obj("GameFPSCounter", null, typeof(GUIText)), "GameFPSCounter_script");
+		foreach (string n in audioSources) Obj(n, null, typeof(AudioSource));
+
+		GameObject shellAndMouse = Obj("ShellAndMouse", null);
+		Script(Obj("MouseCursorArrow", shellAndMouse.transform, typeof(GUITexture)), "MousePointer_script");
+		Transform shell = Obj("Shell", shellAndMouse.transform).transform;
+		foreach (string n in shellBare) Obj(n, shell);
+		foreach (string n in shellTexts) Obj(n, shell, typeof(GUIText));
+		foreach (string n in shellPictures) Obj(n, shell, typeof(GUITexture));
+		foreach (string n in shellSliders) Script(Obj(n, shell, typeof(GUITexture)), "MouseState_script");
+		Script(Obj("SliderHorz_ClassNames", shell, typeof(GUITexture)), "ClassNameSlider_script");
+		Script(Obj("SliderHorz_ClassGameNames", shell, typeof(GUITexture)), "ClassGameNameSlider_script");
+		for (int i = 0; i < shellButtons.GetLength(0); i++) {
+			GameObject b = Obj((string)shellButtons[i, 0], shell, typeof(GUITexture));
+			Script(b, "MouseState_script");
+			Component c = Script(b, "GUIButton_script");
+			Set(c, "ButtonID", shellButtons[i, 1]);
+			if ((int)shellButtons[i, 2] > 0) { Set(c, "xMin", shellButtons[i, 2]); Set(c, "yMin", 440); }
+		}
+		Script(GameObject.Find("NewGameTextBase"), "TextInput_script");
+		Script(GameObject.Find("ShellCover"), "ShellCover_script");
+		// The saved-games list is laid out inside this frame, which no script places.
+		GameObject.Find("SavedGamesFrame_Home").guiTexture.pixelInset = new Rect(30, 140, 270, 260);
+		// Entries of the school class / game lists are copies of these.
+		foreach (string n in new string[] { "ClassNameTemplate", "ClassGameNameTemplate" }) {
+			Transform template = Obj(n, shell).transform;
+			Obj("Text", template, typeof(GUIText));
+			GameObject textBase = Obj("TextBase", template, typeof(GUITexture), typeof(AudioSource));
+			Script(textBase, "MouseState_script");
+			Script(textBase, "HighlightText_script");
+		}
+	}
+
+	// The empty scene between levels, behind the exit splash and the recycle frame: only a camera.
+	static void Null() {
+		Camera("Main Camera");
+	}
+
+	// V2 boot: BootGameObject, a camera (App_Top_Root runs in OnPostRender) with the V2 globals, fonts and sounds.
+	static void V2Boot() {
+		GameObject boot = Camera("BootGameObject");
+		Script(boot, "App_Top_Root");
+		Script(boot, "G");
+		FontMgr(boot);
+		Script(boot, "Exc_Ctl_CameraControl");
+		Script(boot, "SoundAssets_Common_script");
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.
