@@ -11,6 +11,7 @@ public static class Scenes {
 		Engine.RegisterScene("PreSplash", PreSplash);
 		Engine.RegisterScene("Shell", Shell);
 		Engine.RegisterScene("Null", Null);
+		Engine.RegisterScene("Cell", Cell);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 	}
@@ -152,6 +153,31 @@ public static class Scenes {
 	// The empty scene between levels, behind the exit splash and the recycle frame: only a camera.
 	static void Null() {
 		Camera("Main Camera");
+	}
+
+	// Classic basket "Cell": GB_Cell_script and the level objects that it and PlaceTorchLights_script look up. Under
+	// SceneRoot/Cell are the blocks that fall and the parts switched off for the low level of detail (LOD); the
+	// names with _c_/_rc_ under SceneRoot get their MeshCollider from GB_Cell_script itself.
+	static void Cell() {
+		Camera("Main Camera");
+		Obj("Scratch", Obj("ScratchWrapper", null).transform);
+		Transform root = Obj("SceneRoot", null).transform;
+		Script(Obj("GB_Cell", root, typeof(GUIText), typeof(AudioSource)), "GB_Cell_script");
+		Obj("ScratchStartLocation", root);
+		Script(Obj("BlocksTopLight_Stairs", root), "BlockTopShadow_script");
+		Script(Obj("BlocksTopLight_UpperFloor", root), "BlockTopShadow_script");
+		Obj("TorchMasterHighLOD", root);
+		Obj("TorchMasterLowLOD", root);
+		Transform cell = Obj("Cell", root).transform;
+		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "wallsOut_c_", "CellDoor",
+				"InvisibleRamp0_c_", "InvisibleRamp1_c_" })
+			Obj(n, cell);
+		Transform stairBlocks = Obj("Stairblocks", Obj("stairs", cell).transform).transform;
+		for (int i = 0; i < 9; i++) Obj("block" + i + "_rc_", stairBlocks);
+		Transform floorBlocks = Obj("BlocksFloor", Obj("Floorup", cell).transform).transform;
+		for (int i = 0; i < 19; i++) Obj("block" + i + "_c_", floorBlocks);
+		Transform lod = Obj("LOD", root).transform;
+		foreach (string n in new string[] { "RoomLowerLo_c_", "wallsOutLo_c_", "InvisiableBarriers" }) Obj(n, lod);
 	}
 
 	// V2 boot: BootGameObject, a camera (App_Top_Root runs in OnPostRender) with the V2 globals, fonts and sounds.
