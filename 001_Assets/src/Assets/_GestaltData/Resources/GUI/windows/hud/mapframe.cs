@@ -292,6 +292,38 @@ public class MapWorldOption : TextureWindow
 	{
 		return HandleMouseDown(true);
 	}
+	
+	public bool HandleMouseDown(bool playSound)
+	{
+		if(MapFrame.reorderMode)
+		{
+			if(timeser >= 2 && timeser <= 12)
+			{
+				MapFrame.dragging = true;
+				MapFrame.mouseDragDelta = new Vector2(X - Input.mousePosition.x, Y - Input.mousePosition.y);
+				MapFrame.dragObject.timeserBeingDragged = timeser;
+				MapFrame.dragObject.guiTexture.texture = timeserChild.guiTexture.texture;
+				MapFrame.dragObject.SetPosition(X, Y);
+			}
+		}
+		else if(MapFrame.skipMode)
+		{
+			if(timeser >= 2 && timeser <= 12)
+			{
+				mapFrameParent.SkipTimeser(timeser, !MapFrame.timeserSkipped[timeser-1]);
+				AssignTimeserTextures();
+			}
+		}
+		else
+		{
+			MapEnvironmentWindow.s_guiTexture.texture = textureScreenshot;
+			MapEnvironmentWindow.SetTimeser(timeser);
+		}
+		
+		if(playSound) AudioUtils_script.PlayDelayedAtCamera(WA.S.buttonPress1Asset, Time.time, 0.75f);
+		
+		return true;
+	}
 
     protected override bool HandleMouseUp(EventData eventData)
     {
