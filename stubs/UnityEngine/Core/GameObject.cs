@@ -168,8 +168,8 @@ namespace UnityEngine {
 		internal override void DestroyNow() {
 			if (destroyed) return;
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-			foreach (Component c in components.ToArray()) c.DestroyNow();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
+			foreach (Component c in components.ToArray()) c.DestroyNow();
 			destroyed = true;
 			Engine.Unregister(this);
 		}

@@ -325,23 +325,6 @@ public class MapWorldOption : TextureWindow
 		return true;
 	}
 
-	// Shows this world in the environment window; in reorder mode, also picks its timeser up to be dragged
-	public bool HandleMouseDown(bool pickUp)
-	{
-		MapEnvironmentWindow.s_guiTexture.texture = textureScreenshot;
-		MapEnvironmentWindow.SetTimeser(timeser);
-		
-		if(pickUp && MapFrame.reorderMode && timeser >= 2 && timeser <= 12)
-		{
-			MapFrame.dragging = true;
-			MapFrame.mouseDragDelta = new Vector2(X - Input.mousePosition.x, Y - Input.mousePosition.y);
-			MapFrame.dragObject.timeserBeingDragged = timeser;
-			MapFrame.dragObject.SetPosition(X, Y);
-		}
-		
-		return true;
-	}
-
     protected override bool HandleMouseUp(EventData eventData)
     {
         if (MapFrame.reorderMode)
