@@ -52,4 +52,17 @@ public class SavedGameTests {
 		got.DecodeFromString(line);
 		AssertSame(sent, got, true);
 	}
+
+	// A game saved to disk and loaded back keeps every field that the file holds (the repeat markers are worked out
+	// again from repeatTimesee on loading).
+	[Fact]
+	public void AGameSavedToDiskLoadsBackWhole() {
+		string file = System.IO.Path.Combine(Fresh.Start(), "hm0.txt");
+		GB.online = false; GB.pingHome = false; GB.gameVersion = GB.GameVersionEnum.FULL;
+		FileIO_script.currentGame = null;
+		GameFileContents saved = Played();
+		FileIO_script.SaveGame(file, saved);
+		FileIO_script.LoadGame(file);
+		AssertSame(saved, FileIO_script.currentGame, false);
+	}
 }

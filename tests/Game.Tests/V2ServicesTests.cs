@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +50,73 @@ public class V2ServicesTests {
 		for (int i = 0; i < 4; i++) InGameGUIManager.DoFrame();
 		Assert.Empty(Engine.Drawn);
 		Assert.Equal(3, three.frames);
+	}
+
+	// Answers every fact of the room, right or wrong, and gives back their ids.
+	static List<int> AnswerTheRoom(bool right) {
+		List<int> ids = new List<int>();
+		while (RFC.GetNumLeftInRoom() > 0) {
+			int a, b;
+			int id = RFC.GetNextFact(out a, out b);
+			ids.Add(id);
+			RFC.SetFactResult(id, right);
+		}
+		return ids;
+	}
+
+	// A room's retention level: the 12 facts of the timeser passed, each one once; a fact not answered stays in
+	// the room and comes round again; each answer leaves one less, each miss counts.
+	[Fact]
+	public void RFCHandsOutARoomsFactsAndCountsThoseLeftAndMissed() {
+		Fresh.Start();
+		TALevel.Init();
+		G.startWorld = G.GameWorldsEnum.WHACKAMOLE;
+		RFC.StartRetention(2, G.GameWorldsEnum.MACHINE, G.GameWorldsEnum.DUNGEON);
+		Engine.Frame();
+		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
+		Assert.Equal(1, RFC.GetNumTimesers());
+		int p, q;
+		int first = RFC.GetNextFact(out p, out q);
+		Assert.Equal(12, RFC.GetNumLeftInRoom());
+		HashSet<int> timesees = new HashSet<int>();
+		for (int i = 0; i < 12; i++) {
+			int a, b;
+			int id = RFC.GetNextFact(out a, out b);
+			Assert.Equal(2, a);
+			timesees.Add(b);
+			if (i == 11) Assert.Equal(first, id);
+			RFC.SetFactResult(id, b % 4 != 0);
+			Assert.Equal(11 - i, RFC.GetNumLeftInRoom());
+		}
+		Assert.Equal(12, timesees.Count);
+		Assert.Equal(3, RFC.GetNumMissed());
+	}
+
+	// A room done leads to the next room with a new level, the facts answered right the fewest times first; the
+	// misses add up over the rooms, and the 13th fails the session back to the world it came after.
+	[Fact]
+	public void RFCMovesToTheNextRoomWhenARoomIsDoneAndFailsTheSessionAt13Misses() {
+		Fresh.Start();
+		TALevel.Init();
+		G.startWorld = G.GameWorldsEnum.DIGDUG;
+		RFC.StartRetention(4, G.GameWorldsEnum.MACHINE, G.GameWorldsEnum.DUNGEON);
+		Engine.Frame();
+		Assert.Equal("V2_Digdug", Application.loadedLevelName);
+		Assert.Equal(3, RFC.GetNumTimesers());
+		List<int> right = AnswerTheRoom(true);
+		RFC.FinishedThisRoom(G.GameWorldsEnum.STOMACH);
+		Engine.Frame();
+		Assert.Equal("V2_Stomach", Application.loadedLevelName);
+		Assert.Equal(12, RFC.GetNumLeftInRoom());
+		List<int> missed = AnswerTheRoom(false);
+		Assert.Empty(missed.FindAll(right.Contains));
+		RFC.FinishedThisRoom(G.GameWorldsEnum.DODGEBALL);
+		int a, b;
+		RFC.SetFactResult(RFC.GetNextFact(out a, out b), false);
+		Assert.Equal(13, RFC.GetNumMissed());
+		RFC.FailedSession_Missed13();
+		Engine.Frame();
+		Assert.Equal("V2_Dungeon", Application.loadedLevelName);
+		Assert.Equal(0, RFC.GetNumMissed());
 	}
 }
