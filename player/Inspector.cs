@@ -1,5 +1,5 @@
 // The values that Unity's inspector gave the scripts in the real scenes. The art is missing, so each public field of
-// an asset type that is still null gets a blank placeholder named after the field (a GameObject field gets a blank
+// an asset type that is still null gets a blank placeholder named after its object and field (a GameObject field gets a blank
 // prefab, as Resources.Load gives one); Unity's serializer also never leaves a public string or array null.
 using System;
 using System.Reflection;
@@ -10,7 +10,7 @@ public static class Inspector {
 		if (c == null) return;
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
-			object value = Placeholder(f.FieldType, f.Name);
+			object value = Placeholder(f.FieldType, c.name + "." + f.Name);
 			if (value != null) f.SetValue(c, value);
 		}
 	}

@@ -16,8 +16,14 @@ namespace UnityEngine {
 		}
 
 		// Feeds for the next frame.
-		public static void PressKey(string name) { queuedKeys.Add(name); }
-		public static void TypeText(string s) { queuedText += s; }
+		// As on a real keyboard, a key that types a character also puts it into inputString (return "\n", backspace "\b").
+		public static void PressKey(string name) {
+			queuedKeys.Add(name);
+			if (name.Length == 1) queuedText += name;
+			else if (name == "return" || name == "enter") queuedText += "\n";
+			else if (name == "backspace") queuedText += "\b";
+		}
+		public static void TypeText(string s) { foreach (char c in s) PressKey(c.ToString()); }
 		public static void MoveMouse(float x, float y) { queuedMouse = new Vector3(x, y, 0f); }
 		public static void Click(float x, float y) { MoveMouse(x, y); queuedClick = true; }
 
