@@ -155,21 +155,39 @@ public static class Scenes {
 		Camera("Main Camera");
 	}
 
-	// Classic basket "Cell": GB_Cell_script and the level objects that it and PlaceTorchLights_script look up. Under
-	// SceneRoot/Cell are the blocks that fall and the parts switched off for the low level of detail (LOD); the
-	// names with _c_/_rc_ under SceneRoot get their MeshCollider from GB_Cell_script itself.
+	// Classic basket "Cell": GB_Cell_script and the level objects that it, PlaceTorchLights_script and
+	// FPSDungeonBasketCellControl_script look up. Scratch is ScratchWrapper (WalkScratch_script, his controller and
+	// sounds; AttenuateScratch_script tints his model's material, R01:root's) with his model "Scratch" (animations) and
+	// a particle emitter under it; the camera follows him (FollowScratch_script with its Mirror_script). Under
+	// SceneRoot/Cell are the blocks that fall and the parts switched off for the low level of detail (LOD); the names
+	// with _c_/_rc_ under SceneRoot get their MeshCollider from GB_Cell_script itself. The trigger volumes tell
+	// TriggerTest_Cell_script, by their names, where Scratch is.
 	static void Cell() {
-		Camera("Main Camera");
-		Obj("Scratch", Obj("ScratchWrapper", null).transform);
+		GameObject cam = Camera("Main Camera");
+		Script(cam, "Mirror_script");
+		Script(cam, "FollowScratch_script");
 		Transform root = Obj("SceneRoot", null).transform;
+		GameObject wrapper = Obj("ScratchWrapper", root, typeof(CharacterController), typeof(AudioSource));
+		Transform model = Obj("Scratch", wrapper.transform, typeof(Animation)).transform;
+		Obj("R01:root", Obj("R01:mover", Obj("R01:globalMover", model).transform).transform, typeof(SkinnedMeshRenderer));
+		Obj("ScratchParticles", wrapper.transform, typeof(ParticleEmitter));
+		Script(wrapper, "WalkScratch_script");
+		Script(wrapper, "AttenuateScratch_script");
 		Script(Obj("GB_Cell", root, typeof(GUIText), typeof(AudioSource)), "GB_Cell_script");
+		Script(Obj("FPSControl", root), "FPSDungeonBasketCellControl_script");
 		Obj("ScratchStartLocation", root);
+		foreach (string n in new string[] { "Trigger_SecretDoor", "Trigger_Checkpoint", "Trigger_Growl", "Trigger_UpperFloor",
+				"Trigger_StairBlocks" }) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_Cell_script");
+		}
 		Script(Obj("BlocksTopLight_Stairs", root), "BlockTopShadow_script");
 		Script(Obj("BlocksTopLight_UpperFloor", root), "BlockTopShadow_script");
 		Obj("TorchMasterHighLOD", root);
 		Obj("TorchMasterLowLOD", root);
 		Transform cell = Obj("Cell", root).transform;
-		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "wallsOut_c_", "CellDoor",
+		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "Blocks", "wallsOut_c_", "CellDoor",
 				"InvisibleRamp0_c_", "InvisibleRamp1_c_" })
 			Obj(n, cell);
 		Transform stairBlocks = Obj("Stairblocks", Obj("stairs", cell).transform).transform;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class WalkScratch_script : MonoBehaviour 
+public partial class WalkScratch_script : MonoBehaviour 
 {
 	public Texture2D S1;
 	public Texture2D S2;
@@ -164,6 +164,7 @@ public class WalkScratch_script : MonoBehaviour
 				animationComp.wrapMode = WrapMode.Once;
 			}
 		}
+		Walk();
 		
 		if (timeToPlayOuchSound > -1.0f && Time.time > timeToPlayOuchSound)
 		{
