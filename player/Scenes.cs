@@ -14,6 +14,54 @@ public static class Scenes {
 		Engine.RegisterScene("Cell", Cell);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
+		Engine.RegisterScene("V2_Cell", V2Cell);
+		Engine.RegisterScene("V2_Lobby", V2Lobby);
+		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
+		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
+		// under it, a Whack goober, the TrooperRoom's reticle.
+		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
+			go.AddComponent(typeof(Animation));
+			Component h = Script(go, "HelperBehaviour");
+			foreach (string f in new string[] { "idleAnim", "forwardAnim", "wrongAnim" }) Set(h, f, Clip(f));
+			Set(h, "askAnims", new AnimationClip[] { Clip("ask") });
+			Set(h, "rightAnims", new AnimationClip[] { Clip("right") });
+		});
+		Engine.RegisterPrefab("Prefabs/Items/SplitCard", go => {
+			foreach (string root in new string[] { "FactRoot", "AnswerRoot" }) {
+				Transform r = Obj(root, go.transform).transform;
+				Obj("Panel", r, typeof(MeshRenderer));
+			}
+			foreach (string n in new string[] { "Timesee1 (left)", "Timesee2 (left)", "Timeser1 (right)", "Timeser2 (right)", "Times Symbol" })
+				Obj(n, go.transform.Find("FactRoot"), typeof(MeshRenderer));
+			for (int i = 1; i <= 3; i++) Obj("Answer" + i, go.transform.Find("AnswerRoot"), typeof(MeshRenderer));
+		});
+		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
+		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
+		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
+			Script(go, "Reticle");
+			Obj("Edges", go.transform, typeof(MeshRenderer));
+			Obj("Mid", go.transform, typeof(MeshRenderer));
+			Transform center = Obj("Center", go.transform).transform;
+			foreach (string n in new string[] { "Top", "Bottom", "Left", "Right" }) Obj(n, center, typeof(MeshRenderer));
+		});
+	}
+
+	static AnimationClip Clip(string name) {
+		AnimationClip c = new AnimationClip();
+		c.name = name;
+		return c;
+	}
+
+	// A trigger: a box of the given size that the scripts measure by its renderer's bounds. (It is tall: the
+	// stand-in has no floor, so Scratch sinks slowly as he walks.)
+	static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size) {
+		GameObject go = Obj(name, parent, typeof(MeshFilter), typeof(MeshRenderer));
+		Mesh m = new Mesh();
+		m.vertices = new Vector3[] { -Vector3.one / 2, Vector3.one / 2 };
+		((MeshFilter)go.GetComponent(typeof(MeshFilter))).sharedMesh = m;
+		go.transform.position = position;
+		go.transform.localScale = size;
+		return go;
 	}
 
 	static GameObject Camera(string name) {
@@ -188,6 +236,111 @@ public static class Scenes {
 		FontMgr(boot);
 		Script(boot, "Exc_Ctl_CameraControl");
 		Script(boot, "SoundAssets_Common_script");
+		// Scratch, whom G creates on its first frame and keeps: his controller and sounds, his model with its animations.
+		GameObject wrapper = Obj("ScratchWrapper", null, typeof(CharacterController));
+		wrapper.tag = "ScratchCharacterController";
+		Script(wrapper, "Exc_Ctl_ScratchControl");
+		Obj("Scratch", wrapper.transform, typeof(Animation));
+	}
+
+	// V2 Cell: Exc_Ctl_CellControl on "Control" (CellGame finds it there) and the objects its fields name.
+	static void V2Cell() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component c = Script(Obj("Control", root), "Exc_Ctl_CellControl");
+		Set(c, "sceneRoot", root.gameObject);
+		Set(c, "cellRoot", Obj("Cell", root));
+		Set(c, "checkpointTrigger", Box("CheckpointTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		foreach (string[] f in new string[][] { new[] { "scratchStartLocation", "ScratchStartLocation" }, new[] { "avaRoot", "Ava" }, new[] { "torchMasterLoLOD", "TorchMasterLowLOD" }, new[] { "torchMasterHiLOD", "TorchMasterHighLOD" }, new[] { "endAnchor", "EndAnchor" } })
+			Set(c, f[0], Obj(f[1], root));
+	}
+
+	// V2 Lobby: Scratch beams in at the teleporter, the monoscope reports errors, the helper flies in and asks facts;
+	// the trigger ahead of him leads to the next room.
+	static void V2Lobby() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component lobby = Script(Obj("Lobby", root), "Lobby");
+		GameObject teleporter = Obj("Teleporter", root, typeof(Animation));
+		Component tp = Script(teleporter, "Teleporter");
+		GameObject beam = Obj("Beam", teleporter.transform, typeof(MeshFilter), typeof(MeshRenderer));
+		Transporter transporter = (Transporter)Script(beam, "Transporter");
+		transporter.showing = true; transporter.brightness = 1; transporter.texSize = 8; transporter.gridSize = 4;
+		transporter.numCylSegments = 8; transporter.radius = 1.5f; transporter.fullHeight = transporter.height = 6;
+		Set(tp, "teleporterTop", Obj("TeleporterTop", teleporter.transform));
+		Set(tp, "beamEffect", transporter);
+		Set(tp, "offset", new Vector3(0, 2, 0));
+		Set(lobby, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(lobby, "sceneRoot", root.gameObject);
+		Set(lobby, "teleporter", teleporter);
+		Set(lobby, "triggerGOToNextRoom", Box("TriggerToNextRoom", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		Monoscope scope = (Monoscope)Script(Obj("Monoscope", root, typeof(GUIText)), "Monoscope");
+		scope.timeBetweenChars = 0.05f; scope.flashOnTime = 0.5f; scope.flashOffTime = 0.25f;
+		LobbySupervisorParams p = new LobbySupervisorParams();
+		p.startDelay = 1; p.scratchAppearTime = 1; p.beamFadeTime = 1; p.firstMessageDelay = 1; p.startCondition = 1;
+		p.errorMessageTime = 2; p.startMessageTime = 2; p.helperLaunchDelay = 1;
+		p.beam = transporter;
+		p.textDisplay = scope;
+		p.factScope = (Camera)Obj("FactScope", root, typeof(Camera)).camera;
+		p.scopeFactOffset = new Vector3(0, 0, 2);
+		p.helperStartLoc = Obj("HelperStart", root).transform;
+		p.helperStartLoc.position = new Vector3(0, 8, 12);
+		p.helperFormLoc = Obj("HelperForm", root).transform;
+		p.helperFormLoc.position = new Vector3(0, 3, 6);
+		p.helperBonusOffset = new Vector3(0, 1, 0);
+		Set(lobby, "lobby", p);
+	}
+
+	// V2 Whack-a-mole: the ratchet trigger before the battle wheel, five goobers around it with their lights, the
+	// battle gate and light tower; TrooperRoom beside Whack with its troopers' nav keeper, markers, doors and exit
+	// (no troopers: numTroopers 0, so no trooper prefab, nav triangles or paths are asked for).
+	static void V2Whackamole() {
+		Transform root = Obj("SceneRoot", null).transform;
+		GameObject whackGo = Obj("Whack", root);
+		Component whack = Script(whackGo, "Whack");
+		Component trooper = Script(whackGo, "TrooperRoom");
+		Vector3 wheel = new Vector3(0, 0, 10);
+		Set(whack, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(whack, "sceneRoot", root.gameObject);
+		Set(whack, "ratchetingTrigger", Box("RatchetTrigger", root, wheel, new Vector3(4, 40, 4)));
+		Set(whack, "gooberRoom", Obj("GooberRoom", root));
+		GameObject battleWheel = Obj("BattleWheel", root);
+		battleWheel.transform.position = wheel;
+		Set(whack, "battleWheel", battleWheel);
+		GameObject[] starts = new GameObject[5], lights = new GameObject[5], glows = new GameObject[5];
+		for (int i = 0; i < 5; i++) {
+			// goober i sits where Scratch faces at the wheel's i-th stop: 180 + (i - 2) * 60 degrees
+			starts[i] = Obj("GooberStart" + i, root);
+			starts[i].transform.position = wheel + Quaternion.Euler(0, 180 + (i - 2) * 60, 0) * Vector3.forward * 8;
+			lights[i] = Obj("GooberLight" + i, root, typeof(MeshRenderer));
+			glows[i] = Obj("GooberLightGlow" + i, root);
+		}
+		Set(whack, "gooberStartLocations", starts);
+		Set(whack, "gooberLights", lights);
+		Set(whack, "gooberLightGlows", glows);
+		foreach (string n in new string[] { "lightTowerParent", "lightTowerUpLocator", "lightTowerDownLocator", "battleGateParent", "battleGateUpLocator", "battleGateDownLocator" })
+			Set(whack, n, Obj(char.ToUpper(n[0]) + n.Substring(1), root));
+		Set(trooper, "sceneRoot", root.gameObject);
+		Set(trooper, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 30), new Vector3(4, 40, 4)));
+		TrooperVisorParams tp = new TrooperVisorParams();
+		tp.navKeeperObject = Obj("NavKeeper", root);
+		Script(tp.navKeeperObject, "NavMeshKeeper");
+		tp.trooperStartPointKeeper = Obj("TrooperStarts", root).transform;
+		tp.trooperFormationPointKeeper = Obj("TrooperFormation", root).transform;
+		tp.trooperWaitPointKeeper = Obj("TrooperWaits", root).transform;
+		tp.trooperPathKeeper = Obj("TrooperPaths", root).transform;
+		tp.trooperTransWaitKeeper = Obj("TrooperTransWaits", root).transform;
+		tp.anteRoomEntryMarker = Obj("AnteRoomEntry", root).transform;
+		tp.anteRoomEntryMarker.position = new Vector3(0, 0, 20);
+		tp.maxPlotWait = 1; tp.plotInterval = 1; tp.attackDistance = 3; tp.trooperPersonalSpace = 1; tp.firstChamberDoorOpenTime = 2;
+		foreach (string n in new string[] { "firstChamberExit", "transRoomDoor" }) {
+			GameObject doorGo = Obj(n, root);
+			Door door = (Door)Script(doorGo, "Door");
+			DoorVariables piece = new DoorVariables();
+			piece.targetDoor = Obj("Panel", doorGo.transform);
+			piece.offset = new Vector3(0, 4, 0);
+			door.doorPieces = new DoorVariables[] { piece };
+			typeof(TrooperVisorParams).GetField(n).SetValue(tp, door);
+		}
+		Set(trooper, "trooperParams", tp);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

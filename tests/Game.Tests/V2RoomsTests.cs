@@ -1,0 +1,94 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The V2 game from its start: V2_Boot (App_Top_Root, G) loads G.startWorld's room through TALevel / RFC.
+public class V2RoomsTests {
+	static void Boot(G.GameWorldsEnum world) {
+		Fresh.Start();
+		G.startWorld = world;
+		Program.Start("V2_Boot");
+	}
+
+	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+	// Runs frames until the object shows (at most n), and gives it.
+	static GameObject WaitFor(string name, int n) {
+		GameObject go = null;
+		for (int i = 0; i < n && (go = GameObject.Find(name)) == null; i++) Engine.Frame();
+		return go;
+	}
+
+	// A number as the fact card shows it: each digit's place on the digit strip (1-9, then 0, then blank).
+	static int Shown(Transform card, string ones, string tens) {
+		int n = 0;
+		foreach (string d in new string[] { tens, ones }) {
+			int k = (int)Math.Round(card.Find("FactRoot/" + d).renderer.material.mainTextureOffset.x * 12);
+			n = n * 10 + (k < 9 ? k + 1 : 0);
+		}
+		return n;
+	}
+
+	// Reads the fact off the card and types its answer, a digit a frame; the card takes it at its last digit.
+	static void AnswerTheCard(GameObject card) {
+		int timeser = Shown(card.transform, "Timeser1 (right)", "Timeser2 (right)");
+		int timesee = Shown(card.transform, "Timesee1 (left)", "Timesee2 (left)");
+		foreach (char c in (timeser * timesee).ToString()) { Input.PressKey(c.ToString()); Engine.Frame(); }
+		Frames(90);
+	}
+
+	// Runs Scratch forward (up arrow held) until the room changes, at most n frames.
+	static void RunForward(string room, int n) {
+		for (int i = 0; i < n && Application.loadedLevelName == room; i++) { Input.PressKey("up"); Engine.Frame(); }
+	}
+
+	[Fact]
+	public void TheBootSkipsTheSplashAndLoadsTheCellKeepingScratch() {
+		Boot(G.GameWorldsEnum.CELL);
+		Frames(180);
+		Assert.Equal("V2_Cell", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+		GameObject wrapper = G.player.GetWrapper();
+		Assert.Contains(wrapper, Engine.SceneObjects());      // kept over the load, hidden until a room shows him
+		Assert.False(wrapper.activeSelf);
+		Assert.NotNull(GameObject.Find("Control").GetComponent(typeof(Exc_Ctl_CellControl)));
+	}
+
+	// The Lobby: Scratch beams in, the monoscope recalibrates, the helper flies in and asks a fact; answering it
+	// right takes it out of the room; running into the trigger ahead leads to the Whack-a-mole.
+	[Fact]
+	public void TheLobbysHelperAsksAFactAndTheTriggerLeadsToWhackamole() {
+		Boot(G.GameWorldsEnum.LOBBY);
+		GameObject card = WaitFor("SplitCard(Clone)", 1200);
+		Assert.Equal("V2_Lobby", Application.loadedLevelName);
+		Assert.Equal(12, RFC.GetNumLeftInRoom());
+		AnswerTheCard(card);
+		Assert.Equal(11, RFC.GetNumLeftInRoom());
+		Assert.Equal(0, RFC.GetNumMissed());
+		RunForward("V2_Lobby", 300);
+		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Whack-a-mole: running onto the battle wheel starts the ratchet; a goober pops up under its light; turned
+	// to it (q/e: a stop a press) and whacked (f), it gives a fact to answer.
+	[Fact]
+	public void AWhackedGooberAsksAFact() {
+		Boot(G.GameWorldsEnum.WHACKAMOLE);
+		Frames(10);
+		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
+		for (int i = 0; i < 100 && G.player.mouseTranslationEnabled; i++) { Input.PressKey("up"); Engine.Frame(); }
+		int goober = -1;
+		for (int i = 0; i < 200 && goober < 0; i++) {
+			Engine.Frame();
+			for (int g = 0; g < 5; g++) if (GameObject.Find("GooberLightGlow" + g) != null) goober = g;
+		}
+		for (int i = 0; i < 4; i++) { Input.PressKey("q"); Frames(2); }      // to the first stop
+		for (int i = 0; i < goober; i++) { Input.PressKey("e"); Frames(20); }
+		Input.PressKey("f");
+		AnswerTheCard(WaitFor("SplitCard(Clone)", 30));
+		Assert.Equal(11, RFC.GetNumLeftInRoom());
+		Assert.Equal(0, RFC.GetNumMissed());
+		Assert.Empty(Engine.Exceptions);
+	}
+}
