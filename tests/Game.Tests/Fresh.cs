@@ -1,5 +1,10 @@
 // Each test starts from a new process's state: no objects, time 0, and a data folder of its own.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,8 +17,30 @@ public static class Fresh {
 		string dir = Path.Combine(Path.GetTempPath(), "ta-tests", Path.GetRandomFileName(), "App", "Data");
 		Directory.CreateDirectory(dir);
 		Engine.DataPath = dir;
-		Random.seed = 1;
+		ResetGameStatics();
+		UnityEngine.Random.seed = 1;
 		return dir;
+	}
+
+	// The game keeps its state in statics: each test gets them back as they were when the classes were first set up
+	// (a class's static initializer runs once in a process, so their first values are kept and copied back).
+	static Dictionary<FieldInfo, object> firstValues;
+	static void ResetGameStatics() {
+		if (firstValues == null) {
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(GB).Assembly.GetTypes()) {
+				if (t.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = Copy(f.GetValue(null));
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> kv in firstValues) kv.Key.SetValue(null, Copy(kv.Value));
+	}
+	static object Copy(object v) {
+		if (v is ICloneable && !(v is string)) return ((ICloneable)v).Clone();
+		if (v is ICollection && v.GetType().IsGenericType) return Activator.CreateInstance(v.GetType(), v);
+		return v;
 	}
 
 	// Starts the program on a scene, feeds it the commands and returns what it printed.
