@@ -126,11 +126,10 @@ public static class Scenes {
 	}
 
 	// Shell buttons: object name, GUIButton_script.ButtonID, and for the buttons that place themselves in Awake the
-	// yMin of a column at xMin 540 of the 640x480 shell: they are GB.buttonW x GB.buttonH (500 x 100), so only a
-	// column keeps one button's rectangle off the others (0: placed by the shell).
+	// xMin of the top row (yMin 440) of the 640x480 shell, GB.buttonW apart (0: placed by the shell).
 	static readonly object[,] shellButtons = {
-		{ "Button_Play", "PLAY", 380 }, { "Button_Tutorial", "TUTORIAL", 280 }, { "Button_Map", "MAP", 280 },
-		{ "Button_Options", "OPTIONS", 180 }, { "Button_Upgrade", "UPGRADE", 80 }, { "Button_Quit", "QUIT", -20 },
+		{ "Button_Play", "PLAY", 20 }, { "Button_Tutorial", "TUTORIAL", 120 }, { "Button_Map", "MAP", 120 },
+		{ "Button_Options", "OPTIONS", 220 }, { "Button_Upgrade", "UPGRADE", 320 }, { "Button_Quit", "QUIT", 420 },
 		{ "Button_ReallyQuit", "REALLYQUIT", 0 }, { "Button_Apply", "APPLY", 0 }, { "Button_Reset", "RESET", 0 },
 		{ "Button_Go", "GO", 0 }, { "Padlock", "PADLOCK", 0 }, { "Button_Add", "ADD", 0 },
 		{ "Button_NewGame", "NEWGAME", 0 }, { "Button_Rename", "RENAME", 0 }, { "Button_Okay", "OKAY", 0 },
@@ -183,7 +182,7 @@ public static class Scenes {
 			Script(b, "MouseState_script");
 			Component c = Script(b, "GUIButton_script");
 			Set(c, "ButtonID", shellButtons[i, 1]);
-			if ((int)shellButtons[i, 2] != 0) { Set(c, "xMin", 540); Set(c, "yMin", shellButtons[i, 2]); }
+			if ((int)shellButtons[i, 2] != 0) { Set(c, "xMin", shellButtons[i, 2]); Set(c, "yMin", 440); }
 		}
 		Script(GameObject.Find("NewGameTextBase"), "TextInput_script");
 		Script(GameObject.Find("ShellCover"), "ShellCover_script");

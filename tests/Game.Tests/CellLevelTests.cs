@@ -15,7 +15,7 @@ public class CellLevelTests {
 		Engine.Log = log;
 		Program.Start("PreSplash");
 		Program.Frames(720);
-		Input.Click(640, 440); Program.Frames(31);
+		Input.Click(120, 450); Program.Frames(31);
 		Input.Click(200, 70); Program.Frames(6);
 		Input.TypeText("Ada"); Program.Frames(1);
 		Input.PressKey("return"); Program.Frames(31);

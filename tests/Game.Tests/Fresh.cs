@@ -11,10 +11,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Fresh {
-	public static string Start() {
+	// dataDir: the data folder of an earlier run, for a second start of the game on the same machine.
+	public static string Start(string dataDir = null) {
 		Engine.Reset();
 		Engine.Log = TextWriter.Null;
-		string dir = Path.Combine(Path.GetTempPath(), "ta-tests", Path.GetRandomFileName(), "App", "Data");
+		string dir = dataDir ?? Path.Combine(Path.GetTempPath(), "ta-tests", Path.GetRandomFileName(), "App", "Data");
 		Directory.CreateDirectory(dir);
 		Engine.DataPath = dir;
 		ResetGameStatics();
@@ -44,8 +45,8 @@ public static class Fresh {
 	}
 
 	// Starts the program on a scene, feeds it the commands and returns what it printed.
-	public static string Play(string scene, string commands) {
-		Start();
+	public static string Play(string scene, string commands, string dataDir = null) {
+		Start(dataDir);
 		StringWriter output = new StringWriter();
 		Engine.Log = output;
 		Program.Start(scene);

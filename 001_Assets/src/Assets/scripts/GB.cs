@@ -97,8 +97,8 @@ public class GB : MonoBehaviour
 
  // If this isn't here, the height is to .00025753 on a 1920x1200 9:5 monitor
  public static Vector3  shellFontScale = new Vector3( 0.023499999f, 0.023499999f, 0.023499999f );
- public static int      buttonW = 500;
- public static int      buttonH = 100;
+ public static int      buttonW = 100;
+ public static int      buttonH = 30;
  public static GameObject gameBrain;
  public static GB gameBrainScript;
 
