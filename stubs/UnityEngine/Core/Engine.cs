@@ -174,7 +174,7 @@ namespace UnityEngine {
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray()) {
 				if (d.Value > Time.time) continue;
 				toDestroy.Remove(d);
-				d.Key.DestroyNow();
+				try { d.Key.DestroyNow(); } catch (Exception e) { ReportException(e); }
 			}
 			if (quitRequested) {
 				foreach (MonoBehaviour mb in Live()) Call(mb, "OnApplicationQuit", null, false);
