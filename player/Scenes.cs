@@ -12,6 +12,7 @@ public static class Scenes {
 		Engine.RegisterScene("Shell", Shell);
 		Engine.RegisterScene("Null", Null);
 		Engine.RegisterScene("Cell", Cell);
+		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Dungeon" + i, Dungeon);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);
@@ -245,6 +246,100 @@ public static class Scenes {
 		for (int i = 0; i < 19; i++) Obj("block" + i + "_c_", floorBlocks);
 		Transform lod = Obj("LOD", root).transform;
 		foreach (string n in new string[] { "RoomLowerLo_c_", "wallsOutLo_c_", "InvisiableBarriers" }) Obj(n, lod);
+	}
+
+	// Classic Dungeon baskets 1-4: GB_Dungeon_script (with BattleControl_script, AnswerInput_script and the dungeon sounds) and
+	// what it, Key_Dungeon_script, Door_Dungeon_script and the two ogres look up. Scratch as in the Cell; the battle
+	// card under BattleCardRoot; TriggerTest_Dungeon_script knows the trigger volumes by their names; the key is picked
+	// up through KeyCollision_Dungeon_script. No TorchLocator: PlaceTorchLights_Dungeon_script places no torch.
+	static readonly string[] dungeonTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
+		"Trigger_Checkpoint", "Trigger_Growl", "Trigger_Elevator", "Trigger_FirstFall" };
+	static readonly string[] dungeonPlaces = { "ScratchStartLocation", "KeyStartLocation1", "KeyStartLocation2",
+		"KeyStartLocation3", "BattleCardStartLocation1", "BattleCardStartLocation2", "BattleCardStartLocation3",
+		"TorchMasterHighLOD", "TorchMasterLowLOD", "Dirt", "pad", "walldoor0_c_", "BDoor0_c_", "BDoor1_c_" };
+	static readonly string[] battleCard = { "Answer1", "Answer2", "Answer3", "Underline", "Times Symbol",
+		"Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)" };
+	static void Dungeon() {
+		GameObject cam = Camera("Main Camera");
+		Component mirror = Script(cam, "Mirror_script");
+		Script(cam, "FollowScratch_script");
+		Transform root = Obj("SceneRoot", null).transform;
+		GameObject wrapper = Obj("ScratchWrapper", root, typeof(CharacterController), typeof(AudioSource));
+		Transform model = Obj("Scratch", wrapper.transform, typeof(Animation)).transform;
+		Obj("R01:root", Obj("R01:mover", Obj("R01:globalMover", model).transform).transform, typeof(SkinnedMeshRenderer));
+		Obj("ScratchParticles", wrapper.transform, typeof(ParticleEmitter));
+		Script(wrapper, "WalkScratch_script");
+		Script(wrapper, "AttenuateScratch_script");
+		// The mirror floor that Mirror_script reflects on (Dungeon1 keeps it on): an 11 x 11 vertex grid on a layer of its own.
+		GameObject floor = Obj("MirrorFloor", root, typeof(MeshFilter), typeof(MeshRenderer));
+		Vector3[] grid = new Vector3[121];
+		for (int i = 0; i < 121; i++) grid[i] = new Vector3(i % 11 - 5, 0, i / 11 - 5);
+		Mesh m = new Mesh();
+		m.vertices = grid;
+		((MeshFilter)floor.GetComponent(typeof(MeshFilter))).sharedMesh = m;
+		floor.layer = 4;
+		Set(mirror, "MirrorObject", floor);
+		foreach (string n in dungeonPlaces) Obj(n, root);
+		Obj("RoomLower_c_", root, typeof(MeshRenderer));
+		for (int i = 0; i < 6; i++) Obj("Mdoor" + i + "_c_", root);
+		GameObject doors = Obj("Doors", root);
+		Script(doors, "Door_Dungeon_script");
+		foreach (string n in dungeonTriggers) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_Dungeon_script");
+		}
+		GameObject key = Obj("KeyWrapper", root, typeof(BoxCollider));
+		key.collider.isTrigger = true;
+		Script(key, "Key_Dungeon_script");
+		Script(key, "KeyCollision_Dungeon_script");
+		Obj("KeyForUnity", key.transform);
+		Obj("KeyGlow", key.transform);
+		Transform card = Obj("BattleCardRoot", root).transform;
+		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		Ogre(root, "OgreWrapper", "OgreAI_Dungeon_script");
+		Ogre(root, "OgreBasketWrapper", "OgreAI_Basket_Dungeon_script");
+		// The bundles that BattleControl_script copies from GB_Dungeon_script's pickupBundleTemplate: the card, the
+		// energy ball it turns into, the snail that ball hatches and the number shown over it.
+		Engine.RegisterPrefab("GB_Dungeon.pickupBundleTemplate", bundle => {
+			bundle.AddComponent(typeof(AudioSource));
+			GameObject snail = Obj("PickupWrapper", bundle.transform, typeof(CharacterController), typeof(AudioSource));
+			Obj("SnailMesh", Obj("Snail", snail.transform, typeof(Animation)).transform, typeof(MeshRenderer));
+			Script(snail, "SnailAI_Dungeon_script");
+			GameObject ball = Obj("BallWrapper", bundle.transform, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+			foreach (string n in new string[] { "ball_56", "TopLight", "explosion" }) Obj(n, ball.transform, typeof(MeshRenderer));
+			Script(ball, "EnergyBallWrapper_script");
+			Obj("Card", bundle.transform, typeof(MeshRenderer));
+			Transform number = Obj("NumberBillboard", bundle.transform).transform;
+			for (int i = 1; i <= 3; i++) Obj("Digit" + i, number, typeof(MeshRenderer));
+			Script(bundle, "PickupBundle_script");
+			Script(bundle, "AudioUtils_script");
+		});
+		GameObject gb = Obj("GB_Dungeon", root, typeof(GUIText), typeof(AudioSource));
+		foreach (string s in new string[] { "GB_Dungeon_script", "BattleControl_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
+			Script(gb, s);
+	}
+
+	// An ogre: its body (animations, the fact sprites on its belly), its head with three faces, and the places it
+	// starts from and trots through in each battle room.
+	static void Ogre(Transform root, string name, string script) {
+		GameObject ogre = Obj(name, root, typeof(CharacterController), typeof(AudioSource));
+		Transform skin = Obj("RO1_ogreSkin", Obj("RO1_ogre", Obj("OgreForUnity", ogre.transform, typeof(Animation)).transform).transform).transform;
+		Transform sprites = Obj("RO1_Sprites", skin).transform;
+		foreach (string n in new string[] { "RO1_TimeZee1s", "RO1_TimeZee10s", "RO1_TimeZer1s", "RO1_Timezer10s", "RO1_Line", "RO1_x",
+				"RO1_Answer1s", "RO1_Answer10s", "RO1_Answer100s" })
+			Obj(n, sprites, typeof(MeshRenderer));
+		Transform head = Obj("OgreHeadForUnity", Obj("GameObject", Obj("OgreHeadForUnityParent", ogre.transform).transform).transform, typeof(Animation)).transform;
+		Transform headSkin = Obj("RO1_ogreSkin", Obj("RO1_ogre", head).transform).transform;
+		Obj("RO1_head2", Obj("RO1_ogre2", headSkin).transform, typeof(MeshRenderer));
+		Obj("RO1_head3", Obj("RO1_ogre3", headSkin).transform, typeof(MeshRenderer));
+		Obj("RO1_neutral1", Obj("RO1_head1", Obj("RO1_ogre1", headSkin).transform).transform, typeof(MeshRenderer));
+		GameObject places = Obj(name + "Locations", root);
+		for (int i = 1; i <= 4; i++) {
+			Obj("OgreStartLocation" + i, places.transform);
+			for (int j = 1; j <= 3; j++) Obj("OgreWaypoint" + i + "_" + j, places.transform);
+		}
+		Set(Script(ogre, script), "ogreLocations", places);
 	}
 
 	// V2 boot: BootGameObject, a camera (App_Top_Root runs in OnPostRender) with the V2 globals, fonts and sounds.
