@@ -56,4 +56,52 @@ public class DungeonLevelTests {
 		Assert.Contains(Engine.Drawn, d => d.ToString().Contains("hintsCollectAsset"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Scratch bumps into each snail as it hatches from its card's ball (his controller's hit), throws (f) what he
+	// holds, and the ball hits Room A's door (its collision), until every bundle is thrown.
+	static void ThrowEveryBundle() {
+		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
+			foreach (GameObject b in BattleControl_script.pickupBundles) {
+				PickupBundle_script bundle = (PickupBundle_script)b.GetComponent(typeof(PickupBundle_script));
+				if (bundle.mode == 7 && !bundle.pickedUp) {
+					ControllerColliderHit hit = new ControllerColliderHit();
+					hit.collider = bundle.pickupWrapper.collider;
+					scratch.SendMessage("OnControllerColliderHit", hit);
+				}
+				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
+				if (bundle.mode == 15) {
+					Collision door = new Collision();
+					door.collider = GameObject.Find("Mdoor0_c_").collider;
+					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
+				}
+			}
+			Program.Frames(1);
+		}
+	}
+
+	// With both bundles thrown the card asks 2 x 4: a wrong answer turns red, then shows 8 in green and asks again;
+	// the right one hides the card, raises Room A's door and wakes the ogre for the mini-boss battle.
+	[Fact]
+	public void TheRightAnswerOnTheCardOpensTheDoorOnTheOgreAndAWrongOneShowsItFirst() {
+		ToDungeon1();
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomA");
+		ThrowEveryBundle();
+		Assert.Equal(2, GameHUD_Pickups.numThrown);
+		Assert.Equal(8, AnswerInput_script.targetNumber);
+		Input.PressKey("7"); Program.Frames(70);
+		Assert.Equal(AnswerInput_script.s_answerGreen, AnswerInput_script.answer1.renderer.material.mainTexture);
+		Assert.Equal(7 / 12f, AnswerInput_script.answer1.renderer.material.mainTextureOffset.x);
+		Program.Frames(70);
+		Assert.Equal(0, AnswerInput_script.mode);
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Input.PressKey("8"); Program.Frames(130);
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Assert.True(OgreAI_Dungeon_script.ogreWrapper.active);
+		Assert.True(ScoreControl_script.battleInProgress);
+		Program.Frames(330);
+		Assert.Equal(Door_Dungeon_script.doorStatusEnum.OPENED, Door_Dungeon_script.doorStatus);
+		Assert.Equal(8f, GameObject.Find("Mdoor0_c_").transform.position.y);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -109,6 +109,7 @@ public class BattleControl_script   : MonoBehaviour {
       // if we're in the scratch matching mode change the card's shader to highlight the bundles
       if(mode == 1) {
          GB.CurrentGameModeMusic = GB.GameModeMusicEnum.COLLECTING; 
+         if(!WalkScratch_script.throwing) {ballThrownIdx = -1;}   // a new throw may take the next ball
          // see if we should brighten anything
             for (int i=0; i<pickupBundles.Length; i++) {
                if(pickupBundles[i] != null) {
