@@ -1,0 +1,107 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The classic Dungeon basket from the program's start: a saved game "Ada" that has reached checkpoint 1 is chosen in
+// the shell and Go loads GetBasketName's "Dungeon1". The engine's physics would tell the triggers that Scratch walked
+// in; here the test sends their messages as Unity would.
+public class DungeonLevelTests {
+	static Collider scratch;
+
+	static void ToDungeon1() {
+		string home = Path.Combine(Fresh.Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
+		Directory.CreateDirectory(home);
+		GameFileContents ada = new GameFileContents("Ada");
+		ada.whichCheckpointReached = 1;
+		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), ada);
+		FileIO_script.currentGame = null;
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(640, 440); Program.Frames(31);   // Play
+		Input.Click(200, 370); Program.Frames(31);   // the first saved game
+		Input.Click(480, 250); Program.Frames(31);   // Select
+		Input.Click(530, 170); Program.Frames(300);  // Go
+		scratch = GameObject.Find("ScratchWrapper").collider;
+	}
+
+	static void Enter(string trigger) {
+		GameObject.Find(trigger).SendMessage("OnTriggerEnter", scratch);
+		Program.Frames(5);
+	}
+
+	[Fact]
+	public void ASavedGameAtCheckpointOneOpensDungeon1WithTheFirstRoomsKeyOut() {
+		ToDungeon1();
+		Assert.Equal("Dungeon1", Engine.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+		Assert.True(Key_Dungeon_script.keyWrapper.active);
+		Assert.Equal(0, Key_Dungeon_script.battleLocationIdx);
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Assert.Contains(Engine.Drawn, d => d.ToString().Contains("hintsFindDoorAsset"));
+	}
+
+	// Room A's card only shows once Scratch holds its key: timeser 2 (the lowest unfinished) x timesee 4 (first basket).
+	[Fact]
+	public void WithTheKeyRoomAShowsTheCardOfTheTimeserTimesTheRoomsTimesee() {
+		ToDungeon1();
+		Enter("Trigger_RoomA");
+		Enter("Trigger_RoomB");
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomA");
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Assert.Equal(4 / 12f - 1 / 12f, BattleControl_script.c_timesee1.renderer.material.mainTextureOffset.x);
+		Assert.Equal(2 / 12f - 1 / 12f, BattleControl_script.c_timeser1.renderer.material.mainTextureOffset.x);
+		Assert.Equal(2, BattleControl_script.pickupBundles.Length);
+		Assert.Contains(Engine.Drawn, d => d.ToString().Contains("hintsCollectAsset"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Scratch bumps into each snail as it hatches from its card's ball (his controller's hit), throws (f) what he
+	// holds, and the ball hits Room A's door (its collision), until every bundle is thrown.
+	static void ThrowEveryBundle() {
+		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
+			foreach (GameObject b in BattleControl_script.pickupBundles) {
+				PickupBundle_script bundle = (PickupBundle_script)b.GetComponent(typeof(PickupBundle_script));
+				if (bundle.mode == 7 && !bundle.pickedUp) {
+					ControllerColliderHit hit = new ControllerColliderHit();
+					hit.collider = bundle.pickupWrapper.collider;
+					scratch.SendMessage("OnControllerColliderHit", hit);
+				}
+				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
+				if (bundle.mode == 15) {
+					Collision door = new Collision();
+					door.collider = GameObject.Find("Mdoor0_c_").collider;
+					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
+				}
+			}
+			Program.Frames(1);
+		}
+	}
+
+	// With both bundles thrown the card asks 2 x 4: a wrong answer turns red, then shows 8 in green and asks again;
+	// the right one hides the card, raises Room A's door and wakes the ogre for the mini-boss battle.
+	[Fact]
+	public void TheRightAnswerOnTheCardOpensTheDoorOnTheOgreAndAWrongOneShowsItFirst() {
+		ToDungeon1();
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomA");
+		ThrowEveryBundle();
+		Assert.Equal(2, GameHUD_Pickups.numThrown);
+		Assert.Equal(8, AnswerInput_script.targetNumber);
+		Input.PressKey("7"); Program.Frames(70);
+		Assert.Equal(AnswerInput_script.s_answerGreen, AnswerInput_script.answer1.renderer.material.mainTexture);
+		Assert.Equal(7 / 12f, AnswerInput_script.answer1.renderer.material.mainTextureOffset.x);
+		Program.Frames(70);
+		Assert.Equal(0, AnswerInput_script.mode);
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Input.PressKey("8"); Program.Frames(130);
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Assert.True(OgreAI_Dungeon_script.ogreWrapper.active);
+		Assert.True(ScoreControl_script.battleInProgress);
+		Program.Frames(330);
+		Assert.Equal(Door_Dungeon_script.doorStatusEnum.OPENED, Door_Dungeon_script.doorStatus);
+		Assert.Equal(8f, GameObject.Find("Mdoor0_c_").transform.position.y);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
