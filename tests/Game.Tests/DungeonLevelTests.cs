@@ -17,10 +17,10 @@ public class DungeonLevelTests {
 		FileIO_script.currentGame = null;
 		Program.Start("PreSplash");
 		Program.Frames(720);
-		Input.Click(640, 440); Program.Frames(31);   // Play
+		Input.Click(120, 450); Program.Frames(31);   // Play
 		Input.Click(200, 370); Program.Frames(31);   // the first saved game
 		Input.Click(480, 250); Program.Frames(31);   // Select
-		Input.Click(530, 170); Program.Frames(300);  // Go
+		Input.Click(530, 160); Program.Frames(300);  // Go
 		scratch = GameObject.Find("ScratchWrapper").collider;
 	}
 
