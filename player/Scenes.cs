@@ -17,6 +17,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Cell", V2Cell);
 		Engine.RegisterScene("V2_Lobby", V2Lobby);
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
+		Engine.RegisterScene("V2_Digdug", V2Digdug);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -37,6 +38,13 @@ public static class Scenes {
 		});
 		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
+		// DigDug's roach, magnet (two rings) and power-up
+		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => Script(go, "Cockroach"));
+		Engine.RegisterPrefab("Prefabs/Items/Magnet", go => {
+			Script(go, "MagnetRotate");
+			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
+		});
+		Engine.RegisterPrefab("Prefabs/Items/PowerUpObject", go => Script(go, "PowerUp"));
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -360,6 +368,45 @@ public static class Scenes {
 			typeof(TrooperVisorParams).GetField(n).SetValue(tp, door);
 		}
 		Set(trooper, "trooperParams", tp);
+	}
+
+	// ---- The later V2 rooms ----
+
+	// An empty object at a place.
+	static GameObject At(string name, Transform parent, Vector3 position) {
+		GameObject go = Obj(name, parent);
+		go.transform.position = position;
+		return go;
+	}
+
+	// V2 DigDug: roaches come up one by one on the lift and wander the room's nav square (two triangles); four pillars
+	// with a magnet and a power-up at each corner; the trigger ahead leads on once the room's facts are tried.
+	static void V2Digdug() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component dig = Script(Obj("Dig", root), "Dig");
+		Set(dig, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(dig, "sceneRoot", root.gameObject);
+		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		CockroachSupervisorParams c = new CockroachSupervisorParams();
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 0, i < 2 ? -15 : 15));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		c.navKeeper = nav;
+		c.totalNumCockroaches = 12; c.numRoachesAtOnce = 3;
+		c.roomCentre = At("RoomCentre", root, new Vector3(0, 0, 8)).transform;
+		c.lift = At("Lift", root, new Vector3(0, 0, 12)).transform;
+		c.liftDescent = 3; c.liftTravelTime = 1; c.liftDelay = 1; c.liftPause = 2;
+		c.spawnPoints = new Transform[0];
+		Set(dig, "cockroach", c);
+		PowerUpSupervisorParams pu = new PowerUpSupervisorParams();
+		pu.pillars = new Transform[4]; pu.magnetLocators = new Transform[4];
+		for (int i = 0; i < 4; i++) {
+			Vector3 corner = new Vector3(i % 3 == 0 ? -10 : 10, 0, i < 2 ? -2 : 18);
+			pu.pillars[i] = At("Pillar" + i, root, corner).transform;
+			pu.magnetLocators[i] = At("MagnetLocator" + i, root, corner + Vector3.up * 8).transform;
+		}
+		Set(dig, "powerUp", pu);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

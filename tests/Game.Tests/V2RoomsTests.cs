@@ -91,4 +91,23 @@ public class V2RoomsTests {
 		Assert.Equal(0, RFC.GetNumMissed());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// DigDug: roaches ride up the lift and wander; "n" asks the room's next fact; once all are tried, the trigger
+	// ahead leads to the Stomach.
+	[Fact]
+	public void DigdugAsksItsFactsAndThenLeadsToTheStomach() {
+		Boot(G.GameWorldsEnum.DIGDUG);
+		Frames(1000);      // three roaches up, one a lift's run
+		Assert.Equal("V2_Digdug", Application.loadedLevelName);
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(Cockroach)).Length);
+		for (int i = 12; i > 0; i--) {
+			Assert.Equal(i, RFC.GetNumLeftInRoom());
+			Input.PressKey("n");
+			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
+		}
+		Assert.Equal(0, RFC.GetNumMissed());
+		RunForward("V2_Digdug", 300);
+		Assert.Equal("V2_Stomach", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
