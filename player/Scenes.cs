@@ -18,6 +18,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Lobby", V2Lobby);
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
 		Engine.RegisterScene("V2_Digdug", V2Digdug);
+		Engine.RegisterScene("V2_Stomach", V2Stomach);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -45,6 +46,25 @@ public static class Scenes {
 			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
 		});
 		Engine.RegisterPrefab("Prefabs/Items/PowerUpObject", go => Script(go, "PowerUp"));
+		// the Stomach's pod (three leaves), tentacle (four claws on its head), seed and chomper
+		Engine.RegisterPrefab("Prefabs/Items/Pod", go => {
+			Component pod = Script(go, "PodBehaviour");
+			foreach (string f in new string[] { "openTime", "closeTime", "chomperOpenTime", "releaseDelay", "catchReboundTime" }) Set(pod, f, 0.5f);
+			Transform joint = Obj("PodReferenceNew:Root_jnt", go.transform).transform;
+			for (int i = 1; i <= 3; i++) Obj("PodReferenceNew:leaf" + i + "_base_jnt", joint);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Tentacle", go => {
+			Component t = Script(go, "TentacleBehaviour");
+			Set(t, "lowerTime", 2f); Set(t, "clawOpenTime", 0.5f);
+			Transform head = Obj("head", go.transform).transform;
+			for (int i = 0; i < 4; i++) Obj("claw" + i, head);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Chomper", go => {
+			go.AddComponent(typeof(Animation));
+			Component c = Script(go, "ChomperBehaviour");
+			foreach (string f in new string[] { "idles", "flying", "walks" }) Set(c, f, new AnimationClip[] { Clip(f + "0"), Clip(f + "1") });
+			foreach (string f in new string[] { "attackAnim", "deathAnim", "menaceAnim", "hitAnim", "frozenAnim", "unfrozenAnim" }) Set(c, f, Clip(f));
+		});
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -407,6 +427,25 @@ public static class Scenes {
 			pu.magnetLocators[i] = At("MagnetLocator" + i, root, corner + Vector3.up * 8).transform;
 		}
 		Set(dig, "powerUp", pu);
+	}
+
+	// V2 Stomach: six pods in a ring on the round platform that tentacles seed, the lift beside the path and its
+	// trigger; the trigger ahead leads on once the room's facts are tried.
+	static void V2Stomach() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component st = Script(Obj("Stomach", root), "Stomach");
+		Set(st, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(st, "sceneRoot", root.gameObject);
+		Set(st, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		Set(st, "liftTriggerGO", Box("LiftTrigger", root, new Vector3(-15, 0, 0), new Vector3(4, 40, 4)));
+		Set(st, "liftGO", At("Lift", root, new Vector3(-15, 0, 0)));
+		Set(st, "liftLocator1GO", At("LiftTop", root, new Vector3(-15, 10, 0)));
+		StomachSupervisorParams p = new StomachSupervisorParams();
+		p.podLocHolder = Obj("PodLocations", root).transform;
+		for (int i = 0; i < 6; i++) At("PodLocation" + i, p.podLocHolder, Quaternion.Euler(0, i * 60, 0) * Vector3.forward * 12);
+		p.platformCentreMark = At("PlatformCentre", root, Vector3.zero).transform;
+		p.platformRadius = 25; p.landingRadius = 10; p.minPodSeparation = 13; p.tentOriginHeight = 15; p.dropHeight = 4; p.dropTime = 1;
+		Set(st, "stomach", p);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

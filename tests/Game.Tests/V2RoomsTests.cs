@@ -110,4 +110,28 @@ public class V2RoomsTests {
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Stomach: tentacles plant seeds in the pods; "n" asks the room's next fact; once all are tried, the trigger
+	// ahead leads to Dodgeball.
+	[Fact]
+	public void StomachAsksItsFactsAndThenLeadsToDodgeball() {
+		Boot(G.GameWorldsEnum.STOMACH);
+		int seeded = 0;      // a tentacle has lowered a seed into a pod
+		for (int i = 0; i < 1000 && seeded == 0; i++) {
+			Engine.Frame();
+			seeded = 0;
+			foreach (PodBehaviour pod in UnityEngine.Object.FindObjectsOfType(typeof(PodBehaviour))) if (pod.mailbox != null && pod.mailbox.state == "Incubating") seeded++;
+		}
+		Assert.Equal(1, seeded);
+		Assert.Equal("V2_Stomach", Application.loadedLevelName);
+		for (int i = 12; i > 0; i--) {
+			Assert.Equal(i, RFC.GetNumLeftInRoom());
+			Input.PressKey("n");
+			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
+		}
+		Assert.Equal(0, RFC.GetNumMissed());
+		RunForward("V2_Stomach", 300);
+		Assert.Equal("V2_Dodgeball", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
