@@ -19,6 +19,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
 		Engine.RegisterScene("V2_Digdug", V2Digdug);
 		Engine.RegisterScene("V2_Stomach", V2Stomach);
+		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -64,6 +65,11 @@ public static class Scenes {
 			Component c = Script(go, "ChomperBehaviour");
 			foreach (string f in new string[] { "idles", "flying", "walks" }) Set(c, f, new AnimationClip[] { Clip(f + "0"), Clip(f + "1") });
 			foreach (string f in new string[] { "attackAnim", "deathAnim", "menaceAnim", "hitAnim", "frozenAnim", "unfrozenAnim" }) Set(c, f, Clip(f));
+		});
+		// Dodgeball's ball, a mesh that the Ball script shapes
+		Engine.RegisterPrefab("Prefabs/Items/BallToDodge", go => {
+			go.AddComponent(typeof(MeshFilter)); go.AddComponent(typeof(MeshRenderer)); go.AddComponent(typeof(Rigidbody));
+			Script(go, "Ball");
 		});
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
@@ -446,6 +452,34 @@ public static class Scenes {
 		p.platformCentreMark = At("PlatformCentre", root, Vector3.zero).transform;
 		p.platformRadius = 25; p.landingRadius = 10; p.minPodSeparation = 13; p.tentOriginHeight = 15; p.dropHeight = 4; p.dropTime = 1;
 		Set(st, "stomach", p);
+	}
+
+	// V2 Dodgeball: Scratch starts on the lift; four guns round the room (each a barrel and three lights, and its
+	// wrecked twin) and the turning screen with its gears at the centre; the trigger ahead leads on once the room's
+	// facts are tried.
+	static void V2Dodgeball() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component dodge = Script(Obj("Dodge", root), "Dodge");
+		Set(dodge, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(dodge, "sceneRoot", root.gameObject);
+		Set(dodge, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		LiftControllerParams lift = new LiftControllerParams();
+		lift.lift = Obj("Lift", root).transform;
+		Set(dodge, "lift", lift);
+		GunSupervisorParams g = new GunSupervisorParams();
+		g.screen = At("Screen", root, new Vector3(0, 0, 10)).transform;
+		for (int i = 0; i < 4; i++) Obj("Gear" + i, g.screen);
+		g.screenGearRadius = 1; g.screenPanelOffset = new Vector3(0, 4, 2); g.ballBarrelOffset = new Vector3(0, 0, 1);
+		g.guns = new Transform[4]; g.deadGuns = new Transform[4];
+		for (int i = 0; i < 4; i++) {
+			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
+			g.guns[i] = At("Gun" + i, root, place).transform;
+			Obj("gun", g.guns[i]);
+			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
+			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
+		}
+		g.gunOnTexture = Inspector.Blank("GunOn"); g.gunOffTexture = Inspector.Blank("GunOff");
+		Set(dodge, "gunSupervisor", g);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

@@ -37,6 +37,16 @@ public class V2RoomsTests {
 		Frames(90);
 	}
 
+	// Asks the room's twelve facts one by one ("n") and answers each: none is left and none missed.
+	static void AnswerTheRoomsFacts() {
+		for (int i = 12; i > 0; i--) {
+			Assert.Equal(i, RFC.GetNumLeftInRoom());
+			Input.PressKey("n");
+			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
+		}
+		Assert.Equal(0, RFC.GetNumMissed());
+	}
+
 	// Runs Scratch forward (up arrow held) until the room changes, at most n frames.
 	static void RunForward(string room, int n) {
 		for (int i = 0; i < n && Application.loadedLevelName == room; i++) { Input.PressKey("up"); Engine.Frame(); }
@@ -100,12 +110,7 @@ public class V2RoomsTests {
 		Frames(1000);      // three roaches up, one a lift's run
 		Assert.Equal("V2_Digdug", Application.loadedLevelName);
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(Cockroach)).Length);
-		for (int i = 12; i > 0; i--) {
-			Assert.Equal(i, RFC.GetNumLeftInRoom());
-			Input.PressKey("n");
-			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
-		}
-		Assert.Equal(0, RFC.GetNumMissed());
+		AnswerTheRoomsFacts();
 		RunForward("V2_Digdug", 300);
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
@@ -124,14 +129,23 @@ public class V2RoomsTests {
 		}
 		Assert.Equal(1, seeded);
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
-		for (int i = 12; i > 0; i--) {
-			Assert.Equal(i, RFC.GetNumLeftInRoom());
-			Input.PressKey("n");
-			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
-		}
-		Assert.Equal(0, RFC.GetNumMissed());
+		AnswerTheRoomsFacts();
 		RunForward("V2_Stomach", 300);
 		Assert.Equal("V2_Dodgeball", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Dodgeball: standing on the lift raises Scratch to the guns, and a gun loads a ball for him; "n" asks the room's
+	// next fact; once all are tried, the trigger ahead leads to Tron.
+	[Fact]
+	public void DodgeballsLiftBringsOnTheGunsAndTheRoomLeadsToTron() {
+		Boot(G.GameWorldsEnum.DODGEBALL);
+		Frames(300);
+		Assert.Equal(8, GameObject.Find("Lift").transform.position.y, 3);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Ball)));
+		AnswerTheRoomsFacts();
+		RunForward("V2_Dodgeball", 300);
+		Assert.Equal("V2_Tron", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
