@@ -20,6 +20,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Digdug", V2Digdug);
 		Engine.RegisterScene("V2_Stomach", V2Stomach);
 		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
+		Engine.RegisterScene("V2_Tron", V2Tron);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -71,6 +72,7 @@ public static class Scenes {
 			go.AddComponent(typeof(MeshFilter)); go.AddComponent(typeof(MeshRenderer)); go.AddComponent(typeof(Rigidbody));
 			Script(go, "Ball");
 		});
+		Engine.RegisterPrefab("Prefabs/Items/TronBall", go => Script(go, "TronBall"));
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -480,6 +482,57 @@ public static class Scenes {
 		}
 		g.gunOnTexture = Inspector.Blank("GunOn"); g.gunOffTexture = Inspector.Blank("GunOff");
 		Set(dodge, "gunSupervisor", g);
+	}
+
+	// V2 Tron: the two floating platforms with their ball dispensers, bridges and the trooper's door, the lights, the
+	// octagonal arena; the transition's antennae (each a mount, Antenna, Middle, Top), its screen, wall and doors; the
+	// trigger ahead leads on once the room's facts are tried.
+	static void V2Tron() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component tron = Script(Obj("Tron", root), "Tron");
+		Set(tron, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(tron, "sceneRoot", root.gameObject);
+		Set(tron, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		NewTronSupervisorParams n = new NewTronSupervisorParams();
+		n.roomGraphics = new GameObject[] { Obj("RoomGraphics", root, typeof(MeshRenderer)) };
+		n.lightsOnDelay = 1; n.lightRampTime = 1; n.bridgeWithdrawTime = 1;
+		n.scratchPlatform = At("ScratchPlatform", root, new Vector3(0, 0, -15)).transform;
+		n.trooperPlatform = At("TrooperPlatform", root, new Vector3(0, 0, -35)).transform;
+		n.scratchPlatformRadius = n.trooperPlatformRadius = 5;
+		n.trooperSpawnPoint = At("TrooperSpawn", root, new Vector3(0, 0, -45)).transform;
+		n.scratchDispenserLoc = At("ScratchDispenser", n.scratchPlatform, new Vector3(4, 1, -15)).transform;
+		n.trooperDispenserLoc = At("TrooperDispenser", n.trooperPlatform, new Vector3(4, 1, -35)).transform;
+		n.scratchBridge = At("ScratchBridge", root, new Vector3(0, 0, -25)).transform;
+		n.trooperBridge = At("TrooperBridge", root, new Vector3(0, 0, -40)).transform;
+		n.scratchBridgeWithdraw = n.trooperBridgeWithdraw = 5;
+		GameObject doorGo = At("TrooperDoor", root, new Vector3(0, 0, -45));
+		n.trooperDoor = (Door)Script(doorGo, "Door");
+		DoorVariables piece = new DoorVariables();
+		piece.targetDoor = Obj("Panel", doorGo.transform);
+		piece.offset = new Vector3(0, 4, 0);
+		n.trooperDoor.doorPieces = new DoorVariables[] { piece };
+		n.gravity = -9.8f; n.ballAngSpeed = 180;
+		Set(tron, "newTron", n);
+		ArenaParams arena = new ArenaParams();
+		arena.centre = new Vector3(0, 0, -25); arena.radius = 30; arena.numSides = 8;
+		Set(tron, "arena", arena);
+		ScratchTronManagerParams sm = new ScratchTronManagerParams();
+		sm.platform = n.scratchPlatform; sm.platformRadius = 5; sm.fallHeight = 30;
+		Set(tron, "scratchManager", sm);
+		TransitionControllerParams t = new TransitionControllerParams();
+		foreach (string side in new string[] { "left", "right" }) {
+			GameObject mount = At(side + "AntennaMount", root, new Vector3(side == "left" ? -10 : 10, 0, 10));
+			Component antenna = Script(Obj("Antenna", mount.transform), "Antenna");
+			Set(antenna, "lift", 3f); Set(antenna, "extendTime", 1f);
+			Obj("Top", Obj("Middle", antenna.transform).transform);
+			typeof(TransitionControllerParams).GetField(side + "AntennaMount").SetValue(t, mount.transform);
+		}
+		t.screen = Obj("TransitionScreen", root, typeof(MeshRenderer)).transform;
+		t.movie = new MovieTexture();
+		t.movableWall = Obj("MovableWall", root).transform;
+		t.firstDoor = Obj("FirstDoor", root).transform;
+		t.secondDoor = Obj("SecondDoor", root).transform;
+		Set(tron, "trans", t);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

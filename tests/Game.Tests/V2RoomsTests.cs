@@ -148,4 +148,18 @@ public class V2RoomsTests {
 		Assert.Equal("V2_Tron", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Tron: the transition's antennae rise and its screen plays the movie; "n" asks the room's next fact; once all
+	// are tried, the trigger ahead leads to the Lab.
+	[Fact]
+	public void TronsAntennaeRaiseTheMovieAndTheRoomLeadsToTheLab() {
+		Boot(G.GameWorldsEnum.TRON);
+		Frames(300);
+		MovieTexture movie = GameObject.Find("TransitionScreen").renderer.material.mainTexture as MovieTexture;
+		Assert.True(movie != null && movie.isPlaying);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Tron", 300);
+		Assert.Equal("V2_Lab", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
