@@ -18,6 +18,10 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Cell", V2Cell);
 		Engine.RegisterScene("V2_Lobby", V2Lobby);
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
+		Engine.RegisterScene("V2_Digdug", V2Digdug);
+		Engine.RegisterScene("V2_Stomach", V2Stomach);
+		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
+		Engine.RegisterScene("V2_Tron", V2Tron);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -38,6 +42,38 @@ public static class Scenes {
 		});
 		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
+		// DigDug's roach, magnet (two rings) and power-up
+		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => Script(go, "Cockroach"));
+		Engine.RegisterPrefab("Prefabs/Items/Magnet", go => {
+			Script(go, "MagnetRotate");
+			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
+		});
+		Engine.RegisterPrefab("Prefabs/Items/PowerUpObject", go => Script(go, "PowerUp"));
+		// the Stomach's pod (three leaves), tentacle (four claws on its head), seed and chomper
+		Engine.RegisterPrefab("Prefabs/Items/Pod", go => {
+			Component pod = Script(go, "PodBehaviour");
+			foreach (string f in new string[] { "openTime", "closeTime", "chomperOpenTime", "releaseDelay", "catchReboundTime" }) Set(pod, f, 0.5f);
+			Transform joint = Obj("PodReferenceNew:Root_jnt", go.transform).transform;
+			for (int i = 1; i <= 3; i++) Obj("PodReferenceNew:leaf" + i + "_base_jnt", joint);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Tentacle", go => {
+			Component t = Script(go, "TentacleBehaviour");
+			Set(t, "lowerTime", 2f); Set(t, "clawOpenTime", 0.5f);
+			Transform head = Obj("head", go.transform).transform;
+			for (int i = 0; i < 4; i++) Obj("claw" + i, head);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Chomper", go => {
+			go.AddComponent(typeof(Animation));
+			Component c = Script(go, "ChomperBehaviour");
+			foreach (string f in new string[] { "idles", "flying", "walks" }) Set(c, f, new AnimationClip[] { Clip(f + "0"), Clip(f + "1") });
+			foreach (string f in new string[] { "attackAnim", "deathAnim", "menaceAnim", "hitAnim", "frozenAnim", "unfrozenAnim" }) Set(c, f, Clip(f));
+		});
+		// Dodgeball's ball, a mesh that the Ball script shapes
+		Engine.RegisterPrefab("Prefabs/Items/BallToDodge", go => {
+			go.AddComponent(typeof(MeshFilter)); go.AddComponent(typeof(MeshRenderer)); go.AddComponent(typeof(Rigidbody));
+			Script(go, "Ball");
+		});
+		Engine.RegisterPrefab("Prefabs/Items/TronBall", go => Script(go, "TronBall"));
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -454,6 +490,143 @@ public static class Scenes {
 			typeof(TrooperVisorParams).GetField(n).SetValue(tp, door);
 		}
 		Set(trooper, "trooperParams", tp);
+	}
+
+	// ---- The later V2 rooms ----
+
+	// An empty object at a place.
+	static GameObject At(string name, Transform parent, Vector3 position) {
+		GameObject go = Obj(name, parent);
+		go.transform.position = position;
+		return go;
+	}
+
+	// V2 DigDug: roaches come up one by one on the lift and wander the room's nav square (two triangles); four pillars
+	// with a magnet and a power-up at each corner; the trigger ahead leads on once the room's facts are tried.
+	static void V2Digdug() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component dig = Script(Obj("Dig", root), "Dig");
+		Set(dig, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(dig, "sceneRoot", root.gameObject);
+		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		CockroachSupervisorParams c = new CockroachSupervisorParams();
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 0, i < 2 ? -15 : 15));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		c.navKeeper = nav;
+		c.totalNumCockroaches = 12; c.numRoachesAtOnce = 3;
+		c.roomCentre = At("RoomCentre", root, new Vector3(0, 0, 8)).transform;
+		c.lift = At("Lift", root, new Vector3(0, 0, 12)).transform;
+		c.liftDescent = 3; c.liftTravelTime = 1; c.liftDelay = 1; c.liftPause = 2;
+		c.spawnPoints = new Transform[0];
+		Set(dig, "cockroach", c);
+		PowerUpSupervisorParams pu = new PowerUpSupervisorParams();
+		pu.pillars = new Transform[4]; pu.magnetLocators = new Transform[4];
+		for (int i = 0; i < 4; i++) {
+			Vector3 corner = new Vector3(i % 3 == 0 ? -10 : 10, 0, i < 2 ? -2 : 18);
+			pu.pillars[i] = At("Pillar" + i, root, corner).transform;
+			pu.magnetLocators[i] = At("MagnetLocator" + i, root, corner + Vector3.up * 8).transform;
+		}
+		Set(dig, "powerUp", pu);
+	}
+
+	// V2 Stomach: six pods in a ring on the round platform that tentacles seed, the lift beside the path and its
+	// trigger; the trigger ahead leads on once the room's facts are tried.
+	static void V2Stomach() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component st = Script(Obj("Stomach", root), "Stomach");
+		Set(st, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(st, "sceneRoot", root.gameObject);
+		Set(st, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		Set(st, "liftTriggerGO", Box("LiftTrigger", root, new Vector3(-15, 0, 0), new Vector3(4, 40, 4)));
+		Set(st, "liftGO", At("Lift", root, new Vector3(-15, 0, 0)));
+		Set(st, "liftLocator1GO", At("LiftTop", root, new Vector3(-15, 10, 0)));
+		StomachSupervisorParams p = new StomachSupervisorParams();
+		p.podLocHolder = Obj("PodLocations", root).transform;
+		for (int i = 0; i < 6; i++) At("PodLocation" + i, p.podLocHolder, Quaternion.Euler(0, i * 60, 0) * Vector3.forward * 12);
+		p.platformCentreMark = At("PlatformCentre", root, Vector3.zero).transform;
+		p.platformRadius = 25; p.landingRadius = 10; p.minPodSeparation = 13; p.tentOriginHeight = 15; p.dropHeight = 4; p.dropTime = 1;
+		Set(st, "stomach", p);
+	}
+
+	// V2 Dodgeball: Scratch starts on the lift; four guns round the room (each a barrel and three lights, and its
+	// wrecked twin) and the turning screen with its gears at the centre; the trigger ahead leads on once the room's
+	// facts are tried.
+	static void V2Dodgeball() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component dodge = Script(Obj("Dodge", root), "Dodge");
+		Set(dodge, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(dodge, "sceneRoot", root.gameObject);
+		Set(dodge, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		LiftControllerParams lift = new LiftControllerParams();
+		lift.lift = Obj("Lift", root).transform;
+		Set(dodge, "lift", lift);
+		GunSupervisorParams g = new GunSupervisorParams();
+		g.screen = At("Screen", root, new Vector3(0, 0, 10)).transform;
+		for (int i = 0; i < 4; i++) Obj("Gear" + i, g.screen);
+		g.screenGearRadius = 1; g.screenPanelOffset = new Vector3(0, 4, 2); g.ballBarrelOffset = new Vector3(0, 0, 1);
+		g.guns = new Transform[4]; g.deadGuns = new Transform[4];
+		for (int i = 0; i < 4; i++) {
+			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
+			g.guns[i] = At("Gun" + i, root, place).transform;
+			Obj("gun", g.guns[i]);
+			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
+			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
+		}
+		g.gunOnTexture = Inspector.Blank("GunOn"); g.gunOffTexture = Inspector.Blank("GunOff");
+		Set(dodge, "gunSupervisor", g);
+	}
+
+	// V2 Tron: the two floating platforms with their ball dispensers, bridges and the trooper's door, the lights, the
+	// octagonal arena; the transition's antennae (each a mount, Antenna, Middle, Top), its screen, wall and doors; the
+	// trigger ahead leads on once the room's facts are tried.
+	static void V2Tron() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component tron = Script(Obj("Tron", root), "Tron");
+		Set(tron, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(tron, "sceneRoot", root.gameObject);
+		Set(tron, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		NewTronSupervisorParams n = new NewTronSupervisorParams();
+		n.roomGraphics = new GameObject[] { Obj("RoomGraphics", root, typeof(MeshRenderer)) };
+		n.lightsOnDelay = 1; n.lightRampTime = 1; n.bridgeWithdrawTime = 1;
+		n.scratchPlatform = At("ScratchPlatform", root, new Vector3(0, 0, -15)).transform;
+		n.trooperPlatform = At("TrooperPlatform", root, new Vector3(0, 0, -35)).transform;
+		n.scratchPlatformRadius = n.trooperPlatformRadius = 5;
+		n.trooperSpawnPoint = At("TrooperSpawn", root, new Vector3(0, 0, -45)).transform;
+		n.scratchDispenserLoc = At("ScratchDispenser", n.scratchPlatform, new Vector3(4, 1, -15)).transform;
+		n.trooperDispenserLoc = At("TrooperDispenser", n.trooperPlatform, new Vector3(4, 1, -35)).transform;
+		n.scratchBridge = At("ScratchBridge", root, new Vector3(0, 0, -25)).transform;
+		n.trooperBridge = At("TrooperBridge", root, new Vector3(0, 0, -40)).transform;
+		n.scratchBridgeWithdraw = n.trooperBridgeWithdraw = 5;
+		GameObject doorGo = At("TrooperDoor", root, new Vector3(0, 0, -45));
+		n.trooperDoor = (Door)Script(doorGo, "Door");
+		DoorVariables piece = new DoorVariables();
+		piece.targetDoor = Obj("Panel", doorGo.transform);
+		piece.offset = new Vector3(0, 4, 0);
+		n.trooperDoor.doorPieces = new DoorVariables[] { piece };
+		n.gravity = -9.8f; n.ballAngSpeed = 180;
+		Set(tron, "newTron", n);
+		ArenaParams arena = new ArenaParams();
+		arena.centre = new Vector3(0, 0, -25); arena.radius = 30; arena.numSides = 8;
+		Set(tron, "arena", arena);
+		ScratchTronManagerParams sm = new ScratchTronManagerParams();
+		sm.platform = n.scratchPlatform; sm.platformRadius = 5; sm.fallHeight = 30;
+		Set(tron, "scratchManager", sm);
+		TransitionControllerParams t = new TransitionControllerParams();
+		foreach (string side in new string[] { "left", "right" }) {
+			GameObject mount = At(side + "AntennaMount", root, new Vector3(side == "left" ? -10 : 10, 0, 10));
+			Component antenna = Script(Obj("Antenna", mount.transform), "Antenna");
+			Set(antenna, "lift", 3f); Set(antenna, "extendTime", 1f);
+			Obj("Top", Obj("Middle", antenna.transform).transform);
+			typeof(TransitionControllerParams).GetField(side + "AntennaMount").SetValue(t, mount.transform);
+		}
+		t.screen = Obj("TransitionScreen", root, typeof(MeshRenderer)).transform;
+		t.movie = new MovieTexture();
+		t.movableWall = Obj("MovableWall", root).transform;
+		t.firstDoor = Obj("FirstDoor", root).transform;
+		t.secondDoor = Obj("SecondDoor", root).transform;
+		Set(tron, "trans", t);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

@@ -37,6 +37,16 @@ public class V2RoomsTests {
 		Frames(90);
 	}
 
+	// Asks the room's twelve facts one by one ("n") and answers each: none is left and none missed.
+	static void AnswerTheRoomsFacts() {
+		for (int i = 12; i > 0; i--) {
+			Assert.Equal(i, RFC.GetNumLeftInRoom());
+			Input.PressKey("n");
+			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
+		}
+		Assert.Equal(0, RFC.GetNumMissed());
+	}
+
 	// Runs Scratch forward (up arrow held) until the room changes, at most n frames.
 	static void RunForward(string room, int n) {
 		for (int i = 0; i < n && Application.loadedLevelName == room; i++) { Input.PressKey("up"); Engine.Frame(); }
@@ -89,6 +99,67 @@ public class V2RoomsTests {
 		AnswerTheCard(WaitFor("SplitCard(Clone)", 30));
 		Assert.Equal(11, RFC.GetNumLeftInRoom());
 		Assert.Equal(0, RFC.GetNumMissed());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// DigDug: roaches ride up the lift and wander; "n" asks the room's next fact; once all are tried, the trigger
+	// ahead leads to the Stomach.
+	[Fact]
+	public void DigdugAsksItsFactsAndThenLeadsToTheStomach() {
+		Boot(G.GameWorldsEnum.DIGDUG);
+		Frames(1000);      // three roaches up, one a lift's run
+		Assert.Equal("V2_Digdug", Application.loadedLevelName);
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(Cockroach)).Length);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Digdug", 300);
+		Assert.Equal("V2_Stomach", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Stomach: tentacles plant seeds in the pods; "n" asks the room's next fact; once all are tried, the trigger
+	// ahead leads to Dodgeball.
+	[Fact]
+	public void StomachAsksItsFactsAndThenLeadsToDodgeball() {
+		Boot(G.GameWorldsEnum.STOMACH);
+		int seeded = 0;      // a tentacle has lowered a seed into a pod
+		for (int i = 0; i < 1000 && seeded == 0; i++) {
+			Engine.Frame();
+			seeded = 0;
+			foreach (PodBehaviour pod in UnityEngine.Object.FindObjectsOfType(typeof(PodBehaviour))) if (pod.mailbox != null && pod.mailbox.state == "Incubating") seeded++;
+		}
+		Assert.Equal(1, seeded);
+		Assert.Equal("V2_Stomach", Application.loadedLevelName);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Stomach", 300);
+		Assert.Equal("V2_Dodgeball", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Dodgeball: standing on the lift raises Scratch to the guns, and a gun loads a ball for him; "n" asks the room's
+	// next fact; once all are tried, the trigger ahead leads to Tron.
+	[Fact]
+	public void DodgeballsLiftBringsOnTheGunsAndTheRoomLeadsToTron() {
+		Boot(G.GameWorldsEnum.DODGEBALL);
+		Frames(300);
+		Assert.Equal(8, GameObject.Find("Lift").transform.position.y, 3);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Ball)));
+		AnswerTheRoomsFacts();
+		RunForward("V2_Dodgeball", 300);
+		Assert.Equal("V2_Tron", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Tron: the transition's antennae rise and its screen plays the movie; "n" asks the room's next fact; once all
+	// are tried, the trigger ahead leads to the Lab.
+	[Fact]
+	public void TronsAntennaeRaiseTheMovieAndTheRoomLeadsToTheLab() {
+		Boot(G.GameWorldsEnum.TRON);
+		Frames(300);
+		MovieTexture movie = GameObject.Find("TransitionScreen").renderer.material.mainTexture as MovieTexture;
+		Assert.True(movie != null && movie.isPlaying);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Tron", 300);
+		Assert.Equal("V2_Lab", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
