@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine: legacy animation that records what plays and moves nothing.
+// Plain stand-in for the Unity engine: legacy animation that records what plays, and for how long, and moves nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -18,10 +18,12 @@ namespace UnityEngine {
 		public float normalizedTime { get { return time / length; } }
 	}
 
-	// Every state that a script asks for exists; the one last played is "playing" until Stop.
+	// Every state that a script asks for exists; the one last played is "playing" until Stop, or, when it does not
+	// loop (its own wrap mode, else the component's), until its length has passed.
 	public sealed class Animation : Behaviour {
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		string playing;
+		float startTime;
 		public WrapMode wrapMode;
 
 		internal override void Reset() { states = new Dictionary<string, AnimationState>(); }
@@ -33,12 +35,19 @@ namespace UnityEngine {
 				return s;
 			}
 		}
-		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing == name; }
-		public bool Play(string animation) { playing = animation; return true; }
-		public void CrossFade(string animation) { playing = animation; }
-		public void Blend(string animation) { playing = animation; }
-		public void Blend(string animation, float targetWeight) { playing = animation; }
+		bool Running() {
+			if (playing == null) return false;
+			AnimationState s = this[playing];
+			WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+			return mode == WrapMode.Loop || mode == WrapMode.PingPong || Time.time - startTime < s.length;
+		}
+		void Start(string animation) { playing = animation; startTime = Time.time; }
+		public bool isPlaying { get { return Running(); } }
+		public bool IsPlaying(string name) { return playing == name && Running(); }
+		public bool Play(string animation) { Start(animation); return true; }
+		public void CrossFade(string animation) { Start(animation); }
+		public void Blend(string animation) { Start(animation); }
+		public void Blend(string animation, float targetWeight) { Start(animation); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
 	}
