@@ -286,7 +286,8 @@ public static class Scenes {
 	// Classic Dungeon baskets 1-4: GB_Dungeon_script (with BattleControl_script, AnswerInput_script and the dungeon sounds) and
 	// what it, Key_Dungeon_script, Door_Dungeon_script and the two ogres look up. Scratch as in the Cell; the battle
 	// card under BattleCardRoot; TriggerTest_Dungeon_script knows the trigger volumes by their names; the key is picked
-	// up through KeyCollision_Dungeon_script. No TorchLocator: PlaceTorchLights_Dungeon_script places no torch.
+	// up through KeyCollision_Dungeon_script; Goo is what the ogre shoots. No TorchLocator: PlaceTorchLights_Dungeon_script
+	// places no torch.
 	static readonly string[] dungeonTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
 		"Trigger_Checkpoint", "Trigger_Growl", "Trigger_Elevator", "Trigger_FirstFall" };
 	static readonly string[] dungeonPlaces = { "ScratchStartLocation", "KeyStartLocation1", "KeyStartLocation2",
@@ -333,6 +334,7 @@ public static class Scenes {
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
 		Ogre(root, "OgreWrapper", "OgreAI_Dungeon_script");
+		Script(Obj("Goo", root), "Goo_script");
 		Ogre(root, "OgreBasketWrapper", "OgreAI_Basket_Dungeon_script");
 		// The bundles that BattleControl_script copies from GB_Dungeon_script's pickupBundleTemplate: the card, the
 		// energy ball it turns into, the snail that ball hatches and the number shown over it.

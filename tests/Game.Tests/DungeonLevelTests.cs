@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,32 @@ public class DungeonLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	static void FramesUntil(Func<bool> done) {
+		for (int f = 0; f < 3000 && !done(); f++) Program.Frames(1);
+	}
+
+	// The player types a number, a digit a frame.
+	static void Type(int number) {
+		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+	}
+
+	// With the room's key Scratch walks in, throws every bundle and answers the card: its door opens on the ogre.
+	static void OpenRoom(string trigger) {
+		Enter("KeyWrapper");
+		Enter(trigger);
+		ThrowEveryBundle();
+		Type(AnswerInput_script.targetNumber);
+	}
+
+	// Each of the ogre's facts is answered right as soon as it is asked, until the ogre leaves its key.
+	static void AnswerTheOgre() {
+		for (int f = 0; f < 3000 && !Key_Dungeon_script.keyWrapper.active; f++) {
+			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
+				Type(AnswerInput_script.targetNumber);
+			Program.Frames(1);
+		}
+	}
+
 	// Scratch bumps into each snail as it hatches from its card's ball (his controller's hit), throws (f) what he
 	// holds, and the ball hits Room A's door (its collision), until every bundle is thrown.
 	static void ThrowEveryBundle() {
@@ -71,7 +98,7 @@ public class DungeonLevelTests {
 				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
 				if (bundle.mode == 15) {
 					Collision door = new Collision();
-					door.collider = GameObject.Find("Mdoor0_c_").collider;
+					door.collider = GameObject.Find("Mdoor" + 2 * BattleControl_script.battleRoomIdx + "_c_").collider;
 					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
 				}
 			}
@@ -102,6 +129,48 @@ public class DungeonLevelTests {
 		Program.Frames(330);
 		Assert.Equal(Door_Dungeon_script.doorStatusEnum.OPENED, Door_Dungeon_script.doorStatus);
 		Assert.Equal(8f, GameObject.Find("Mdoor0_c_").transform.position.y);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The ogre asks its facts against the countdown; this timeser was skipped to, so the first is the card's 2 x 4. A
+	// right answer takes a third off the boss bar; when the next fact's countdown runs out it counts wrong: the run of
+	// right answers starts over, and the ogre's goo hits Scratch for a tenth of his health.
+	[Fact]
+	public void TheOgreAsksItsFactsAgainstTheCountdownAndShootsWhenItRunsOut() {
+		ToDungeon1();
+		OpenRoom("Trigger_RoomA");
+		FramesUntil(() => ScoreControl_script.factInProgress);
+		Assert.Equal(8, AnswerInput_script.targetNumber);
+		Type(8); Program.Frames(2);
+		Assert.Equal(2 / 3.0, GameHUD_Boss.percentageRight, 5);
+		FramesUntil(() => AnswerInput_script.mode == 0);
+		FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER);
+		Assert.True(GameHUD_Boss.percentageWrong <= 0);
+		Assert.Equal(1f, GameHUD_Boss.percentageRight);
+		Assert.Equal(0.9, GameHUD_Health.percentageHealth, 5);
+		Program.Frames(30);
+		Assert.True(WalkScratch_script.blasted);
+		Assert.True(ScoreControl_script.battleInProgress);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Three right answers win: the ogre dies, shrinks away and leaves where it stood the key to Room B; Scratch picks
+	// it up (the key's trigger) and Room B's card asks 2 x 10.
+	[Fact]
+	public void ThreeRightAnswersKillTheOgreWhoseKeyOpensRoomB() {
+		ToDungeon1();
+		OpenRoom("Trigger_RoomA");
+		AnswerTheOgre();
+		Assert.False(OgreAI_Dungeon_script.ogreWrapper.active);
+		Assert.False(ScoreControl_script.battleInProgress);
+		Assert.Equal(1, Key_Dungeon_script.battleLocationIdx);
+		Assert.Equal(OgreAI_Dungeon_script.ogreWrapper.transform.position, Key_Dungeon_script.startPosition);
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomB");
+		Assert.False(Key_Dungeon_script.keyWrapper.active);
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Assert.Equal(10, BattleControl_script.miniBossTimesee);
+		Assert.Equal(2, BattleControl_script.miniBossTimeser);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
