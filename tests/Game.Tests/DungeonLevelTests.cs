@@ -173,4 +173,32 @@ public class DungeonLevelTests {
 		Assert.Equal(2, BattleControl_script.miniBossTimeser);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Rooms B and C go as Room A; Room D's key wakes the basket ogre at once (nine facts), and its key raises the
+	// checkpoint screen, which loads GetBasketName's basket. GB.updateFile is never set, so the saved checkpoint stays 1
+	// and that basket is Dungeon1 again.
+	[Fact]
+	public void TheBasketOgresKeyReachesTheCheckpointWhichLoadsTheNextBasket() {
+		ToDungeon1();
+		StringWriter log = new StringWriter();
+		Engine.Log = log;
+		foreach (string room in new string[] { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC" }) {
+			OpenRoom(room);
+			AnswerTheOgre();
+		}
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomD");
+		Assert.True(OgreAI_Basket_Dungeon_script.ogreWrapper.active);
+		AnswerTheOgre();
+		Assert.Equal(4, Key_Dungeon_script.battleLocationIdx);
+		Enter("KeyWrapper");
+		Program.Frames(60);
+		Assert.True(TAWindowBase.isActiveCheckpoint);
+		Assert.Contains(Engine.Drawn, d => d.text == "CHECKPOINT REACHED");
+		Program.Frames(180);
+		Assert.False(TAWindowBase.isActiveCheckpoint);
+		Assert.Contains("[level] Dungeon1", log.ToString());
+		Assert.Equal(0, Key_Dungeon_script.battleLocationIdx);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
