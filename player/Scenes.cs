@@ -22,6 +22,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Stomach", V2Stomach);
 		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
 		Engine.RegisterScene("V2_Tron", V2Tron);
+		Engine.RegisterScene("V2_Lab", V2Lab);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -81,6 +82,9 @@ public static class Scenes {
 			Transform center = Obj("Center", go.transform).transform;
 			foreach (string n in new string[] { "Top", "Bottom", "Left", "Right" }) Obj(n, center, typeof(MeshRenderer));
 		});
+		// the Lab's crate (which fades when hit) and the canister it leaves
+		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); });
+		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
 	}
 
 	static AnimationClip Clip(string name) {
@@ -627,6 +631,49 @@ public static class Scenes {
 		t.firstDoor = Obj("FirstDoor", root).transform;
 		t.secondDoor = Obj("SecondDoor", root).transform;
 		Set(tron, "trans", t);
+	}
+
+	// ---- The last V2 rooms: Lab, Recycler, SpacePort ----
+
+	// V2 Lab: the lift ahead raises Scratch to the first floor and the glass doors open; five crates fall on the
+	// waypoint graph's spawn points (five spawns linked to the energy meter); the trigger ahead leads on once the
+	// room's facts are tried.
+	static void V2Lab() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component lab = Script(Obj("Lab", root), "Lab");
+		Set(lab, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(lab, "sceneRoot", root.gameObject);
+		Set(lab, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		LabLiftParams lift = new LabLiftParams();
+		lift.lift = At("Lift", root, new Vector3(0, 0, 8)).transform;
+		lift.groundFloorMarker = At("GroundFloor", root, new Vector3(0, 0, 8)).transform;
+		lift.firstFloorMarker = At("FirstFloor", root, new Vector3(0, 5, 8)).transform;
+		lift.raiseTime = 1; lift.triggerDistance = 2;
+		Set(lab, "liftParams", lift);
+		LabSupervisorParams p = new LabSupervisorParams();
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 5, i < 2 ? 0 : 30));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		p.navKeeper = nav;
+		p.waypointParent = Obj("Waypoints", root).transform;
+		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 5, 28)), "GraphNode");
+		meter.energyMeter = true;
+		GameObject[] spawns = new GameObject[5];
+		for (int i = 0; i < 5; i++) {
+			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 5, 20)), "GraphNode");
+			n.crateSpawnPoint = true;
+			n.linkedNodes = new GameObject[] { meter.gameObject };
+		}
+		meter.linkedNodes = spawns;
+		p.floorPadParent = Obj("FloorPads", root).transform;
+		Script(p.floorPadParent.gameObject, "FloorPadKeeper");
+		p.crateEdgeLength = 1;
+		p.glassDoors = new Transform[] { At("GlassDoorLeft", root, new Vector3(-2, 5, 14)).transform, At("GlassDoorRight", root, new Vector3(2, 5, 14)).transform };
+		p.doorOpenTime = 1; p.doorOpenHeight = 4;
+		p.botStartPos = At("BotStart", root, new Vector3(0, 5, 25)).transform;
+		p.questionTime = 5;
+		Set(lab, "lab", p);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

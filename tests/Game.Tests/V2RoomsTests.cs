@@ -162,4 +162,23 @@ public class V2RoomsTests {
 		Assert.Equal("V2_Lab", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Lab: running up to the lift raises Scratch to the first floor and opens the glass doors; five crates are
+	// spawned; "n" asks the room's next fact; once all are tried, the trigger ahead leads to the Recycler.
+	[Fact]
+	public void TheLabsLiftOpensTheDoorsAndTheRoomLeadsToTheRecycler() {
+		Boot(G.GameWorldsEnum.LAB);
+		Frames(10);
+		Assert.Equal("V2_Lab", Application.loadedLevelName);
+		Transform lift = GameObject.Find("Lift").transform;
+		for (int i = 0; i < 200 && lift.position.y == 0; i++) { Input.PressKey("up"); Engine.Frame(); }
+		Frames(150);
+		Assert.Equal(5, lift.position.y, 3);
+		Assert.InRange(GameObject.Find("GlassDoorLeft").transform.position.y, 9f, 9.1f);      // up by 4 (and a frame's more)
+		Assert.Equal(5, GameObject.FindObjectsOfType(typeof(DisinteCrate)).Length);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Lab", 300);
+		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
