@@ -23,6 +23,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
 		Engine.RegisterScene("V2_Tron", V2Tron);
 		Engine.RegisterScene("V2_Lab", V2Lab);
+		Engine.RegisterScene("V2_Recycler", V2Recycler);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -85,6 +86,8 @@ public static class Scenes {
 		// the Lab's crate (which fades when hit) and the canister it leaves
 		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); });
 		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
+		// the Recycler's enter prompt
+		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
 	}
 
 	static AnimationClip Clip(string name) {
@@ -674,6 +677,35 @@ public static class Scenes {
 		p.botStartPos = At("BotStart", root, new Vector3(0, 5, 25)).transform;
 		p.questionTime = 5;
 		Set(lab, "lab", p);
+	}
+
+	// V2 Recycler: two gates ahead of Scratch, each a sliding top and bottom, a screen and a picture that plays a
+	// movie and faces him, and its trigger; the first is ready (flashes, slides open), the second off (its picture
+	// takes him in).
+	static void V2Recycler() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component rec = Script(Obj("Recycler", root), "Recycler");
+		Set(rec, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(rec, "sceneRoot", root.gameObject);
+		RecyclerSupervisorParams p = new RecyclerSupervisorParams();
+		p.gates = new Transform[2]; p.gateTriggers = new GateTrigger[2];
+		p.gateStates = new GateStates[] { GateStates.ready, GateStates.off };
+		for (int i = 0; i < 2; i++) {
+			p.gates[i] = At("Gate" + i, root, new Vector3(0, 0, 10 + 10 * i)).transform;
+			At("top", p.gates[i], p.gates[i].position + Vector3.up * 4).AddComponent(typeof(MeshRenderer));
+			At("bottom", p.gates[i], p.gates[i].position).AddComponent(typeof(MeshRenderer));
+			Obj("screen", p.gates[i]);
+			GameObject picture = At("picture", p.gates[i], p.gates[i].position + Vector3.up * 2);
+			picture.transform.rotation = Quaternion.FromToRotation(Vector3.up, -Vector3.forward);
+			picture.AddComponent(typeof(MeshRenderer)).renderer.material.mainTexture = new MovieTexture();
+			Script(picture, "VideoScreen");
+			p.gateTriggers[i] = (GateTrigger)Script(At("GateTrigger" + i, root, p.gates[i].position), "GateTrigger");
+			p.gateTriggers[i].gateID = i;
+		}
+		p.gateBlue = Inspector.Blank("GateBlue"); p.gateRed = Inspector.Blank("GateRed"); p.gateOff = Inspector.Blank("GateOff");
+		p.flashTime = 0.5f; p.topRaiseDist = p.bottomLowerDist = 3; p.openTime = 1; p.openEase = 0.5f;
+		p.screenDist = 3; p.camAlignTime = 1; p.vortexOpenTime = 1; p.suckInTime = 1; p.suckRot = 180;
+		Set(rec, "recycler", p);
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

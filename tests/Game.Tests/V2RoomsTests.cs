@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -179,6 +181,36 @@ public class V2RoomsTests {
 		AnswerTheRoomsFacts();
 		RunForward("V2_Lab", 300);
 		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Recycler: walking through the ready gate slides it open; at the off gate, facing its picture, "f" takes
+	// Scratch in: the camera lines up on the picture, the vortex opens and he is drawn into it.
+	[Fact]
+	public void TheRecyclersPictureTakesScratchIn() {
+		Boot(G.GameWorldsEnum.RECYCLER);
+		Frames(10);
+		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Component room = GameObject.Find("Recycler").GetComponent("Recycler");
+		RecyclerSupervisor sup = (RecyclerSupervisor)room.GetType().GetField("rSuper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(room);
+		GameObject.Find("GateTrigger0").SendMessage("OnTriggerEnter");
+		Frames(90);
+		Assert.Equal(7, GameObject.Find("Gate0/top").transform.position.y, 3);      // raised 3
+		GameObject.Find("GateTrigger0").SendMessage("OnTriggerExit");
+		GameObject.Find("GateTrigger1").SendMessage("OnTriggerEnter");
+		Frames(3);
+		Assert.True(GameObject.Find("EnterButton(Clone)").renderer.enabled);
+		Input.PressKey("f");
+		List<string> states = new List<string> { sup.mailbox.state };
+		for (int i = 0; i < 300 && states.Count < 5; i++) {
+			Engine.Frame();
+			if (sup.mailbox.state != states[states.Count - 1]) states.Add(sup.mailbox.state);
+		}
+		Assert.Equal(new[] { "HandlingGates", "AligningCamera", "OpeningVortex", "SuckingScratchIn", "Transporting" }, states);
+		Assert.NotNull(GameObject.Find("Vortex(Clone)"));
+		Transform scratch = G.player.GetTransform();
+		Assert.Equal(0, Vector3.Distance(scratch.position, GameObject.Find("Gate1/picture").transform.position), 1);
+		Assert.Equal(0, scratch.localScale.x, 1);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
