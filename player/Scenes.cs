@@ -24,6 +24,7 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Tron", V2Tron);
 		Engine.RegisterScene("V2_Lab", V2Lab);
 		Engine.RegisterScene("V2_Recycler", V2Recycler);
+		Engine.RegisterScene("V2_Endgame", V2Endgame);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -392,6 +393,7 @@ public static class Scenes {
 		FontMgr(boot);
 		Script(boot, "Exc_Ctl_CameraControl");
 		Script(boot, "SoundAssets_Common_script");
+		((Behaviour)boot.AddComponent(typeof(Skybox))).enabled = false;      // the SpacePort turns it on
 		// Scratch, whom G creates on its first frame and keeps: his controller and sounds, his model with its animations.
 		GameObject wrapper = Obj("ScratchWrapper", null, typeof(CharacterController));
 		wrapper.tag = "ScratchCharacterController";
@@ -706,6 +708,35 @@ public static class Scenes {
 		p.flashTime = 0.5f; p.topRaiseDist = p.bottomLowerDist = 3; p.openTime = 1; p.openEase = 0.5f;
 		p.screenDist = 3; p.camAlignTime = 1; p.vortexOpenTime = 1; p.suckInTime = 1; p.suckRot = 180;
 		Set(rec, "recycler", p);
+	}
+
+	// V2 Endgame (SpacePort): the ship ahead with its hatch, legs, lift engines and thrusters, the camera markers of
+	// the take-off cinematic and the flight path.
+	static void V2Endgame() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component port = Script(Obj("SpacePort", root), "SpacePort");
+		Set(port, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(port, "sceneRoot", root.gameObject);
+		PortSupervisorParams p = new PortSupervisorParams();
+		p.ship = At("Ship", root, new Vector3(0, 0, 14)).transform;
+		p.hatchMarker = At("Hatch", p.ship, new Vector3(0, 0, 10)).transform;
+		p.hatchDetectRadius = 2; p.hatchDescent = 2; p.hatchDescentTime = 1;
+		foreach (string leg in new string[] { "Landing1", "Landing2" }) Obj(leg, p.ship);
+		foreach (string e in new string[] { "LeftLiftEngine", "RightLiftEngine", "LeftThruster", "RightThruster" }) {
+			GameObject engine = Obj(e, p.ship, typeof(ParticleEmitter));
+			Script(engine, "EngineEffect");
+			typeof(PortSupervisorParams).GetField("ship" + e).SetValue(p, engine);
+		}
+		p.camWithdrawMarker = At("CamWithdraw", root, new Vector3(0, 10, -10)).transform;
+		p.enginePanPosMarker = At("EnginePan", root, new Vector3(15, 3, 14)).transform;
+		p.sunsetCamMarker = At("SunsetCam", root, new Vector3(-50, 20, -30)).transform;
+		p.timesSymbolMarker = At("TimesSymbol", root, new Vector3(-200, 60, 14)).transform;
+		p.camWithdrawTime = p.engineDelay = p.leftEngineViewTime = p.enginePanTime = p.rightEngineViewTime = 1;
+		p.afterburnDelay = p.afterburnRampTime = p.hoverTime = p.legRaiseTime = p.sunsetViewTime = p.timesViewTime = p.timesZoomTime = 1;
+		p.enginePanPullBack = 5; p.shipJudder = 0.05f; p.takeOffTime = 2; p.finalFlightTime = 5;
+		p.legRaiseVec = new Vector3(0.5f, 1, 0);
+		Set(port, "spacePort", p);
+		Set(port, "flightPath", new Vector3[] { new Vector3(0, 20, 14), new Vector3(-20, 25, 14), new Vector3(-60, 30, 14), new Vector3(-120, 40, 14), new Vector3(-200, 50, 14) });
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

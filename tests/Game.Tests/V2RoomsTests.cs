@@ -213,4 +213,31 @@ public class V2RoomsTests {
 		Assert.Equal(0, scratch.localScale.x, 1);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// SpacePort: at the hatch Scratch goes down into the ship, which takes off through its states while the camera
+	// withdraws, pans the engines and ends zoomed on the times symbol.
+	[Fact]
+	public void TheSpacePortsShipTakesScratchAway() {
+		Boot(G.GameWorldsEnum.ENDGAME);
+		Frames(10);
+		Assert.Equal("V2_Endgame", Application.loadedLevelName);
+		Component port = GameObject.Find("SpacePort").GetComponent("SpacePort");
+		PortSupervisor sup = (PortSupervisor)port.GetType().GetField("pSuper").GetValue(port);
+		Transform scratch = G.player.GetTransform();
+		List<string> states = new List<string> { sup.mailbox.state };
+		float boardedAt = 0, descent = 0;
+		for (int i = 0; i < 900; i++) {
+			if (states.Count == 1) Input.PressKey("up");
+			Engine.Frame();
+			if (sup.mailbox.state == states[states.Count - 1]) continue;
+			states.Add(sup.mailbox.state);
+			if (states.Count == 2) boardedAt = scratch.position.y;
+			if (states.Count == 3) descent = boardedAt - scratch.position.y;
+		}
+		Assert.Equal(new[] { "Waiting", "Boarding", "Preparing", "Igniting", "Afterburn", "TakingOff", "Hovering", "LegRaising", "Away" }, states);
+		Assert.InRange(descent, 2f, 2.1f);      // the hatch's depth (and a frame's more)
+		Assert.True(GameObject.Find("Ship").transform.position.x < -50);
+		Assert.Equal(0, Vector3.Distance(Camera.main.transform.position, GameObject.Find("TimesSymbol").transform.position), 3);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

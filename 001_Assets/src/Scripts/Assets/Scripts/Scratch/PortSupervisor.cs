@@ -100,7 +100,7 @@ public class PortSupervisor : MessageExchanger
 			
 		}
 		Transform scratch = G.player.GetTransform();
-		scratchOrigin = scratch.position;
+		if (state.entering) scratchOrigin = scratch.position;
 		scratch.position = Vector3.Lerp(scratchOrigin, scratchOrigin - (Vector3.up * p.hatchDescent), state.progress);
 		
 		if (!state.withinTime) 
