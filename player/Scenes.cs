@@ -22,6 +22,9 @@ public static class Scenes {
 		Engine.RegisterScene("V2_Stomach", V2Stomach);
 		Engine.RegisterScene("V2_Dodgeball", V2Dodgeball);
 		Engine.RegisterScene("V2_Tron", V2Tron);
+		Engine.RegisterScene("V2_Lab", V2Lab);
+		Engine.RegisterScene("V2_Recycler", V2Recycler);
+		Engine.RegisterScene("V2_Endgame", V2Endgame);
 		// What the V2 rooms instantiate: the Lobby's helper with its animations, the fact card and the brain waves
 		// under it, a Whack goober, the TrooperRoom's reticle.
 		Engine.RegisterPrefab("Prefabs/Items/Helper", go => {
@@ -81,6 +84,11 @@ public static class Scenes {
 			Transform center = Obj("Center", go.transform).transform;
 			foreach (string n in new string[] { "Top", "Bottom", "Left", "Right" }) Obj(n, center, typeof(MeshRenderer));
 		});
+		// the Lab's crate (which fades when hit) and the canister it leaves
+		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); });
+		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
+		// the Recycler's enter prompt
+		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
 	}
 
 	static AnimationClip Clip(string name) {
@@ -387,6 +395,7 @@ public static class Scenes {
 		FontMgr(boot);
 		Script(boot, "Exc_Ctl_CameraControl");
 		Script(boot, "SoundAssets_Common_script");
+		((Behaviour)boot.AddComponent(typeof(Skybox))).enabled = false;      // the SpacePort turns it on
 		// Scratch, whom G creates on its first frame and keeps: his controller and sounds, his model with its animations.
 		GameObject wrapper = Obj("ScratchWrapper", null, typeof(CharacterController));
 		wrapper.tag = "ScratchCharacterController";
@@ -629,6 +638,107 @@ public static class Scenes {
 		t.firstDoor = Obj("FirstDoor", root).transform;
 		t.secondDoor = Obj("SecondDoor", root).transform;
 		Set(tron, "trans", t);
+	}
+
+	// ---- The last V2 rooms: Lab, Recycler, SpacePort ----
+
+	// V2 Lab: the lift ahead raises Scratch to the first floor and the glass doors open; five crates fall on the
+	// waypoint graph's spawn points (five spawns linked to the energy meter); the trigger ahead leads on once the
+	// room's facts are tried.
+	static void V2Lab() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component lab = Script(Obj("Lab", root), "Lab");
+		Set(lab, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(lab, "sceneRoot", root.gameObject);
+		Set(lab, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
+		LabLiftParams lift = new LabLiftParams();
+		lift.lift = At("Lift", root, new Vector3(0, 0, 8)).transform;
+		lift.groundFloorMarker = At("GroundFloor", root, new Vector3(0, 0, 8)).transform;
+		lift.firstFloorMarker = At("FirstFloor", root, new Vector3(0, 5, 8)).transform;
+		lift.raiseTime = 1; lift.triggerDistance = 2;
+		Set(lab, "liftParams", lift);
+		LabSupervisorParams p = new LabSupervisorParams();
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 5, i < 2 ? 0 : 30));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		p.navKeeper = nav;
+		p.waypointParent = Obj("Waypoints", root).transform;
+		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 5, 28)), "GraphNode");
+		meter.energyMeter = true;
+		GameObject[] spawns = new GameObject[5];
+		for (int i = 0; i < 5; i++) {
+			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 5, 20)), "GraphNode");
+			n.crateSpawnPoint = true;
+			n.linkedNodes = new GameObject[] { meter.gameObject };
+		}
+		meter.linkedNodes = spawns;
+		p.floorPadParent = Obj("FloorPads", root).transform;
+		Script(p.floorPadParent.gameObject, "FloorPadKeeper");
+		p.crateEdgeLength = 1;
+		p.glassDoors = new Transform[] { At("GlassDoorLeft", root, new Vector3(-2, 5, 14)).transform, At("GlassDoorRight", root, new Vector3(2, 5, 14)).transform };
+		p.doorOpenTime = 1; p.doorOpenHeight = 4;
+		p.botStartPos = At("BotStart", root, new Vector3(0, 5, 25)).transform;
+		p.questionTime = 5;
+		Set(lab, "lab", p);
+	}
+
+	// V2 Recycler: two gates ahead of Scratch, each a sliding top and bottom, a screen and a picture that plays a
+	// movie and faces him, and its trigger; the first is ready (flashes, slides open), the second off (its picture
+	// takes him in).
+	static void V2Recycler() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component rec = Script(Obj("Recycler", root), "Recycler");
+		Set(rec, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(rec, "sceneRoot", root.gameObject);
+		RecyclerSupervisorParams p = new RecyclerSupervisorParams();
+		p.gates = new Transform[2]; p.gateTriggers = new GateTrigger[2];
+		p.gateStates = new GateStates[] { GateStates.ready, GateStates.off };
+		for (int i = 0; i < 2; i++) {
+			p.gates[i] = At("Gate" + i, root, new Vector3(0, 0, 10 + 10 * i)).transform;
+			At("top", p.gates[i], p.gates[i].position + Vector3.up * 4).AddComponent(typeof(MeshRenderer));
+			At("bottom", p.gates[i], p.gates[i].position).AddComponent(typeof(MeshRenderer));
+			Obj("screen", p.gates[i]);
+			GameObject picture = At("picture", p.gates[i], p.gates[i].position + Vector3.up * 2);
+			picture.transform.rotation = Quaternion.FromToRotation(Vector3.up, -Vector3.forward);
+			picture.AddComponent(typeof(MeshRenderer)).renderer.material.mainTexture = new MovieTexture();
+			Script(picture, "VideoScreen");
+			p.gateTriggers[i] = (GateTrigger)Script(At("GateTrigger" + i, root, p.gates[i].position), "GateTrigger");
+			p.gateTriggers[i].gateID = i;
+		}
+		p.gateBlue = Inspector.Blank("GateBlue"); p.gateRed = Inspector.Blank("GateRed"); p.gateOff = Inspector.Blank("GateOff");
+		p.flashTime = 0.5f; p.topRaiseDist = p.bottomLowerDist = 3; p.openTime = 1; p.openEase = 0.5f;
+		p.screenDist = 3; p.camAlignTime = 1; p.vortexOpenTime = 1; p.suckInTime = 1; p.suckRot = 180;
+		Set(rec, "recycler", p);
+	}
+
+	// V2 Endgame (SpacePort): the ship ahead with its hatch, legs, lift engines and thrusters, the camera markers of
+	// the take-off cinematic and the flight path.
+	static void V2Endgame() {
+		Transform root = Obj("SceneRoot", null).transform;
+		Component port = Script(Obj("SpacePort", root), "SpacePort");
+		Set(port, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(port, "sceneRoot", root.gameObject);
+		PortSupervisorParams p = new PortSupervisorParams();
+		p.ship = At("Ship", root, new Vector3(0, 0, 14)).transform;
+		p.hatchMarker = At("Hatch", p.ship, new Vector3(0, 0, 10)).transform;
+		p.hatchDetectRadius = 2; p.hatchDescent = 2; p.hatchDescentTime = 1;
+		foreach (string leg in new string[] { "Landing1", "Landing2" }) Obj(leg, p.ship);
+		foreach (string e in new string[] { "LeftLiftEngine", "RightLiftEngine", "LeftThruster", "RightThruster" }) {
+			GameObject engine = Obj(e, p.ship, typeof(ParticleEmitter));
+			Script(engine, "EngineEffect");
+			typeof(PortSupervisorParams).GetField("ship" + e).SetValue(p, engine);
+		}
+		p.camWithdrawMarker = At("CamWithdraw", root, new Vector3(0, 10, -10)).transform;
+		p.enginePanPosMarker = At("EnginePan", root, new Vector3(15, 3, 14)).transform;
+		p.sunsetCamMarker = At("SunsetCam", root, new Vector3(-50, 20, -30)).transform;
+		p.timesSymbolMarker = At("TimesSymbol", root, new Vector3(-200, 60, 14)).transform;
+		p.camWithdrawTime = p.engineDelay = p.leftEngineViewTime = p.enginePanTime = p.rightEngineViewTime = 1;
+		p.afterburnDelay = p.afterburnRampTime = p.hoverTime = p.legRaiseTime = p.sunsetViewTime = p.timesViewTime = p.timesZoomTime = 1;
+		p.enginePanPullBack = 5; p.shipJudder = 0.05f; p.takeOffTime = 2; p.finalFlightTime = 5;
+		p.legRaiseVec = new Vector3(0.5f, 1, 0);
+		Set(port, "spacePort", p);
+		Set(port, "flightPath", new Vector3[] { new Vector3(0, 20, 14), new Vector3(-20, 25, 14), new Vector3(-60, 30, 14), new Vector3(-120, 40, 14), new Vector3(-200, 50, 14) });
 	}
 
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.

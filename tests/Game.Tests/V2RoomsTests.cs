@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -160,6 +162,82 @@ public class V2RoomsTests {
 		AnswerTheRoomsFacts();
 		RunForward("V2_Tron", 300);
 		Assert.Equal("V2_Lab", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Lab: running up to the lift raises Scratch to the first floor and opens the glass doors; five crates are
+	// spawned; "n" asks the room's next fact; once all are tried, the trigger ahead leads to the Recycler.
+	[Fact]
+	public void TheLabsLiftOpensTheDoorsAndTheRoomLeadsToTheRecycler() {
+		Boot(G.GameWorldsEnum.LAB);
+		Frames(10);
+		Assert.Equal("V2_Lab", Application.loadedLevelName);
+		Transform lift = GameObject.Find("Lift").transform;
+		for (int i = 0; i < 200 && lift.position.y == 0; i++) { Input.PressKey("up"); Engine.Frame(); }
+		Frames(150);
+		Assert.Equal(5, lift.position.y, 3);
+		Assert.InRange(GameObject.Find("GlassDoorLeft").transform.position.y, 9f, 9.1f);      // up by 4 (and a frame's more)
+		Assert.Equal(5, GameObject.FindObjectsOfType(typeof(DisinteCrate)).Length);
+		AnswerTheRoomsFacts();
+		RunForward("V2_Lab", 300);
+		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Recycler: walking through the ready gate slides it open; at the off gate, facing its picture, "f" takes
+	// Scratch in: the camera lines up on the picture, the vortex opens and he is drawn into it.
+	[Fact]
+	public void TheRecyclersPictureTakesScratchIn() {
+		Boot(G.GameWorldsEnum.RECYCLER);
+		Frames(10);
+		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Component room = GameObject.Find("Recycler").GetComponent("Recycler");
+		RecyclerSupervisor sup = (RecyclerSupervisor)room.GetType().GetField("rSuper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(room);
+		GameObject.Find("GateTrigger0").SendMessage("OnTriggerEnter");
+		Frames(90);
+		Assert.Equal(7, GameObject.Find("Gate0/top").transform.position.y, 3);      // raised 3
+		GameObject.Find("GateTrigger0").SendMessage("OnTriggerExit");
+		GameObject.Find("GateTrigger1").SendMessage("OnTriggerEnter");
+		Frames(3);
+		Assert.True(GameObject.Find("EnterButton(Clone)").renderer.enabled);
+		Input.PressKey("f");
+		List<string> states = new List<string> { sup.mailbox.state };
+		for (int i = 0; i < 300 && states.Count < 5; i++) {
+			Engine.Frame();
+			if (sup.mailbox.state != states[states.Count - 1]) states.Add(sup.mailbox.state);
+		}
+		Assert.Equal(new[] { "HandlingGates", "AligningCamera", "OpeningVortex", "SuckingScratchIn", "Transporting" }, states);
+		Assert.NotNull(GameObject.Find("Vortex(Clone)"));
+		Transform scratch = G.player.GetTransform();
+		Assert.Equal(0, Vector3.Distance(scratch.position, GameObject.Find("Gate1/picture").transform.position), 1);
+		Assert.Equal(0, scratch.localScale.x, 1);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// SpacePort: at the hatch Scratch goes down into the ship, which takes off through its states while the camera
+	// withdraws, pans the engines and ends zoomed on the times symbol.
+	[Fact]
+	public void TheSpacePortsShipTakesScratchAway() {
+		Boot(G.GameWorldsEnum.ENDGAME);
+		Frames(10);
+		Assert.Equal("V2_Endgame", Application.loadedLevelName);
+		Component port = GameObject.Find("SpacePort").GetComponent("SpacePort");
+		PortSupervisor sup = (PortSupervisor)port.GetType().GetField("pSuper").GetValue(port);
+		Transform scratch = G.player.GetTransform();
+		List<string> states = new List<string> { sup.mailbox.state };
+		float boardedAt = 0, descent = 0;
+		for (int i = 0; i < 900; i++) {
+			if (states.Count == 1) Input.PressKey("up");
+			Engine.Frame();
+			if (sup.mailbox.state == states[states.Count - 1]) continue;
+			states.Add(sup.mailbox.state);
+			if (states.Count == 2) boardedAt = scratch.position.y;
+			if (states.Count == 3) descent = boardedAt - scratch.position.y;
+		}
+		Assert.Equal(new[] { "Waiting", "Boarding", "Preparing", "Igniting", "Afterburn", "TakingOff", "Hovering", "LegRaising", "Away" }, states);
+		Assert.InRange(descent, 2f, 2.1f);      // the hatch's depth (and a frame's more)
+		Assert.True(GameObject.Find("Ship").transform.position.x < -50);
+		Assert.Equal(0, Vector3.Distance(Camera.main.transform.position, GameObject.Find("TimesSymbol").transform.position), 3);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
