@@ -154,6 +154,26 @@ public class DungeonLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A wrong answer: the goo knocks Scratch down, he lies there, gets up, and only then the ogre asks again, against
+	// a new countdown, and the right answer now counts.
+	[Fact]
+	public void AWrongAnswerKnocksScratchDownAndOnceHeIsUpTheOgreAsksAgain() {
+		ToDungeon1();
+		OpenRoom("Trigger_RoomA");
+		FramesUntil(() => ScoreControl_script.factInProgress);
+		Type(AnswerInput_script.targetNumber + 1);
+		FramesUntil(() => WalkScratch_script.revive);
+		Assert.True(WalkScratch_script.revive);
+		Assert.Equal(OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER, OgreAI_Dungeon_script.ogreMode);
+		FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE);
+		Assert.False(WalkScratch_script.lyingDown || WalkScratch_script.revive);
+		Program.Frames(1);
+		Assert.True(WalkScratch_script.animationComp.IsPlaying("think"));
+		Type(8); Program.Frames(2);
+		Assert.Equal(OgreAI_Dungeon_script.OgreModeEnum.OM_RIGHT, OgreAI_Dungeon_script.ogreMode);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Three right answers win: the ogre dies, shrinks away and leaves where it stood the key to Room B; Scratch picks
 	// it up (the key's trigger) and Room B's card asks 2 x 10.
 	[Fact]

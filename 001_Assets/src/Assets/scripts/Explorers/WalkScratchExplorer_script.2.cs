@@ -21,6 +21,9 @@ public partial class WalkScratch_script
 		forceAJump = false;
 		throwing = false;
 		timeToPlayOuchSound = -1.0f;
+		startSadTime = -1.0f;
+		startTime = -1.0f;
+		lyingDownTime = 2.0f;
 		controllerisGrounded = true;
 		lastY = transform.position.y;
 		LastScratchTime = Time.time;
@@ -29,11 +32,14 @@ public partial class WalkScratch_script
 	
 	// up/w runs forward, down/s walks back, left/right (a/d) sidestep, slower while also going forward or back;
 	// space (or forceAJump) jumps: arms out, up, coming down, touching down. The jump and gravity are per frame.
+	// He stays put while he thinks, is sad, or is knocked down and gets up (React).
 	protected void Walk()
 	{
 		ClearState();
-		float inputForward = Input.GetAxis("Vertical");
-		float inputSide = Input.GetAxis("Horizontal");
+		Vector3 knock = React();
+		bool busy = thinking || beSad || blasted || lyingDown || revive;
+		float inputForward = busy ? 0.0f : Input.GetAxis("Vertical");
+		float inputSide = busy ? 0.0f : Input.GetAxis("Horizontal");
 		float targetForward = inputForward * (inputForward > 0.0f ? RunSpeed : WalkSpeed);
 		float targetSide = inputSide * (inputForward != 0.0f ? SideSlowSpeed : SideFastSpeed);
 		float ease = Time.deltaTime * 8.0f;
@@ -49,7 +55,7 @@ public partial class WalkScratch_script
 		switch (jumpState)
 		{
 		case JumpStateEnum.NOT:
-			if (controllerisGrounded && (forceAJump || Input.GetKeyDown("space")))
+			if (controllerisGrounded && (forceAJump || (!busy && Input.GetKeyDown("space"))))
 			{
 				forceAJump = false;
 				jumpState = JumpStateEnum.ARMS;
@@ -85,7 +91,7 @@ public partial class WalkScratch_script
 		}
 		moveDirection.y -= gravity * Time.deltaTime;
 		
-		Vector3 step = transform.TransformDirection(new Vector3(curForwardSpeed, 0.0f, -curSideSpeed)) * Time.deltaTime;
+		Vector3 step = (transform.TransformDirection(new Vector3(curForwardSpeed, 0.0f, -curSideSpeed)) + knock) * Time.deltaTime;
 		moveDirection.x = step.x;
 		moveDirection.z = step.z;
 		controller.Move(moveDirection);
@@ -96,12 +102,12 @@ public partial class WalkScratch_script
 		// run, walk, sidestep, or standing: idle, and now and then a scratch
 		if (throwing && Time.time - startThrowTime > animationComp["throw"].length)
 			throwing = false;
-		if (curForwardSpeed != 0.0f || curSideSpeed != 0.0f || throwing || jumpState != JumpStateEnum.NOT)
+		if (curForwardSpeed != 0.0f || curSideSpeed != 0.0f || busy || throwing || jumpState != JumpStateEnum.NOT)
 		{
 			Scratching = false;
 			LastScratchTime = Time.time;
 		}
-		if (!throwing && jumpState == JumpStateEnum.NOT)
+		if (!busy && !throwing && jumpState == JumpStateEnum.NOT)
 		{
 			if (curForwardSpeed > WalkSpeed) animationComp.CrossFade("run");
 			else if (curForwardSpeed != 0.0f) animationComp.CrossFade("walk");
@@ -123,7 +129,7 @@ public partial class WalkScratch_script
 				ScratchStartTime = Time.time;
 				animationComp.CrossFade("scratch");
 			}
-			else animationComp.CrossFade("idle");
+			else if (!animationComp.IsPlaying("yeah")) animationComp.CrossFade("idle");
 		}
 		ManageScratchSounds();
 		
@@ -135,5 +141,80 @@ public partial class WalkScratch_script
 		}
 		float breath = jumpState == JumpStateEnum.NOT ? Mathf.Abs(curForwardSpeed) / RunSpeed : 0.0f;
 		scratchBreathingAudio.audio.volume = Mathf.Lerp(scratchBreathingAudio.audio.volume, breath, Time.deltaTime);
+	}
+	
+	// What the battles ask of him. A fact is asked (startThinking): he thinks until it is answered, right
+	// (stopThinkingYeah: "yeah"), wrong on a card (sadThinking: sad) or else (stopThinking: idle); beSad plays "sad"
+	// through once. The ogre's goo (blasted, hitVec) knocks him back for a second, he lies down for lyingDownTime and
+	// gets up (revive); the battles wait until all three are over. Returns the knock's speed.
+	protected Vector3 React()
+	{
+		if (startThinking)
+		{
+			startThinking = false;
+			thinking = true;
+			animationComp.CrossFade("think");
+		}
+		if (stopThinking || stopThinkingYeah || sadThinking)
+		{
+			thinking = false;
+			if (stopThinkingYeah) animationComp.CrossFade("yeah");
+			else if (sadThinking) beSad = true;
+			else animationComp.CrossFade("idle");
+			stopThinking = false;
+			stopThinkingYeah = false;
+			sadThinking = false;
+		}
+		if (beSad)
+		{
+			if (startSadTime < 0.0f)
+			{
+				startSadTime = Time.time;
+				animationComp.CrossFade("sad");
+			}
+			else if (Time.time - startSadTime > animationComp["sad"].length)
+			{
+				beSad = false;
+				startSadTime = -1.0f;
+			}
+		}
+		
+		Vector3 knock = Vector3.zero;
+		if (blasted)
+		{
+			if (startTime < 0.0f)
+			{
+				startTime = Time.time;
+				animationComp.CrossFade("blasted");
+			}
+			float bt = Time.time - startTime;
+			if (bt < 1.0f)
+				knock = hitVec * (5.0f * (1.0f - bt));
+			else
+			{
+				blasted = false;
+				lyingDown = true;
+				startTime = Time.time;
+			}
+		}
+		else if (lyingDown)
+		{
+			if (Time.time - startTime > lyingDownTime)
+			{
+				lyingDown = false;
+				revive = true;
+				startTime = Time.time;
+				animationComp.CrossFade("getup");
+			}
+		}
+		else if (revive)
+		{
+			if (Time.time - startTime > animationComp["getup"].length)
+			{
+				revive = false;
+				startTime = -1.0f;
+			}
+		}
+		return knock;
 	}
 }
