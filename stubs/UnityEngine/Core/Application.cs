@@ -51,8 +51,9 @@ namespace UnityEngine {
 		public static bool fullScreen { get { return full; } set { full = value; } }
 		public static bool showCursor;
 		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; full = fullscreen; }
+		// Full screen, the screen's own mode; in a window, the desktop's (1280x800 here).
 		public static Resolution currentResolution {
-			get { Resolution r = new Resolution(); r.width = 1280; r.height = 800; r.refreshRate = 60; return r; }
+			get { Resolution r = new Resolution(); r.width = full ? w : 1280; r.height = full ? h : 800; r.refreshRate = 60; return r; }
 		}
 	}
 
