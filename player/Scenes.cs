@@ -13,6 +13,7 @@ public static class Scenes {
 		Engine.RegisterScene("Null", Null);
 		Engine.RegisterScene("Cell", Cell);
 		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Dungeon" + i, Dungeon);
+		Engine.RegisterScene("Dungeon5", DungeonFinal);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);
@@ -299,21 +300,13 @@ public static class Scenes {
 	static readonly string[] dungeonTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
 		"Trigger_Checkpoint", "Trigger_Growl", "Trigger_Elevator", "Trigger_FirstFall" };
 	static readonly string[] dungeonPlaces = { "ScratchStartLocation", "KeyStartLocation1", "KeyStartLocation2",
-		"KeyStartLocation3", "BattleCardStartLocation1", "BattleCardStartLocation2", "BattleCardStartLocation3",
+		"KeyStartLocation3", "ScratchStartLocation1", "ScratchStartLocation2", "ScratchStartLocation3", "BattleCardStartLocation1", "BattleCardStartLocation2", "BattleCardStartLocation3",
 		"TorchMasterHighLOD", "TorchMasterLowLOD", "Dirt", "pad", "walldoor0_c_", "BDoor0_c_", "BDoor1_c_" };
 	static readonly string[] battleCard = { "Answer1", "Answer2", "Answer3", "Underline", "Times Symbol",
 		"Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)" };
 	static void Dungeon() {
-		GameObject cam = Camera("Main Camera");
-		Component mirror = Script(cam, "Mirror_script");
-		Script(cam, "FollowScratch_script");
-		Transform root = Obj("SceneRoot", null).transform;
-		GameObject wrapper = Obj("ScratchWrapper", root, typeof(CharacterController), typeof(AudioSource));
-		Transform model = Obj("Scratch", wrapper.transform, typeof(Animation)).transform;
-		Obj("R01:root", Obj("R01:mover", Obj("R01:globalMover", model).transform).transform, typeof(SkinnedMeshRenderer));
-		Obj("ScratchParticles", wrapper.transform, typeof(ParticleEmitter));
-		Script(wrapper, "WalkScratch_script");
-		Script(wrapper, "AttenuateScratch_script");
+		Component mirror;
+		Transform root = ScratchScene(out mirror);
 		// The mirror floor that Mirror_script reflects on (Dungeon1 keeps it on): an 11 x 11 vertex grid on a layer of its own.
 		GameObject floor = Obj("MirrorFloor", root, typeof(MeshFilter), typeof(MeshRenderer));
 		Vector3[] grid = new Vector3[121];
@@ -362,6 +355,46 @@ public static class Scenes {
 		});
 		GameObject gb = Obj("GB_Dungeon", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "GB_Dungeon_script", "BattleControl_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
+			Script(gb, s);
+	}
+
+	// The camera that follows Scratch, and SceneRoot with Scratch in it, as in the Cell.
+	static Transform ScratchScene(out Component mirror) {
+		GameObject cam = Camera("Main Camera");
+		mirror = Script(cam, "Mirror_script");
+		Script(cam, "FollowScratch_script");
+		Transform root = Obj("SceneRoot", null).transform;
+		GameObject wrapper = Obj("ScratchWrapper", root, typeof(CharacterController), typeof(AudioSource));
+		Transform model = Obj("Scratch", wrapper.transform, typeof(Animation)).transform;
+		Obj("R01:root", Obj("R01:mover", Obj("R01:globalMover", model).transform).transform, typeof(SkinnedMeshRenderer));
+		Obj("ScratchParticles", wrapper.transform, typeof(ParticleEmitter));
+		Script(wrapper, "WalkScratch_script");
+		Script(wrapper, "AttenuateScratch_script");
+		return root;
+	}
+
+	// The Dungeon's final basket "Dungeon5": GB_Dungeon_Final_script (with AnswerInput_script and the dungeon sounds) and
+	// what it and the final ogre look up: the pad the ogre rises on, the countdown picture, the wall door, the two exit
+	// gates, the portal back to the top and the trigger volumes; the battle card as in baskets 1-4.
+	static readonly string[] finalTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_Pit", "Trigger_ShortcutToTop",
+		"Trigger_LastDoor" };
+	static readonly string[] finalPlaces = { "ScratchStartLocation", "ScratchStartLocationTop", "TorchMasterHighLOD",
+		"TorchMasterLowLOD", "Dirt", "pad_c_", "walldoor0_c_", "gate0_c_", "gate1_c_", "Portalnew" };
+	static void DungeonFinal() {
+		Component mirror;
+		Transform root = ScratchScene(out mirror);
+		foreach (string n in finalPlaces) Obj(n, root);
+		Obj("Countdown", root, typeof(GUITexture));
+		foreach (string n in finalTriggers) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_Dungeon_script");
+		}
+		Transform card = Obj("BattleCardRoot", root).transform;
+		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		Ogre(root, "OgreFinalWrapper", "OgreAI_Final_Dungeon_script");
+		GameObject gb = Obj("GB_Dungeon_Final", root, typeof(GUIText), typeof(AudioSource));
+		foreach (string s in new string[] { "GB_Dungeon_Final_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
 			Script(gb, s);
 	}
 

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The Dungeon's final basket from the program's start: a saved game "Ada" at checkpoint 5 is chosen in the shell and Go
+// loads GetBasketName's "Dungeon5". The test sends the triggers' messages as Unity's physics would.
+public class FinalBasketTests {
+	static Collider scratch;
+
+	static void ToDungeon5(int finishedTimesers) {
+		string home = Path.Combine(Fresh.Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
+		Directory.CreateDirectory(home);
+		GameFileContents ada = new GameFileContents("Ada");
+		ada.whichCheckpointReached = 5;
+		for (int i = 0; i < finishedTimesers; i++) ada.timeserStats[ada.timeserOrder[i] - 1].finished = 1;
+		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), ada);
+		FileIO_script.currentGame = null;
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(120, 450); Program.Frames(31);   // Play
+		Input.Click(200, 370); Program.Frames(31);   // the first saved game
+		Input.Click(480, 250); Program.Frames(31);   // Select
+		Input.Click(530, 160); Program.Frames(300);  // Go
+		scratch = GameObject.Find("ScratchWrapper").collider;
+	}
+
+	static void Enter(string trigger) {
+		GameObject.Find(trigger).SendMessage("OnTriggerEnter", scratch);
+		Program.Frames(5);
+	}
+
+	static void FramesUntil(Func<bool> done) {
+		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
+	}
+
+	static void Type(int number) {
+		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+	}
+
+	// Scratch walks onto the ogre's pad; it rises, and the ogre asks its facts; each is answered as soon as it is
+	// asked, wrong for the timesees in wrong; returns the timesees in the order asked.
+	static List<int> FinalBattle(params int[] wrong) {
+		List<int> asked = new List<int>();
+		Enter("Trigger_RoomA");
+		for (int f = 0; f < 8000 && GB_Dungeon_Final_script.finalMode < 5; f++) {
+			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered) {
+				int t = OgreAI_Final_Dungeon_script.currentFinalTimesee;
+				asked.Add(t);
+				Type(AnswerInput_script.targetNumber + (Array.IndexOf(wrong, t) >= 0 ? 1 : 0));
+			}
+			Program.Frames(1);
+		}
+		return asked;
+	}
+
+	// Scratch's step on the pad wakes the ogre, which rises with it under the countdown; then it asks the lowest
+	// unfinished timeser (2) times each of the 12 timesees once, and the twelfth answer ends the battle and records it.
+	[Fact]
+	public void TheFinalOgreRisesOnThePadAndAsksEveryTimeseeOnce() {
+		ToDungeon5(0);
+		Assert.Equal("Dungeon5", Engine.loadedLevelName);
+		Enter("Trigger_RoomA");
+		Assert.Equal(2, GB_Dungeon_Final_script.finalMode);
+		Assert.True(OgreAI_Final_Dungeon_script.ogreWrapper.active);
+		Assert.True(BattleControl_script.inFinalBattle);
+		List<int> asked = FinalBattle();
+		asked.Sort();
+		Assert.Equal(new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 }, asked);
+		Assert.Equal(2, ScoreControl_script.GetFinalBossBattleTimeser());
+		Program.Frames(1);
+		Assert.Equal(6, GB_Dungeon_Final_script.finalMode);
+		Assert.False(BattleControl_script.inFinalBattle);
+		Assert.True(ScoreControl_script.DidWeWinFinalBattle());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Two wrong: the pad comes down, the Results frame lists the ten right timesees and the two wrong, says "Almost
+	// there!" (ten right), and gives way to the Repeat splash, which reloads the repeat basket for the two missed:
+	// Dungeon4, from its second mini-boss room.
+	[Fact]
+	public void SomeWrongListsThemAndTheRepeatSplashReloadsTheRepeatBasket() {
+		ToDungeon5(0);
+		StringWriter log = new StringWriter();
+		Engine.Log = log;
+		FinalBattle(3, 7);
+		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		FramesUntil(() => Engine.Drawn.Exists(d => d.text == "Almost there!"));
+		List<string> right = new List<string>(), wrong = new List<string>();
+		foreach (DrawCall d in Engine.Drawn)
+			if (d.kind == "text" && d.text != "" && d.rect.y < 300) (d.rect.x < 320 ? right : wrong).Add(d.text);
+		Assert.Equal(new string[] { "1", "2", "4", "5", "6", "8", "9", "10", "11", "12" }, right);
+		Assert.Equal(new string[] { "3", "7" }, wrong);
+		Assert.True(FileIO_script.IsRepeat());
+		Assert.Equal(2, FileIO_script.GetRepeatTimeser());
+		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
+		FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
+		Assert.False(TAWindowBase.isActiveResultsFrame);
+		FramesUntil(() => Engine.loadedLevelName != "Dungeon5");
+		Assert.Equal("Dungeon4", Engine.loadedLevelName);
+		Assert.Equal(2, FileIO_script.GetRepeatMiniBossMarker());
+		Assert.Equal(5, FileIO_script.GetWhichCheckpointReached());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// All right, with five timesers done before: the Results frame cheers, there is no repeat, and the world is to be
+	// recycled; the last door rises and the checkpoint beyond opens the Recycle frame (world picker). GB.updateFile is
+	// never set, so the timeser's finished mark and checkpoint 1 aren't written, and the Winner frame (all done) stays down.
+	[Fact]
+	public void AllRightTheLastDoorLeadsToTheRecycleFrame() {
+		ToDungeon5(5);
+		FinalBattle();
+		Assert.Equal(7, ScoreControl_script.GetFinalBossBattleTimeser());
+		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
+		Assert.False(TAWindowBase.isActiveRepeatSplash);
+		Assert.False(TAWindowBase.isActiveWinnerFrame);
+		Assert.False(FileIO_script.IsRepeat());
+		Assert.True(ScoreControl_script.recycleWorld);
+		Assert.Equal(0, FileIO_script.currentGame.timeserStats[6].finished);
+		Assert.Equal(5, FileIO_script.GetWhichCheckpointReached());
+		float gate = GB_Dungeon_Final_script.finalDungeonDoor0.transform.position.y;
+		Enter("Trigger_LastDoor");
+		Program.Frames(60);
+		Assert.True(GB_Dungeon_Final_script.finalDungeonDoor0.transform.position.y > gate);
+		Enter("Trigger_RoomB");
+		FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
+		Assert.True(TAWindowBase.isActiveRecycleFrame);
+		Assert.Equal("Null", Engine.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
