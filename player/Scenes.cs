@@ -90,6 +90,7 @@ public static class Scenes {
 		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
 		// the Recycler's enter prompt
 		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
+		Engine.RegisterScene("Lava5", LavaFinal);
 	}
 
 	static AnimationClip Clip(string name) {
@@ -777,5 +778,55 @@ public static class Scenes {
 	// The "FEB REDO" kernel: L0_Kernel on the camera starts L1_TimezAttack and its managers.
 	static void Kernel() {
 		Camera("Main Camera").AddComponent("L0_Kernel");
+	}
+
+	// ---- The Lava's final basket ----
+
+	// "Lava5": GB_Final_Lava_script (with AnswerInput_script and the lava and dungeon sounds) and what it looks up: the
+	// start places, the lavas it sets flowing (each gets steam from LavaSteamTemplate), the fire blasts where it copies
+	// FlameThrowerForVents, the two closing platforms and their stops, the boss pad, BossForce, the countdown and the
+	// portal; TriggerTest_Lava_script makes the trigger volumes of the objects it finds by name. The dragon heads of
+	// Dragonhead_Lava_script, a sinking rock, the key, the final dragon (its head and body with the fact cards on its
+	// belly, its fire breath) and the battle card.
+	static readonly string[] lavaFinalPlaces = { "ScratchStart0", "ScratchStartLocationTop", "movingLava0", "movingLava1",
+		"GlowLava0", "lavaFountain0", "FireBlast0", "FireBlast1", "platform0_c_", "aMiniBossB5start0", "aMiniBossB4end0",
+		"platform1_c_", "bMiniBossB5start1", "bMiniBossB5end1", "up_c_", "BossForce_c_", "Portalnew", "Trigger_DoorBoss",
+		"Trigger_Jen", "Trigger_Checkpoint", "Trigger_Pit", "Trigger_ShortcutToTop", "Trigger_FireBlast0", "Trigger_FireBlast1" };
+	static void LavaFinal() {
+		Component mirror;
+		Transform root = ScratchScene(out mirror);
+		foreach (string n in lavaFinalPlaces) Obj(n, root, n.Contains("Lava") || n.Contains("Fountain") ? new Type[] { typeof(MeshRenderer) } : new Type[0]);
+		Obj("LavaSteamTemplate", root, typeof(ParticleEmitter));
+		Obj("FlameThrowerForVents", root, typeof(ParticleEmitter));
+		Obj("Countdown", root, typeof(GUITexture));
+		foreach (string h in new string[] { "A", "B", "C" }) {
+			string l = h.ToLower(), i = (h[0] - 'A').ToString();
+			foreach (string n in new string[] { "DheadHiRez" + h + "_c_", l + "Headstart", l + "Headend", "lowerJaw" + h + "_c_",
+					l + "Lowerjawstart", l + "Lowerjawend", "InvisibleForce" + i + "_c_", "DragonBarrier" + i + "_c_" })
+				Obj(n, root);
+		}
+		Script(Obj("Dragonheads", root), "Dragonhead_Lava_script");
+		GameObject rock = Obj("SinkRock0_c_", root);
+		Component sink = Script(rock, "SinkRocks_Lava_script");
+		Set(sink, "hiHgt", 2f); Set(sink, "sinkRate", 0.5f);
+		GameObject key = Obj("KeyWrapper", root);
+		Obj("KeyForUnity", key.transform);
+		Obj("KeyGlow", key.transform);
+		Transform card = Obj("BattleCardRoot", root).transform;
+		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		GameObject dragon = Obj("DragonFinalWrapper", root, typeof(CharacterController), typeof(AudioSource));
+		Transform split = Obj("DragonSplitForUnity", dragon.transform).transform;
+		Transform head = Obj("DragonForUnity_Head", Obj("DragonForUnity_HeadParent", split).transform, typeof(Animation)).transform;
+		Obj("RO1_root", Obj("RO1_mover", Obj("RO1_Dragon", head).transform).transform);
+		Transform body = Obj("DragonForUnity_Body", Obj("DragonForUnity_BodyParent", split).transform, typeof(Animation)).transform;
+		Transform cards = Obj("RO1_Cards", Obj("RO1_skin", Obj("RO1_Dragon", body).transform).transform).transform;
+		foreach (string n in new string[] { "RO1_cards", "RO1_cards1", "RO1_cards2", "RO1_cards3", "RO1_cards4", "RO1_cards5",
+				"RO1_cards6", "RO1_cards7", "RO1_cards8" })
+			Obj(n, cards, typeof(MeshRenderer));
+		Obj("FireBreath", dragon.transform, typeof(ParticleEmitter));
+		Set(Script(dragon, "DragonAI_Final_Lava_script"), "local_scratchWrapper", GameObject.Find("ScratchWrapper"));
+		GameObject gb = Obj("GB_Final_Lava", root, typeof(GUIText), typeof(AudioSource));
+		foreach (string s in new string[] { "SoundAssets_Lava_script", "SoundAssets_Dungeon_script", "GB_Final_Lava_script", "AnswerInput_script" })
+			Script(gb, s);
 	}
 }
