@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,33 @@ public class LavaLevelTests {
 		}
 		Assert.True(on && off);
 		Assert.NotEqual(offset, lava.material.GetTextureOffset("_MainTex").y);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Scratch at the boss door wakes the dragon, which rises on the pad under the countdown; then it asks the lowest
+	// unfinished timeser (2) times each of the 12 timesees once, and the twelfth answer ends the battle: the pad comes
+	// down and the Results frame comes up.
+	[Fact]
+	public void TheFinalDragonRisesAndAsksEveryTimeseeOnce() {
+		ToLava5();
+		GameObject.Find("Trigger_DoorBoss").SendMessage("OnTriggerEnter", GameObject.Find("ScratchWrapper").collider);
+		Program.Frames(5);
+		Assert.Equal(2, GB_Final_Lava_script.finalMode);
+		Assert.True(DragonAI_Final_Lava_script.dragonWrapper.active);
+		List<int> asked = new List<int>();
+		for (int f = 0; f < 8000 && GB_Final_Lava_script.finalMode < 7; f++) {
+			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered) {
+				asked.Add(DragonAI_Final_Lava_script.currentFinalTimesee);
+				foreach (char c in AnswerInput_script.targetNumber.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+			}
+			Program.Frames(1);
+		}
+		asked.Sort();
+		Assert.Equal(new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 }, asked);
+		Assert.Equal(2, ScoreControl_script.GetFinalBossBattleTimeser());
+		Assert.True(GB_Final_Lava_script.wonFinalBattle);
+		Assert.False(GB_Final_Lava_script.bossForce.active);
+		Assert.True(TAWindowBase.isActiveResultsFrame);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
