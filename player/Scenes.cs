@@ -14,6 +14,7 @@ public static class Scenes {
 		Engine.RegisterScene("Cell", Cell);
 		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Dungeon" + i, Dungeon);
 		Engine.RegisterScene("Dungeon5", DungeonFinal);
+		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Machine" + i, Machine);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);
@@ -395,6 +396,53 @@ public static class Scenes {
 		Ogre(root, "OgreFinalWrapper", "OgreAI_Final_Dungeon_script");
 		GameObject gb = Obj("GB_Dungeon_Final", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "GB_Dungeon_Final_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
+			Script(gb, s);
+	}
+
+	// The Machine's baskets 1-4 "Machine1".."Machine4": GB_Machine_script (with BattleControl_script, AnswerInput_script,
+	// the machine's sounds and textures) and what it, Key_Machine_script and PlaceLights_Machine_script look up: the
+	// chopper template and its one place, the key, the trigger volumes, the battle card and the three electric doors that
+	// a right answer on the card opens; each card's bundle hatches a spider.
+	static readonly string[] machineTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
+		"Trigger_BattleA", "Trigger_BattleB", "Trigger_BattleC", "Trigger_Door0", "Trigger_Door1", "Trigger_Checkpoint" };
+	static readonly string[] machinePlaces = { "ScratchStartLocation", "BattleCardStartLocation1", "BattleCardStartLocation2",
+		"BattleCardStartLocation3", "walldoor0_c_", "pad", "Chopper", "Chopper0" };
+	static void Machine() {
+		Component mirror;
+		Transform root = ScratchScene(out mirror);
+		foreach (string n in machinePlaces) Obj(n, root);
+		Script(Obj("Doors", root), "Door_Machine_script");
+		foreach (string n in machineTriggers) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_Machine_script");
+		}
+		GameObject key = Obj("KeyWrapper", root, typeof(BoxCollider));
+		key.collider.isTrigger = true;
+		Script(key, "Key_Machine_script");
+		Script(key, "KeyCollision_Machine_script");
+		Obj("KeyForUnity", key.transform);
+		Obj("KeyGlow", key.transform);
+		Transform card = Obj("BattleCardRoot", root).transform;
+		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor" + i, root, typeof(MeshRenderer)), "ElectricDoor_script"), "scriptIdx", i);
+		Engine.RegisterPrefab("GB_Machine.pickupBundleTemplate", bundle => {
+			bundle.AddComponent(typeof(AudioSource));
+			GameObject spider = Obj("PickupWrapper", bundle.transform, typeof(CharacterController), typeof(AudioSource));
+			Transform model = Obj("SpiderforUnity", spider.transform, typeof(Animation)).transform;
+			Obj("R02:SpiderRoot", Obj("R02:Bones", Obj("R02:SpiderMainMover", model).transform).transform, typeof(MeshRenderer));
+			Script(spider, "SpiderAI_Machine_script");
+			GameObject ball = Obj("BallWrapper", bundle.transform, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+			foreach (string n in new string[] { "ball_56", "TopLight", "explosion" }) Obj(n, ball.transform, typeof(MeshRenderer));
+			Script(ball, "EnergyBallWrapper_Machine_script");
+			Obj("Card", bundle.transform, typeof(MeshRenderer));
+			Transform number = Obj("NumberBillboard", bundle.transform).transform;
+			for (int i = 1; i <= 3; i++) Obj("Digit" + i, number, typeof(MeshRenderer));
+			Script(bundle, "PickupBundle_Machine_script");
+			Script(bundle, "AudioUtils_script");
+		});
+		GameObject gb = Obj("GB_Machine", root, typeof(GUIText), typeof(AudioSource));
+		foreach (string s in new string[] { "SoundAssets_Machine_script", "Textures_Machine_script", "GB_Machine_script", "BattleControl_script", "AnswerInput_script" })
 			Script(gb, s);
 	}
 
