@@ -400,9 +400,9 @@ public static class Scenes {
 	}
 
 	// The Machine's baskets 1-4 "Machine1".."Machine4": GB_Machine_script (with BattleControl_script, AnswerInput_script,
-	// the machine's sounds and textures) and what it, Key_Machine_script and PlaceLights_Machine_script look up: the
-	// chopper template and its one place, the key, the trigger volumes, the battle card and the three electric doors that
-	// a right answer on the card opens; each card's bundle hatches a spider.
+	// the machine's textures, its sounds and the dungeon's, which the spiders hatch with) and what it, Key_Machine_script
+	// and PlaceLights_Machine_script look up: the chopper template and its one place, the key, the trigger volumes, the
+	// battle card and the three electric doors that a right answer on the card opens; each card's bundle hatches a spider.
 	static readonly string[] machineTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
 		"Trigger_BattleA", "Trigger_BattleB", "Trigger_BattleC", "Trigger_Door0", "Trigger_Door1", "Trigger_Checkpoint" };
 	static readonly string[] machinePlaces = { "ScratchStartLocation", "BattleCardStartLocation1", "BattleCardStartLocation2",
@@ -425,7 +425,7 @@ public static class Scenes {
 		Obj("KeyGlow", key.transform);
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
-		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor" + i, root, typeof(MeshRenderer)), "ElectricDoor_script"), "scriptIdx", i);
+		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor_Placeholder" + i, root, typeof(MeshRenderer), typeof(BoxCollider)), "ElectricDoor_script"), "scriptIdx", i);
 		Engine.RegisterPrefab("GB_Machine.pickupBundleTemplate", bundle => {
 			bundle.AddComponent(typeof(AudioSource));
 			GameObject spider = Obj("PickupWrapper", bundle.transform, typeof(CharacterController), typeof(AudioSource));
@@ -442,7 +442,7 @@ public static class Scenes {
 			Script(bundle, "AudioUtils_script");
 		});
 		GameObject gb = Obj("GB_Machine", root, typeof(GUIText), typeof(AudioSource));
-		foreach (string s in new string[] { "SoundAssets_Machine_script", "Textures_Machine_script", "GB_Machine_script", "BattleControl_script", "AnswerInput_script" })
+		foreach (string s in new string[] { "SoundAssets_Machine_script", "SoundAssets_Dungeon_script", "Textures_Machine_script", "GB_Machine_script", "BattleControl_script", "AnswerInput_script" })
 			Script(gb, s);
 	}
 
