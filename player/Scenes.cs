@@ -402,7 +402,8 @@ public static class Scenes {
 	// The Machine's baskets 1-4 "Machine1".."Machine4": GB_Machine_script (with BattleControl_script, AnswerInput_script,
 	// the machine's textures, its sounds and the dungeon's, which the spiders hatch with) and what it, Key_Machine_script
 	// and PlaceLights_Machine_script look up: the chopper template and its one place, the key, the trigger volumes, the
-	// battle card and the three electric doors that a right answer on the card opens; each card's bundle hatches a spider.
+	// battle card, the three electric doors that a right answer on the card opens and the elevators behind them; each
+	// card's bundle hatches a spider.
 	static readonly string[] machineTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
 		"Trigger_BattleA", "Trigger_BattleB", "Trigger_BattleC", "Trigger_Door0", "Trigger_Door1", "Trigger_Checkpoint" };
 	static readonly string[] machinePlaces = { "ScratchStartLocation", "BattleCardStartLocation1", "BattleCardStartLocation2",
@@ -425,6 +426,14 @@ public static class Scenes {
 		Obj("KeyGlow", key.transform);
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		// The elevators that ElevatorAI_Machine_script raises with each room's mini boss: its places, its cards, its card.
+		for (int i = 0; i < 3; i++) {
+			Obj("MiniBoss" + i + "_c_", root);
+			for (int j = 0; j < 5; j++) Obj("MiniBossLocator_" + i + "_" + j, root);
+		}
+		for (int i = 0; i < 12; i++) Obj("card" + i + "_c_", root);
+		Transform miniCard = Obj("BattleCardMiniRoot", root).transform;
+		foreach (string n in battleCard) Obj("M_" + n, miniCard, typeof(MeshRenderer));
 		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor_Placeholder" + i, root, typeof(MeshRenderer), typeof(BoxCollider)), "ElectricDoor_script"), "scriptIdx", i);
 		Engine.RegisterPrefab("GB_Machine.pickupBundleTemplate", bundle => {
 			bundle.AddComponent(typeof(AudioSource));
@@ -444,6 +453,7 @@ public static class Scenes {
 		GameObject gb = Obj("GB_Machine", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "SoundAssets_Machine_script", "SoundAssets_Dungeon_script", "Textures_Machine_script", "GB_Machine_script", "BattleControl_script", "AnswerInput_script" })
 			Script(gb, s);
+		Script(Obj("Elevator", root), "ElevatorAI_Machine_script");
 	}
 
 	// An ogre: its body (animations, the fact sprites on its belly), its head with three faces, and the places it

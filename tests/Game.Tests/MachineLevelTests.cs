@@ -75,4 +75,19 @@ public class MachineLevelTests {
 		Assert.True(GameObject.Find("ElectricDoor_Placeholder1").active);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Behind the open door, Room A's battle trigger wakes its elevator: the mini boss battle starts and the mini boss
+	// rises from its first place toward the next.
+	[Fact]
+	public void TheBattleTriggerBehindTheDoorStartsTheMiniBossBattleAndRaisesTheElevator() {
+		ToMachine1();
+		GameObject.Find("MiniBossLocator_0_1").transform.position = new Vector3(0, 10, 0);
+		GameObject.Find("Trigger_BattleA").SendMessage("OnTriggerEnter", scratch);
+		Program.Frames(20);
+		Assert.True(ScoreControl_script.battleInProgress);
+		Assert.Equal(0, ElevatorAI_Machine_script.mode);
+		float y = GameObject.Find("MiniBoss0_c_").transform.position.y;
+		Assert.InRange(y, 0.01f, 9.99f);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
