@@ -1,0 +1,93 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The Machine's first basket from the program's start: a saved game "Ada" in world 1 that has reached checkpoint 1 is
+// chosen in the shell and Go loads GetBasketName's "Machine1". The test sends the triggers' messages as Unity would.
+public class MachineLevelTests {
+	static Collider scratch;
+
+	static void ToMachine1() {
+		string home = Path.Combine(Fresh.Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
+		Directory.CreateDirectory(home);
+		GameFileContents ada = new GameFileContents("Ada");
+		ada.currentWorld = 1;
+		ada.whichCheckpointReached = 1;
+		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), ada);
+		FileIO_script.currentGame = null;
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(120, 450); Program.Frames(31);   // Play
+		Input.Click(200, 370); Program.Frames(31);   // the first saved game
+		Input.Click(480, 250); Program.Frames(31);   // Select
+		Input.Click(530, 160); Program.Frames(300);  // Go
+		scratch = GameObject.Find("ScratchWrapper").collider;
+	}
+
+	[Fact]
+	public void ASavedGameInTheMachineAtCheckpointOneOpensMachine1WithRoomAFirst() {
+		ToMachine1();
+		Assert.Equal("Machine1", Engine.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal(0, GB_Machine_script.scratchCanUnlockIdx);
+		Assert.False(Key_Machine_script.keyWrapper.active);
+		Assert.Single(PlaceLights_Machine_script.choppers);
+		Assert.Equal(30, GameObject.Find("Chopper0").light.range);
+	}
+
+	// Scratch bumps into each spider as it hatches from its card's ball, throws (f) what he holds, and the ball hits
+	// the room's electric door, until every bundle is thrown.
+	static void ThrowEveryBundle() {
+		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
+			foreach (GameObject b in BattleControl_script.pickupBundles) {
+				PickupBundle_Machine_script bundle = (PickupBundle_Machine_script)b.GetComponent(typeof(PickupBundle_Machine_script));
+				if (bundle.mode == 7 && !bundle.pickedUp) {
+					ControllerColliderHit hit = new ControllerColliderHit();
+					hit.collider = bundle.pickupWrapper.collider;
+					scratch.SendMessage("OnControllerColliderHit", hit);
+				}
+				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
+				if (bundle.mode == 15) {
+					Collision door = new Collision();
+					door.collider = GameObject.Find("ElectricDoor_Placeholder" + BattleControl_script.battleRoomIdx).collider;
+					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
+				}
+			}
+			Program.Frames(1);
+		}
+	}
+
+	// Room A is open from the start: its trigger shows the card (timeser 2 x timesee 4); with both bundles thrown the
+	// right answer hides the card and the room's electric door fades away.
+	[Fact]
+	public void RoomAsTriggerShowsTheCardAndTheRightAnswerOpensItsElectricDoor() {
+		ToMachine1();
+		GameObject door = GameObject.Find("ElectricDoor_Placeholder0");
+		GameObject.Find("Trigger_RoomA").SendMessage("OnTriggerEnter", scratch);
+		Program.Frames(5);
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		ThrowEveryBundle();
+		Assert.Equal(8, AnswerInput_script.targetNumber);
+		foreach (char c in "8") { Input.PressKey(c.ToString()); Program.Frames(1); }
+		Program.Frames(200);
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Assert.False(door.active);
+		Assert.True(GameObject.Find("ElectricDoor_Placeholder1").active);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Behind the open door, Room A's battle trigger wakes its elevator: the mini boss battle starts and the mini boss
+	// rises from its first place toward the next.
+	[Fact]
+	public void TheBattleTriggerBehindTheDoorStartsTheMiniBossBattleAndRaisesTheElevator() {
+		ToMachine1();
+		GameObject.Find("MiniBossLocator_0_1").transform.position = new Vector3(0, 10, 0);
+		GameObject.Find("Trigger_BattleA").SendMessage("OnTriggerEnter", scratch);
+		Program.Frames(20);
+		Assert.True(ScoreControl_script.battleInProgress);
+		Assert.Equal(0, ElevatorAI_Machine_script.mode);
+		float y = GameObject.Find("MiniBoss0_c_").transform.position.y;
+		Assert.InRange(y, 0.01f, 9.99f);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
