@@ -10,18 +10,9 @@ public class DungeonLevelTests {
 	static Collider scratch;
 
 	static void ToDungeon1() {
-		string home = Path.Combine(Fresh.Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
-		Directory.CreateDirectory(home);
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.whichCheckpointReached = 1;
-		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), ada);
-		FileIO_script.currentGame = null;
-		Program.Start("PreSplash");
-		Program.Frames(720);
-		Input.Click(120, 450); Program.Frames(31);   // Play
-		Input.Click(200, 370); Program.Frames(31);   // the first saved game
-		Input.Click(480, 250); Program.Frames(31);   // Select
-		Input.Click(530, 160); Program.Frames(300);  // Go
+		Fresh.PlaySaved(ada);
 		scratch = GameObject.Find("ScratchWrapper").collider;
 	}
 

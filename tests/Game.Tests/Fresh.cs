@@ -53,4 +53,19 @@ public static class Fresh {
 		Program.Run(new StringReader(commands), output);
 		return output.ToString();
 	}
+
+	// The game set up by the test is saved in slot 1; from the program's start it is chosen in the shell (Play, the
+	// slot, Select) and Go loads its basket (LevelControl_script.GetBasketName).
+	public static void PlaySaved(GameFileContents game) {
+		string home = Path.Combine(Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
+		Directory.CreateDirectory(home);
+		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), game);
+		FileIO_script.currentGame = null;
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(120, 450); Program.Frames(31);   // Play
+		Input.Click(200, 370); Program.Frames(31);   // the first saved game
+		Input.Click(480, 250); Program.Frames(31);   // Select
+		Input.Click(530, 160); Program.Frames(300);  // Go
+	}
 }

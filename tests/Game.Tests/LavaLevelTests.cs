@@ -8,19 +8,10 @@ using Xunit;
 // shell and Go loads GetBasketName's "Lava5". The test sends the triggers' messages as Unity's physics would.
 public class LavaLevelTests {
 	static void ToLava5() {
-		string home = Path.Combine(Fresh.Start(), "..", "..", "TimezAttackData", "SavedGames", "Home");
-		Directory.CreateDirectory(home);
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.whichCheckpointReached = 5;
 		ada.currentWorld = 2;
-		FileIO_script.SaveGame(Path.Combine(home, "hm0.txt"), ada);
-		FileIO_script.currentGame = null;
-		Program.Start("PreSplash");
-		Program.Frames(720);
-		Input.Click(120, 450); Program.Frames(31);   // Play
-		Input.Click(200, 370); Program.Frames(31);   // the first saved game
-		Input.Click(480, 250); Program.Frames(31);   // Select
-		Input.Click(530, 160); Program.Frames(300);  // Go
+		Fresh.PlaySaved(ada);
 	}
 
 	// Lava5 loads and runs: the lavas flow (their texture slides), and each fire blast copied from FlameThrowerForVents
