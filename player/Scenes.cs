@@ -323,19 +323,7 @@ public static class Scenes {
 		for (int i = 0; i < 6; i++) Obj("Mdoor" + i + "_c_", root);
 		GameObject doors = Obj("Doors", root);
 		Script(doors, "Door_Dungeon_script");
-		foreach (string n in dungeonTriggers) {
-			GameObject trigger = Obj(n, root, typeof(BoxCollider));
-			trigger.collider.isTrigger = true;
-			Script(trigger, "TriggerTest_Dungeon_script");
-		}
-		GameObject key = Obj("KeyWrapper", root, typeof(BoxCollider));
-		key.collider.isTrigger = true;
-		Script(key, "Key_Dungeon_script");
-		Script(key, "KeyCollision_Dungeon_script");
-		Obj("KeyForUnity", key.transform);
-		Obj("KeyGlow", key.transform);
-		Transform card = Obj("BattleCardRoot", root).transform;
-		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		RoomTriggersKeyAndCard(root, "Dungeon", dungeonTriggers);
 		Ogre(root, "OgreWrapper", "OgreAI_Dungeon_script");
 		Script(Obj("Goo", root), "Goo_script");
 		Ogre(root, "OgreBasketWrapper", "OgreAI_Basket_Dungeon_script");
@@ -400,6 +388,24 @@ public static class Scenes {
 			Script(gb, s);
 	}
 
+	// A basket's room triggers (TriggerTest_<level>_script), its key (Key_ and KeyCollision_<level>_script) and the
+	// battle card's parts.
+	static void RoomTriggersKeyAndCard(Transform root, string level, string[] triggers) {
+		foreach (string n in triggers) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_" + level + "_script");
+		}
+		GameObject key = Obj("KeyWrapper", root, typeof(BoxCollider));
+		key.collider.isTrigger = true;
+		Script(key, "Key_" + level + "_script");
+		Script(key, "KeyCollision_" + level + "_script");
+		Obj("KeyForUnity", key.transform);
+		Obj("KeyGlow", key.transform);
+		Transform card = Obj("BattleCardRoot", root).transform;
+		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+	}
+
 	// The Machine's baskets 1-4 "Machine1".."Machine4": GB_Machine_script (with BattleControl_script, AnswerInput_script,
 	// the machine's textures, its sounds and the dungeon's, which the spiders hatch with) and what it, Key_Machine_script
 	// and PlaceLights_Machine_script look up: the chopper template and its one place, the key, the trigger volumes, the
@@ -414,19 +420,7 @@ public static class Scenes {
 		Transform root = ScratchScene(out mirror);
 		foreach (string n in machinePlaces) Obj(n, root);
 		Script(Obj("Doors", root), "Door_Machine_script");
-		foreach (string n in machineTriggers) {
-			GameObject trigger = Obj(n, root, typeof(BoxCollider));
-			trigger.collider.isTrigger = true;
-			Script(trigger, "TriggerTest_Machine_script");
-		}
-		GameObject key = Obj("KeyWrapper", root, typeof(BoxCollider));
-		key.collider.isTrigger = true;
-		Script(key, "Key_Machine_script");
-		Script(key, "KeyCollision_Machine_script");
-		Obj("KeyForUnity", key.transform);
-		Obj("KeyGlow", key.transform);
-		Transform card = Obj("BattleCardRoot", root).transform;
-		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
+		RoomTriggersKeyAndCard(root, "Machine", machineTriggers);
 		// The elevators that ElevatorAI_Machine_script raises with each room's mini boss: its places, its cards, its card.
 		for (int i = 0; i < 3; i++) {
 			Obj("MiniBoss" + i + "_c_", root);
