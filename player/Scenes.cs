@@ -598,13 +598,20 @@ public static class Scenes {
 		return go;
 	}
 
+	// A V2 room: its script on an object of its name under SceneRoot, given the start place and the scene root it reads.
+	static Component Room(string script, out Transform root) {
+		root = Obj("SceneRoot", null).transform;
+		Component room = Script(Obj(script, root), script);
+		Set(room, "scratchStartLocation", Obj("ScratchStartLocation", root));
+		Set(room, "sceneRoot", root.gameObject);
+		return room;
+	}
+
 	// V2 DigDug: roaches come up one by one on the lift and wander the room's nav square (two triangles); four pillars
 	// with a magnet and a power-up at each corner; the trigger ahead leads on once the room's facts are tried.
 	static void V2Digdug() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component dig = Script(Obj("Dig", root), "Dig");
-		Set(dig, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(dig, "sceneRoot", root.gameObject);
+		Transform root;
+		Component dig = Room("Dig", out root);
 		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		CockroachSupervisorParams c = new CockroachSupervisorParams();
 		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
@@ -631,10 +638,8 @@ public static class Scenes {
 	// V2 Stomach: six pods in a ring on the round platform that tentacles seed, the lift beside the path and its
 	// trigger; the trigger ahead leads on once the room's facts are tried.
 	static void V2Stomach() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component st = Script(Obj("Stomach", root), "Stomach");
-		Set(st, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(st, "sceneRoot", root.gameObject);
+		Transform root;
+		Component st = Room("Stomach", out root);
 		Set(st, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		Set(st, "liftTriggerGO", Box("LiftTrigger", root, new Vector3(-15, 0, 0), new Vector3(4, 40, 4)));
 		Set(st, "liftGO", At("Lift", root, new Vector3(-15, 0, 0)));
@@ -651,10 +656,8 @@ public static class Scenes {
 	// wrecked twin) and the turning screen with its gears at the centre; the trigger ahead leads on once the room's
 	// facts are tried.
 	static void V2Dodgeball() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component dodge = Script(Obj("Dodge", root), "Dodge");
-		Set(dodge, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(dodge, "sceneRoot", root.gameObject);
+		Transform root;
+		Component dodge = Room("Dodge", out root);
 		Set(dodge, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		LiftControllerParams lift = new LiftControllerParams();
 		lift.lift = Obj("Lift", root).transform;
@@ -679,10 +682,8 @@ public static class Scenes {
 	// octagonal arena; the transition's antennae (each a mount, Antenna, Middle, Top), its screen, wall and doors; the
 	// trigger ahead leads on once the room's facts are tried.
 	static void V2Tron() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component tron = Script(Obj("Tron", root), "Tron");
-		Set(tron, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(tron, "sceneRoot", root.gameObject);
+		Transform root;
+		Component tron = Room("Tron", out root);
 		Set(tron, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		NewTronSupervisorParams n = new NewTronSupervisorParams();
 		n.roomGraphics = new GameObject[] { Obj("RoomGraphics", root, typeof(MeshRenderer)) };
@@ -732,10 +733,8 @@ public static class Scenes {
 	// waypoint graph's spawn points (five spawns linked to the energy meter); the trigger ahead leads on once the
 	// room's facts are tried.
 	static void V2Lab() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component lab = Script(Obj("Lab", root), "Lab");
-		Set(lab, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(lab, "sceneRoot", root.gameObject);
+		Transform root;
+		Component lab = Room("Lab", out root);
 		Set(lab, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		LabLiftParams lift = new LabLiftParams();
 		lift.lift = At("Lift", root, new Vector3(0, 0, 8)).transform;
@@ -773,10 +772,8 @@ public static class Scenes {
 	// movie and faces him, and its trigger; the first is ready (flashes, slides open), the second off (its picture
 	// takes him in).
 	static void V2Recycler() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component rec = Script(Obj("Recycler", root), "Recycler");
-		Set(rec, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(rec, "sceneRoot", root.gameObject);
+		Transform root;
+		Component rec = Room("Recycler", out root);
 		RecyclerSupervisorParams p = new RecyclerSupervisorParams();
 		p.gates = new Transform[2]; p.gateTriggers = new GateTrigger[2];
 		p.gateStates = new GateStates[] { GateStates.ready, GateStates.off };
@@ -801,10 +798,8 @@ public static class Scenes {
 	// V2 Endgame (SpacePort): the ship ahead with its hatch, legs, lift engines and thrusters, the camera markers of
 	// the take-off cinematic and the flight path.
 	static void V2Endgame() {
-		Transform root = Obj("SceneRoot", null).transform;
-		Component port = Script(Obj("SpacePort", root), "SpacePort");
-		Set(port, "scratchStartLocation", Obj("ScratchStartLocation", root));
-		Set(port, "sceneRoot", root.gameObject);
+		Transform root;
+		Component port = Room("SpacePort", out root);
 		PortSupervisorParams p = new PortSupervisorParams();
 		p.ship = At("Ship", root, new Vector3(0, 0, 14)).transform;
 		p.hatchMarker = At("Hatch", p.ship, new Vector3(0, 0, 10)).transform;
