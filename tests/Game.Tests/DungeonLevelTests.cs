@@ -75,27 +75,7 @@ public class DungeonLevelTests {
 		}
 	}
 
-	// Scratch bumps into each snail as it hatches from its card's ball (his controller's hit), throws (f) what he
-	// holds, and the ball hits Room A's door (its collision), until every bundle is thrown.
-	static void ThrowEveryBundle() {
-		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
-			foreach (GameObject b in BattleControl_script.pickupBundles) {
-				PickupBundle_script bundle = (PickupBundle_script)b.GetComponent(typeof(PickupBundle_script));
-				if (bundle.mode == 7 && !bundle.pickedUp) {
-					ControllerColliderHit hit = new ControllerColliderHit();
-					hit.collider = bundle.pickupWrapper.collider;
-					scratch.SendMessage("OnControllerColliderHit", hit);
-				}
-				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
-				if (bundle.mode == 15) {
-					Collision door = new Collision();
-					door.collider = GameObject.Find("Mdoor" + 2 * BattleControl_script.battleRoomIdx + "_c_").collider;
-					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
-				}
-			}
-			Program.Frames(1);
-		}
-	}
+	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(scratch, room => "Mdoor" + 2 * room + "_c_"); }
 
 	// With both bundles thrown the card asks 2 x 4: a wrong answer turns red, then shows 8 in green and asks again;
 	// the right one hides the card, raises Room A's door and wakes the ogre for the mini-boss battle.

@@ -26,27 +26,7 @@ public class MachineLevelTests {
 		Assert.Equal(30, GameObject.Find("Chopper0").light.range);
 	}
 
-	// Scratch bumps into each spider as it hatches from its card's ball, throws (f) what he holds, and the ball hits
-	// the room's electric door, until every bundle is thrown.
-	static void ThrowEveryBundle() {
-		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
-			foreach (GameObject b in BattleControl_script.pickupBundles) {
-				PickupBundle_Machine_script bundle = (PickupBundle_Machine_script)b.GetComponent(typeof(PickupBundle_Machine_script));
-				if (bundle.mode == 7 && !bundle.pickedUp) {
-					ControllerColliderHit hit = new ControllerColliderHit();
-					hit.collider = bundle.pickupWrapper.collider;
-					scratch.SendMessage("OnControllerColliderHit", hit);
-				}
-				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
-				if (bundle.mode == 15) {
-					Collision door = new Collision();
-					door.collider = GameObject.Find("ElectricDoor_Placeholder" + BattleControl_script.battleRoomIdx).collider;
-					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", door);
-				}
-			}
-			Program.Frames(1);
-		}
-	}
+	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(scratch, room => "ElectricDoor_Placeholder" + room); }
 
 	// Room A is open from the start: its trigger shows the card (timeser 2 x timesee 4); with both bundles thrown the
 	// right answer hides the card and the room's electric door fades away.
