@@ -57,6 +57,11 @@ namespace UnityEngine {
 			Vector3 near = eye + rot * new Vector3(vx * t * aspect * nearClipPlane, vy * t * nearClipPlane, nearClipPlane);
 			return new Ray(near, near - eye);
 		}
+		// Whether a world point is inside the view: in front between the clip planes, and within the screen's rectangle.
+		internal bool Sees(Vector3 p) {
+			Vector3 s = WorldToScreen(p);
+			return s.z >= nearClipPlane && s.z <= farClipPlane && pixelRect.Contains(s);
+		}
 		// Screen pixels of a world point, z its distance along the view; for the GL batches drawn in the world.
 		internal Vector3 WorldToScreen(Vector3 p) {
 			Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);

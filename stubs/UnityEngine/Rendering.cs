@@ -225,6 +225,8 @@ namespace UnityEngine {
 			owned = true;
 		}
 
+		internal Material shownMaterial { get { return mats.Length == 0 ? null : mats[0]; } }
+
 		// The mesh's box, moved and scaled with the object (rotation left out).
 		public Bounds bounds {
 			get {

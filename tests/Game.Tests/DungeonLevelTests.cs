@@ -7,19 +7,13 @@ using Xunit;
 // the shell and Go loads GetBasketName's "Dungeon1". The engine's physics would tell the triggers that Scratch walked
 // in; here the test sends their messages as Unity would.
 public class DungeonLevelTests {
-	static Collider scratch;
-
 	static void ToDungeon1() {
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.whichCheckpointReached = 1;
 		Fresh.PlaySaved(ada);
-		scratch = GameObject.Find("ScratchWrapper").collider;
 	}
 
-	static void Enter(string trigger) {
-		GameObject.Find(trigger).SendMessage("OnTriggerEnter", scratch);
-		Program.Frames(5);
-	}
+	static void Enter(string trigger) { Fresh.Enter(trigger); }
 
 	[Fact]
 	public void ASavedGameAtCheckpointOneOpensDungeon1WithTheFirstRoomsKeyOut() {
@@ -42,8 +36,8 @@ public class DungeonLevelTests {
 		Enter("KeyWrapper");
 		Enter("Trigger_RoomA");
 		Assert.True(BattleControl_script.IsActiveBattleCard());
-		Assert.Equal(4 / 12f - 1 / 12f, BattleControl_script.c_timesee1.renderer.material.mainTextureOffset.x);
-		Assert.Equal(2 / 12f - 1 / 12f, BattleControl_script.c_timeser1.renderer.material.mainTextureOffset.x);
+		Assert.Contains(Engine.Drawn, d => d.text == "Timesee1 (top) - offset 0.25,0.01");        // 4: (4 - 1) / 12
+		Assert.Contains(Engine.Drawn, d => d.text == "Timeser1 (bottom) - offset 0.083,0.01");    // 2: (2 - 1) / 12
 		Assert.Equal(2, BattleControl_script.pickupBundles.Length);
 		Assert.Contains(Engine.Drawn, d => d.ToString().Contains("hintsCollectAsset"));
 		Assert.Empty(Engine.Exceptions);
@@ -75,7 +69,7 @@ public class DungeonLevelTests {
 		}
 	}
 
-	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(scratch, room => "Mdoor" + 2 * room + "_c_"); }
+	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(room => "Mdoor" + 2 * room + "_c_"); }
 
 	// With both bundles thrown the card asks 2 x 4: a wrong answer turns red, then shows 8 in green and asks again;
 	// the right one hides the card, raises Room A's door and wakes the ogre for the mini-boss battle.
@@ -166,8 +160,7 @@ public class DungeonLevelTests {
 	}
 
 	// Rooms B and C go as Room A; Room D's key wakes the basket ogre at once (nine facts), and its key raises the
-	// checkpoint screen, which loads GetBasketName's basket. GB.updateFile is never set, so the saved checkpoint stays 1
-	// and that basket is Dungeon1 again.
+	// checkpoint screen; checkpoint 2 is saved and GetBasketName's next basket, Dungeon2, loads.
 	[Fact]
 	public void TheBasketOgresKeyReachesTheCheckpointWhichLoadsTheNextBasket() {
 		ToDungeon1();
@@ -188,7 +181,8 @@ public class DungeonLevelTests {
 		Assert.Contains(Engine.Drawn, d => d.text == "CHECKPOINT REACHED");
 		Program.Frames(180);
 		Assert.False(TAWindowBase.isActiveCheckpoint);
-		Assert.Contains("[level] Dungeon1", log.ToString());
+		Assert.Contains("[level] Dungeon2", log.ToString());
+		Assert.Equal(2, FileIO_script.GetWhichCheckpointReached());
 		Assert.Equal(0, Key_Dungeon_script.battleLocationIdx);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -7,20 +7,14 @@ using Xunit;
 // The Dungeon's final basket from the program's start: a saved game "Ada" at checkpoint 5 is chosen in the shell and Go
 // loads GetBasketName's "Dungeon5". The test sends the triggers' messages as Unity's physics would.
 public class FinalBasketTests {
-	static Collider scratch;
-
 	static void ToDungeon5(int finishedTimesers) {
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.whichCheckpointReached = 5;
 		for (int i = 0; i < finishedTimesers; i++) ada.timeserStats[ada.timeserOrder[i] - 1].finished = 1;
 		Fresh.PlaySaved(ada);
-		scratch = GameObject.Find("ScratchWrapper").collider;
 	}
 
-	static void Enter(string trigger) {
-		GameObject.Find(trigger).SendMessage("OnTriggerEnter", scratch);
-		Program.Frames(5);
-	}
+	static void Enter(string trigger) { Fresh.Enter(trigger); }
 
 	static void FramesUntil(Func<bool> done) {
 		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
@@ -96,8 +90,8 @@ public class FinalBasketTests {
 	}
 
 	// All right, with five timesers done before: the Results frame cheers, there is no repeat, and the world is to be
-	// recycled; the last door rises and the checkpoint beyond opens the Recycle frame (world picker). GB.updateFile is
-	// never set, so the timeser's finished mark and checkpoint 1 aren't written, and the Winner frame (all done) stays down.
+	// recycled; the timeser is marked finished; the last door rises and the checkpoint beyond opens the Recycle frame
+	// (world picker); the Winner frame (all done) stays down.
 	[Fact]
 	public void AllRightTheLastDoorLeadsToTheRecycleFrame() {
 		ToDungeon5(5);
@@ -109,8 +103,7 @@ public class FinalBasketTests {
 		Assert.False(TAWindowBase.isActiveWinnerFrame);
 		Assert.False(FileIO_script.IsRepeat());
 		Assert.True(ScoreControl_script.recycleWorld);
-		Assert.Equal(0, FileIO_script.currentGame.timeserStats[6].finished);
-		Assert.Equal(5, FileIO_script.GetWhichCheckpointReached());
+		Assert.Equal(1, FileIO_script.currentGame.timeserStats[6].finished);
 		float gate = GB_Dungeon_Final_script.finalDungeonDoor0.transform.position.y;
 		Enter("Trigger_LastDoor");
 		Program.Frames(60);

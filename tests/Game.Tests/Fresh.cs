@@ -69,23 +69,21 @@ public static class Fresh {
 		Input.Click(530, 160); Program.Frames(300);  // Go
 	}
 
-	// Scratch bumps into each creature as it hatches from its card's ball (his controller's hit), throws (f) what he
-	// holds, and the ball hits the battle room's door (its collision, door named by the room), until every bundle is thrown.
-	public static void ThrowEveryBundle(Collider scratch, Func<int, string> door) {
+	// Scratch walks into a trigger (or the key): the player's touch.
+	public static void Enter(string trigger) {
+		Program.Command("touch ScratchWrapper " + trigger);
+		Program.Frames(4);
+	}
+
+	// Scratch bumps into each creature as it hatches from its card's ball, throws (f) what he holds, and the thrown ball
+	// hits the battle room's door (named by the room), until every bundle is thrown: the player's touch and key commands.
+	public static void ThrowEveryBundle(Func<int, string> door) {
 		for (int f = 0; f < 1800 && !BattleControl_script.sentThinkNotification; f++) {
 			foreach (GameObject b in BattleControl_script.pickupBundles) {
 				PickupBundle_Parent_script bundle = (PickupBundle_Parent_script)b.GetComponent(typeof(PickupBundle_Parent_script));
-				if (bundle.mode == 7 && !bundle.pickedUp) {
-					ControllerColliderHit hit = new ControllerColliderHit();
-					hit.collider = bundle.pickupWrapper.collider;
-					scratch.SendMessage("OnControllerColliderHit", hit);
-				}
+				if (bundle.mode == 7 && !bundle.pickedUp) Program.Command("touch ScratchWrapper PickupWrapper");
 				if (bundle.mode == 13 && !WalkScratch_script.throwing) Input.PressKey("f");
-				if (bundle.mode == 15) {
-					Collision hitDoor = new Collision();
-					hitDoor.collider = GameObject.Find(door(BattleControl_script.battleRoomIdx)).collider;
-					b.transform.Find("BallWrapper").SendMessage("OnCollisionEnter", hitDoor);
-				}
+				if (bundle.mode == 15) Program.Command("touch BallWrapper " + door(BattleControl_script.battleRoomIdx));
 			}
 			Program.Frames(1);
 		}

@@ -40,8 +40,7 @@ public class LavaLevelTests {
 	[Fact]
 	public void TheFinalDragonRisesAndAsksEveryTimeseeOnce() {
 		ToLava5();
-		GameObject.Find("Trigger_DoorBoss").SendMessage("OnTriggerEnter", GameObject.Find("ScratchWrapper").collider);
-		Program.Frames(5);
+		Fresh.Enter("Trigger_DoorBoss");
 		Assert.Equal(2, GB_Final_Lava_script.finalMode);
 		Assert.True(DragonAI_Final_Lava_script.dragonWrapper.active);
 		List<int> asked = new List<int>();

@@ -5,14 +5,11 @@ using Xunit;
 // The Machine's first basket from the program's start: a saved game "Ada" in world 1 that has reached checkpoint 1 is
 // chosen in the shell and Go loads GetBasketName's "Machine1". The test sends the triggers' messages as Unity would.
 public class MachineLevelTests {
-	static Collider scratch;
-
 	static void ToMachine1() {
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.currentWorld = 1;
 		ada.whichCheckpointReached = 1;
 		Fresh.PlaySaved(ada);
-		scratch = GameObject.Find("ScratchWrapper").collider;
 	}
 
 	[Fact]
@@ -26,7 +23,7 @@ public class MachineLevelTests {
 		Assert.Equal(30, GameObject.Find("Chopper0").light.range);
 	}
 
-	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(scratch, room => "ElectricDoor_Placeholder" + room); }
+	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(room => "ElectricDoor_Placeholder" + room); }
 
 	// Room A is open from the start: its trigger shows the card (timeser 2 x timesee 4); with both bundles thrown the
 	// right answer hides the card and the room's electric door fades away.
@@ -34,8 +31,7 @@ public class MachineLevelTests {
 	public void RoomAsTriggerShowsTheCardAndTheRightAnswerOpensItsElectricDoor() {
 		ToMachine1();
 		GameObject door = GameObject.Find("ElectricDoor_Placeholder0");
-		GameObject.Find("Trigger_RoomA").SendMessage("OnTriggerEnter", scratch);
-		Program.Frames(5);
+		Fresh.Enter("Trigger_RoomA");
 		Assert.True(BattleControl_script.IsActiveBattleCard());
 		ThrowEveryBundle();
 		Assert.Equal(8, AnswerInput_script.targetNumber);
@@ -53,8 +49,8 @@ public class MachineLevelTests {
 	public void TheBattleTriggerBehindTheDoorStartsTheMiniBossBattleAndRaisesTheElevator() {
 		ToMachine1();
 		GameObject.Find("MiniBossLocator_0_1").transform.position = new Vector3(0, 10, 0);
-		GameObject.Find("Trigger_BattleA").SendMessage("OnTriggerEnter", scratch);
-		Program.Frames(20);
+		Fresh.Enter("Trigger_BattleA");
+		Program.Frames(15);
 		Assert.True(ScoreControl_script.battleInProgress);
 		Assert.Equal(0, ElevatorAI_Machine_script.mode);
 		float y = GameObject.Find("MiniBoss0_c_").transform.position.y;

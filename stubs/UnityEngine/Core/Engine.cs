@@ -58,11 +58,12 @@ namespace UnityEngine {
 		internal static Object LoadResource(string path) {
 			Object o;
 			if (loaded.TryGetValue(path, out o)) return o;
+			bool wasBuilding = buildingPrefab;
 			buildingPrefab = true;
 			GameObject prefab = new GameObject(Path.GetFileName(path));
 			Action<GameObject> builder;
 			if (prefabBuilders.TryGetValue(path, out builder)) builder(prefab);
-			buildingPrefab = false;
+			buildingPrefab = wasBuilding;
 			loaded[path] = prefab;
 			return prefab;
 		}
@@ -169,6 +170,7 @@ namespace UnityEngine {
 				GUIText tx = go.guiText;
 				if (tx != null && tx.enabled) Drawn.Add(tx.Drawn());
 			}
+			DrawWorld();
 			foreach (MonoBehaviour mb in Live()) if (mb.enabled && !mb.destroyed) Call(mb, "OnGUI", null, false);
 			foreach (MonoBehaviour mb in Live()) if (!mb.destroyed) mb.RunTimers(true);
 			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray()) {
@@ -181,6 +183,25 @@ namespace UnityEngine {
 				return;
 			}
 			if (pendingLevel != null) SwapLevel();
+		}
+
+		// The renderers in the main camera's view (object, texture and its offset) and the clips that are heard.
+		static void DrawWorld() {
+			Camera cam = Camera.main;
+			foreach (GameObject go in scene.ToArray()) {
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				Renderer r = go.renderer;
+				if (cam != null && r != null && r.enabled && (cam.cullingMask & (1 << go.layer)) != 0 && cam.Sees(r.bounds.center)) {
+					Material m = r.shownMaterial;
+					Texture tex = m == null ? null : m.mainTexture;
+					Vector2 offset = m == null ? Vector2.zero : m.mainTextureOffset;
+					Vector3 at = cam.WorldToScreen(r.bounds.center);
+					Drawn.Add(new DrawCall { kind = "renderer", text = go.name + " " + (tex == null ? "-" : tex.name) + " offset " + Mathf.Format(offset.x, "0.###") + "," + Mathf.Format(offset.y, "0.###"), rect = new Rect(at.x, at.y, 0f, 0f) });
+				}
+				foreach (Component c in go.GetComponents(typeof(AudioSource)))
+					if (((AudioSource)c).enabled)
+						foreach (AudioClip clip in ((AudioSource)c).Heard()) Drawn.Add(new DrawCall { kind = "clip", text = clip.name + " on " + go.name });
+			}
 		}
 
 		// The window closes: scripts hear OnApplicationQuit once.

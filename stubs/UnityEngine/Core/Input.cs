@@ -1,17 +1,18 @@
 // Plain stand-in for the Unity engine (UnityEngine.Input): the keys, text and mouse that the start feeds in.
-// A pressed key is down for one frame and up the next, as a quick tap on a real keyboard.
+// A pressed key is down for one frame and up the next, as a quick tap on a real keyboard; a held key (or the mouse
+// button, "mouse") stays down until it is released.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public sealed class Input {
-		static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+		static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>(), holding = new HashSet<string>();
 		static List<string> queuedKeys = new List<string>();
 		static string queuedText = "", text = "";
 		static Vector3 mouse, lastMouse, queuedMouse;
 		static bool queuedClick;
 
 		internal static void Reset() {
-			held.Clear(); down.Clear(); up.Clear(); queuedKeys.Clear();
+			held.Clear(); down.Clear(); up.Clear(); queuedKeys.Clear(); holding.Clear();
 			queuedText = ""; text = ""; mouse = lastMouse = queuedMouse = Vector3.zero; queuedClick = false;
 		}
 
@@ -26,10 +27,16 @@ namespace UnityEngine {
 		public static void TypeText(string s) { foreach (char c in s) PressKey(c.ToString()); }
 		public static void MoveMouse(float x, float y) { queuedMouse = new Vector3(x, y, 0f); }
 		public static void Click(float x, float y) { MoveMouse(x, y); queuedClick = true; }
+		public static void Hold(string name) {
+			string k = name == "mouse" ? "mouse 0" : name;
+			holding.Add(k);
+			if (k == "mouse 0") queuedKeys.Add(k); else PressKey(k);
+		}
+		public static void Release(string name) { holding.Remove(name == "mouse" ? "mouse 0" : name); }
 
 		internal static void BeginFrame() {
 			up.Clear();
-			foreach (string k in down) if (!queuedKeys.Contains(k)) { held.Remove(k); up.Add(k); }
+			foreach (string k in new List<string>(held)) if (!queuedKeys.Contains(k) && !holding.Contains(k)) { held.Remove(k); up.Add(k); }
 			down.Clear();
 			foreach (string k in queuedKeys) { down.Add(k); held.Add(k); }
 			queuedKeys.Clear();
