@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 
-public static class Scenes {
+public static partial class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("PreSplash", PreSplash);
 		Engine.RegisterScene("Shell", Shell);
