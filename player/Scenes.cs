@@ -18,6 +18,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);
+		Engine.RegisterScene("V2_Dungeon", V2Dungeon);
 		Engine.RegisterScene("V2_Lobby", V2Lobby);
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
 		Engine.RegisterScene("V2_Digdug", V2Digdug);
@@ -282,9 +283,16 @@ public static partial class Scenes {
 		Script(Obj("BlocksTopLight_UpperFloor", root), "BlockTopShadow_script");
 		Obj("TorchMasterHighLOD", root);
 		Obj("TorchMasterLowLOD", root);
+		Transform cell = CellRooms(root);
+		Obj("Blocks", cell);
+		Obj("CellDoor", cell);
+	}
+
+	// The Cell's rooms under SceneRoot, as GB_Cell_script and CellGame look them up: "Cell" with the blocks that fall
+	// and the parts switched off for the low level of detail (LOD).
+	static Transform CellRooms(Transform root) {
 		Transform cell = Obj("Cell", root).transform;
-		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "Blocks", "wallsOut_c_", "CellDoor",
-				"InvisibleRamp0_c_", "InvisibleRamp1_c_" })
+		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "wallsOut_c_", "InvisibleRamp0_c_", "InvisibleRamp1_c_" })
 			Obj(n, cell);
 		Transform stairBlocks = Obj("Stairblocks", Obj("stairs", cell).transform).transform;
 		for (int i = 0; i < 9; i++) Obj("block" + i + "_rc_", stairBlocks);
@@ -292,6 +300,7 @@ public static partial class Scenes {
 		for (int i = 0; i < 19; i++) Obj("block" + i + "_c_", floorBlocks);
 		Transform lod = Obj("LOD", root).transform;
 		foreach (string n in new string[] { "RoomLowerLo_c_", "wallsOutLo_c_", "InvisiableBarriers" }) Obj(n, lod);
+		return cell;
 	}
 
 	// Classic Dungeon baskets 1-4: GB_Dungeon_script (with BattleControl_script, AnswerInput_script and the dungeon sounds) and
@@ -482,19 +491,16 @@ public static partial class Scenes {
 		Script(boot, "Exc_Ctl_CameraControl");
 		Script(boot, "SoundAssets_Common_script");
 		((Behaviour)boot.AddComponent(typeof(Skybox))).enabled = false;      // the SpacePort turns it on
-		// Scratch, whom G creates on its first frame and keeps: his controller and sounds, his model with its animations.
-		GameObject wrapper = Obj("ScratchWrapper", null, typeof(CharacterController));
-		wrapper.tag = "ScratchCharacterController";
-		Script(wrapper, "Exc_Ctl_ScratchControl");
-		Obj("Scratch", wrapper.transform, typeof(Animation));
+		V2Scratch();      // whom G creates on its first frame and keeps
 	}
 
-	// V2 Cell: Exc_Ctl_CellControl on "Control" (CellGame finds it there) and the objects its fields name.
+	// V2 Cell: Exc_Ctl_CellControl on "Control" (CellGame finds it there) and the objects its fields name; the rooms
+	// that CellGame looks up as GB_Cell_script does.
 	static void V2Cell() {
 		Transform root = Obj("SceneRoot", null).transform;
 		Component c = Script(Obj("Control", root), "Exc_Ctl_CellControl");
 		Set(c, "sceneRoot", root.gameObject);
-		Set(c, "cellRoot", Obj("Cell", root));
+		Set(c, "cellRoot", CellRooms(root).gameObject);
 		Set(c, "checkpointTrigger", Box("CheckpointTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		foreach (string[] f in new string[][] { new[] { "scratchStartLocation", "ScratchStartLocation" }, new[] { "avaRoot", "Ava" }, new[] { "torchMasterLoLOD", "TorchMasterLowLOD" }, new[] { "torchMasterHiLOD", "TorchMasterHighLOD" }, new[] { "endAnchor", "EndAnchor" } })
 			Set(c, f[0], Obj(f[1], root));

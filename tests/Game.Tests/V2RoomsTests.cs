@@ -54,16 +54,19 @@ public class V2RoomsTests {
 		for (int i = 0; i < n && Application.loadedLevelName == room; i++) { Input.PressKey("up"); Engine.Frame(); }
 	}
 
+	// The Cell, as G.cs gives the switches: GameExecutor runs CellGame, which shows Scratch at his start place;
+	// standing, he is not at the checkpoint; run into it (up held), the middle game loads the Dungeon.
 	[Fact]
-	public void TheBootSkipsTheSplashAndLoadsTheCellKeepingScratch() {
-		Boot(G.GameWorldsEnum.CELL);
-		Frames(180);
+	public void ScratchRunsIntoTheCellsCheckpointAndTheDungeonLoads() {
+		Fresh.Start();
+		Program.Start("V2_Boot");
+		Program.Frames(120);
 		Assert.Equal("V2_Cell", Application.loadedLevelName);
+		Assert.True(G.player.GetWrapper().activeSelf);
+		Program.Command("hold up");
+		Program.Frames(100);
+		Assert.Equal("V2_Dungeon", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
-		GameObject wrapper = G.player.GetWrapper();
-		Assert.Contains(wrapper, Engine.SceneObjects());      // kept over the load, hidden until a room shows him
-		Assert.False(wrapper.activeSelf);
-		Assert.NotNull(GameObject.Find("Control").GetComponent(typeof(Exc_Ctl_CellControl)));
 	}
 
 	// The Lobby: Scratch beams in, the monoscope recalibrates, the helper flies in and asks a fact; answering it

@@ -8,6 +8,7 @@ public class App_Top_Root: MonoBehaviour
     private PreGameSplash preGameSplash;
     private PostGameSplash postGameSplash;
     private GameRetriever gameRetriever;
+    private GameExecutor gameExecutor;
     protected bool mode6Silliness;
     protected bool loadNewLevel;
 
@@ -62,8 +63,14 @@ public class App_Top_Root: MonoBehaviour
                         RFC.StartRetention(G.highestTimeserPassedOffWithFinalBoss, G.GameWorldsEnum.MACHINE, G.GameWorldsEnum.DUNGEON);
                     }
                 else
-                    TALevel.LoadLevel(G.startWorld);
+                {
+                    gameExecutor = new GameExecutor();
+                    gameExecutor.Restart(gameRetriever.GetGameInstance());
+                }
             }
+
+            if (callDoFrame && gameExecutor != null)
+                gameExecutor.DoFrame();
 
             if( TAInput.GetKeyDown("escape") || TAInput.GetKeyDown("f1") )
             {

@@ -61,24 +61,6 @@ internal class CellGame: LoadableBaseClass
     {
         TALevel.LoadLevel(G.GameWorldsEnum.CELL);
         
-        GameObject controlGameObject = (GameObject) cellGameObject.transform.FindChild("Control").gameObject;
-        if (controlGameObject == null)
-        {
-            TAError.SLog("controlGameObject == null");
-        }
-        
-        if (controlGameObject != null)
-        {
-            control = (Exc_Ctl_CellControl)controlGameObject.GetComponent(typeof(Exc_Ctl_CellControl));
-        }
-
-        if (control != null)
-        {
-            control.avaRoot.SetActiveRecursively(false);
-            control.torchMasterLoLOD.SetActiveRecursively(false);
-            control.torchMasterHiLOD.SetActiveRecursively(false);
-        }
-        
         firstFrame = true;
         reportedFinished = false;
     }
@@ -106,6 +88,26 @@ internal class CellGame: LoadableBaseClass
         if (firstFrame)
         {
             firstFrame = false;
+            // The level is in now
+            cellGameObject = GameObject.Find("SceneRoot");
+            GameObject controlGameObject = (GameObject) cellGameObject.transform.FindChild("Control").gameObject;
+            if (controlGameObject == null)
+            {
+                TAError.SLog("controlGameObject == null");
+            }
+
+            if (controlGameObject != null)
+            {
+                control = (Exc_Ctl_CellControl)controlGameObject.GetComponent(typeof(Exc_Ctl_CellControl));
+            }
+
+            if (control != null)
+            {
+                control.avaRoot.SetActiveRecursively(false);
+                control.torchMasterLoLOD.SetActiveRecursively(false);
+                control.torchMasterHiLOD.SetActiveRecursively(false);
+            }
+
             Awake();
             checkpointTrigger = new Trigger(control.checkpointTrigger);
             scratch.SetPosition(control.scratchStartLocation.transform.position);

@@ -33,7 +33,8 @@ class GameExecutor
         middleGame = null;
         endGame = null;
 
-        scratch = new Scratch();
+        scratch = G.player;
+        camera = G.cam;
     }
 
     protected void _Restart(GameInstance _gameInstance)
