@@ -44,12 +44,15 @@ public static class Fresh {
 		return v;
 	}
 
-	// Starts the program on a scene, feeds it the commands and returns what it printed.
-	public static string Play(string scene, string commands, string dataDir = null) {
+	// Starts the program on a scene (settings: the lines of a settings file, as --settings reads it), feeds it the
+	// commands and returns what it printed.
+	public static string Play(string scene, string commands, string dataDir = null, string settings = null) {
 		Start(dataDir);
 		StringWriter output = new StringWriter();
 		Engine.Log = output;
-		Program.Start(scene);
+		string file = settings == null ? null : Path.Combine(Engine.DataPath, "..", "settings.txt");
+		if (file != null) File.WriteAllText(file, settings);
+		Program.Start(scene, file);
 		Program.Run(new StringReader(commands), output);
 		return output.ToString();
 	}
