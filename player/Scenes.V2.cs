@@ -1,8 +1,8 @@
-// The V2 game's scenes besides the boot and the rooms: the Dungeon that the Cell hands on to.
+// The V2 game's scenes besides the boot and the rooms: the Dungeon that the Cell hands on to, and the explore scene.
 using UnityEngine;
 
 public static partial class Scenes {
-	// V2 Scratch: his controller and sounds, his model with its animations (G makes him).
+	// V2 Scratch: his controller and sounds, his model with its animations (G and GB_Explore_script make him).
 	static void V2Scratch() {
 		GameObject wrapper = Obj("ScratchWrapper", null, typeof(CharacterController));
 		wrapper.tag = "ScratchCharacterController";
@@ -30,5 +30,20 @@ public static partial class Scenes {
 		Obj("TorchFlameLocation", lo);
 		Set(c, "torchPrefabHiLOD", hi.gameObject);
 		Set(c, "torchPrefabLoLOD", lo.gameObject);
+	}
+
+	// The explore scene: GB_Explore_script (with the camera's settings and its frame-rate text) walks Scratch by the
+	// keys from his start place through its scene root, whose "_c_" parts get their colliders; a wall ahead of him.
+	static void Explore() {
+		Camera("Main Camera");
+		V2Scratch();
+		Transform root = Obj("SceneRoot", null).transform;
+		GameObject start = Obj("ScratchStartLocation", root);
+		Box("Wall_c_", root, new Vector3(0, 0, 20), new Vector3(8, 4, 1));
+		GameObject gb = Obj("GB_Explore", null, typeof(GUIText));
+		Script(gb, "Exc_Ctl_CameraControl");
+		Component explore = Script(gb, "GB_Explore_script");
+		Set(explore, "sceneRoot", root.gameObject);
+		Set(explore, "scratchStartLocation", start);
 	}
 }

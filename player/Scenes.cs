@@ -19,6 +19,7 @@ public static partial class Scenes {
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);
 		Engine.RegisterScene("V2_Dungeon", V2Dungeon);
+		Engine.RegisterScene("Explore", Explore);
 		Engine.RegisterScene("V2_Lobby", V2Lobby);
 		Engine.RegisterScene("V2_Whackamole", V2Whackamole);
 		Engine.RegisterScene("V2_Digdug", V2Digdug);

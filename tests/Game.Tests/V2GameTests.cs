@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The V2 game's splashes and shell from V2_Boot.
+// The V2 game's splashes and shell from V2_Boot, and the explore scene.
 public class V2GameTests {
 	// With trimTheFat and online off: the pre-game splash shows the free title; the shell its buttons, Play its saved
 	// games, Tutorial its robot; Quit and Really quit run the post-game splash and the credits to the end.
@@ -16,6 +16,16 @@ public class V2GameTests {
 		Assert.Contains("splashScratchSeeYouSoon", screens[4]);
 		Assert.Contains("arialNarrowBold48", screens[5]);      // "Created by Peter Holloway"
 		Assert.EndsWith("[quit]\n", screens[5].ReplaceLineEndings("\n"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The explore scene: up runs Scratch forward from his start place towards the wall, e turns him.
+	[Fact]
+	public void TheKeysWalkScratchThroughTheExploreScene() {
+		string shown = Fresh.Play("Explore", "frames 10\nhold up\nframes 30\nrelease up\nscreen\nhold e\nframes 30\nrelease e\n");
+		Assert.InRange(GB_Explore_script.player.GetPosition().z, 3f, 19f);
+		Assert.InRange(GB_Explore_script.player.GetRotation().eulerAngles.y, 1f, 180f);
+		Assert.Contains("renderer \"Wall_c_", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
