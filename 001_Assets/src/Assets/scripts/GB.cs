@@ -595,7 +595,7 @@ public class GB : MonoBehaviour
   }
 
   /* close the KeepResDlg if it has been more than 11 secs */
-  if( UnityEngine.Time.time - KeepResDlg.startTime >= 11.0f )
+  if( TAWindowBase.keepResDialog != null && UnityEngine.Time.time - KeepResDlg.startTime >= 11.0f )
     TAWindowBase.LowerKeepRes( false );  // not in play
 
 

@@ -27,7 +27,6 @@ public class OptionsSlider_script : MonoBehaviour {
  	protected static bool SetRes(int w, int h, bool fs) 
     {
     	bool prefScreenFullScreen = false;
-    	if((currentResolutionIdx != previousResolutionIdx) || (Screen.fullScreen != fs)) {
     		if(Screen.width != w || Screen.height != h || Screen.fullScreen != fs) {
     			Screen.SetResolution(w, h, fs);
     			if(fs) {
@@ -35,7 +34,6 @@ public class OptionsSlider_script : MonoBehaviour {
     			}
     			previousResolutionIdx = currentResolutionIdx;
 			}
-		}
 		ShellControl_script.ResetShellTransform();
 		if(ShellControl_script.ShellCover.active) {
 			Vector3 tempScreenPos = ShellControl_script.ShellCover.transform.localPosition;

@@ -107,7 +107,7 @@ public class KeepResDlg_YES : ButtonWindow
 			TAWindowBase.LowerKeepRes();
 		}
 		
-		return true;
+		return eventData.key == "y";
 	}
 }
 
