@@ -44,14 +44,20 @@ public static class Fresh {
 		return v;
 	}
 
-	// Starts the program on a scene, feeds it the commands and returns what it printed.
-	public static string Play(string scene, string commands, string dataDir = null) {
+	// Starts the program on a scene (with the build switches of a settings file, else the shipped ones), feeds it the
+	// commands and returns what it printed.
+	public static string Play(string scene, string commands, string dataDir = null, string settingsFile = null) {
 		Start(dataDir);
 		StringWriter output = new StringWriter();
 		Engine.Log = output;
-		Program.Start(scene);
+		Program.Start(scene, settingsFile);
 		Program.Run(new StringReader(commands), output);
 		return output.ToString();
+	}
+
+	// Feeds the started program commands, one a line, as Play does, and leaves it running.
+	public static void Commands(string lines) {
+		foreach (string line in lines.Split('\n')) Program.Command(line);
 	}
 
 	// The game set up by the test is saved in slot 1; from the program's start it is chosen in the shell (Play, the

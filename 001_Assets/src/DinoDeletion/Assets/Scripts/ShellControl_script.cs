@@ -1388,6 +1388,13 @@ public class ShellControl_script : MonoBehaviour
 		{
 			LowerMessageFrame();
 		}
+
+		// school mode: Delete asks about the selected class game, else the selected class (GUIButton_script's Yes deletes it)
+		if (GB.deletePressedThisFrame && IsSchoolMode() && IsPlayFrameActive() && FindNameFromIdx(currentSelectedClassIdx) != "")
+		{
+			string name = SelectedGameFrame.active ? SelectedGameText.guiText.text : FindNameFromIdx(currentSelectedClassIdx);
+			RaiseMessageFrame("Delete " + name + "?", 1);
+		}
 	}
 
 	protected static FrameRateAdjustDlg frameRateAdjustDlg;
