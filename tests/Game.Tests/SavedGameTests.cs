@@ -65,4 +65,19 @@ public class SavedGameTests {
 		FileIO_script.LoadGame(file);
 		AssertSame(saved, FileIO_script.currentGame, false);
 	}
+
+	// From the start: a new game reaches Dungeon1 (the Cell's checkpoint), plays a minute on timeser 2, marks 3 to skip
+	// on the map and quits. The next start loads it from its slot into Dungeon1 with its minute, skip and checkpoint.
+	[Fact]
+	public void AGameQuitAndLoadedAgainGoesOnInItsBasketWithItsMinutesAndSkips() {
+		Fresh.Play("PreSplash", ShellTests.InPlay + "touch ScratchWrapper Trigger_Checkpoint\nframes 300\nframes 3660\nkey escape\nframes 30\n" +
+			"click 220 450\nframes 30\nclick 550 65\nframes 5\nclick 340 290\nframes 5\nclick 520 450\nframes 30\nclick 365 190\nframes 5\n");
+		Fresh.Start(Engine.DataPath);
+		Program.Start("PreSplash");
+		Fresh.Commands(ShellTests.Slot1 + "click 582 364\nframes 30\nclick 632 284\nframes 300\n");
+		Assert.Equal("Dungeon1", Engine.loadedLevelName);
+		Assert.Equal(1, FileIO_script.currentGame.timeserStats[1].numMinutesOnTimeser);
+		Assert.True(FileIO_script.GetTimeserStats_Skip(3));
+		Assert.Equal(1, FileIO_script.GetWhichCheckpointReached());
+	}
 }
