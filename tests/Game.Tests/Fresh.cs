@@ -57,6 +57,11 @@ public static class Fresh {
 		return output.ToString();
 	}
 
+	// Feeds the started program commands, one a line, as Play does, and leaves it running.
+	public static void Commands(string lines) {
+		foreach (string line in lines.Split('\n')) Program.Command(line);
+	}
+
 	// The game set up by the test is saved in slot 1; from the program's start it is chosen in the shell (Play, the
 	// slot, Select) and Go loads its basket (LevelControl_script.GetBasketName).
 	public static void PlaySaved(GameFileContents game) {
