@@ -383,7 +383,7 @@ public class GB_Final_Lava_script : MonoBehaviour
     }
 
 
-    protected static void RecursivelyAddColliders(Transform node)
+    public static void RecursivelyAddColliders(Transform node)
     {
         String name;
         bool boolIsCube;

@@ -23,7 +23,7 @@ public class MiniBossAI_Lava_script : MonoBehaviour
 	public static GameObject[] barrier=null;
 	public static float startAnswerTime=0;
 	public static GameObject cardObj = null;
-	public static float[,] dragonflyAskAdjustments = {{-0.1f, 0.075f, -0.307f},{-0.1f, 0.075f, -0.307f}};
+	public static float[,] dragonflyAskAdjustments = {{-0.1f, 0.075f, -0.307f},{-0.1f, 0.075f, -0.307f},{-0.1f, 0.075f, -0.307f},{-0.1f, 0.075f, -0.307f}};
 	
 	public static int toIdx=0,fromIdx=0;
 	public static int mode = -1;

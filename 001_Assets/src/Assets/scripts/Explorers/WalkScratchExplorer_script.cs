@@ -195,6 +195,7 @@ public partial class WalkScratch_script : MonoBehaviour
 	
 	public void OnControllerColliderHit(ControllerColliderHit hit) 
 	{
+		hitColliderName = hit.collider.name;
 		if (hit.collider.name == "PickupWrapper")
 		{
 			PickupBundle_Parent_script pickupScript = (PickupBundle_Parent_script)hit.collider.gameObject.transform.parent.gameObject.GetComponent(typeof(PickupBundle_Parent_script));
