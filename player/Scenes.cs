@@ -92,6 +92,7 @@ public static partial class Scenes {
 		// the Recycler's enter prompt
 		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
 		Engine.RegisterScene("Lava5", LavaFinal);
+		RegisterLava();
 	}
 
 	static AnimationClip Clip(string name) {
@@ -334,14 +335,7 @@ public static partial class Scenes {
 			GameObject snail = Obj("PickupWrapper", bundle.transform, typeof(CharacterController), typeof(AudioSource));
 			Obj("SnailMesh", Obj("Snail", snail.transform, typeof(Animation)).transform, typeof(MeshRenderer));
 			Script(snail, "SnailAI_Dungeon_script");
-			GameObject ball = Obj("BallWrapper", bundle.transform, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-			foreach (string n in new string[] { "ball_56", "TopLight", "explosion" }) Obj(n, ball.transform, typeof(MeshRenderer));
-			Script(ball, "EnergyBallWrapper_script");
-			Obj("Card", bundle.transform, typeof(MeshRenderer));
-			Transform number = Obj("NumberBillboard", bundle.transform).transform;
-			for (int i = 1; i <= 3; i++) Obj("Digit" + i, number, typeof(MeshRenderer));
-			Script(bundle, "PickupBundle_script");
-			Script(bundle, "AudioUtils_script");
+			Bundle(bundle, "EnergyBallWrapper_script", "PickupBundle_script");
 		});
 		GameObject gb = Obj("GB_Dungeon", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "GB_Dungeon_script", "BattleControl_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
@@ -846,13 +840,7 @@ public static partial class Scenes {
 		Obj("LavaSteamTemplate", root, typeof(ParticleEmitter));
 		Obj("FlameThrowerForVents", root, typeof(ParticleEmitter));
 		Obj("Countdown", root, typeof(GUITexture));
-		foreach (string h in new string[] { "A", "B", "C" }) {
-			string l = h.ToLower(), i = (h[0] - 'A').ToString();
-			foreach (string n in new string[] { "DheadHiRez" + h + "_c_", l + "Headstart", l + "Headend", "lowerJaw" + h + "_c_",
-					l + "Lowerjawstart", l + "Lowerjawend", "InvisibleForce" + i + "_c_", "DragonBarrier" + i + "_c_" })
-				Obj(n, root);
-		}
-		Script(Obj("Dragonheads", root), "Dragonhead_Lava_script");
+		DragonHeads(root);
 		GameObject rock = Obj("SinkRock0_c_", root);
 		Component sink = Script(rock, "SinkRocks_Lava_script");
 		Set(sink, "hiHgt", 2f); Set(sink, "sinkRate", 0.5f);
@@ -861,16 +849,7 @@ public static partial class Scenes {
 		Obj("KeyGlow", key.transform);
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
-		GameObject dragon = Obj("DragonFinalWrapper", root, typeof(CharacterController), typeof(AudioSource));
-		Transform split = Obj("DragonSplitForUnity", dragon.transform).transform;
-		Transform head = Obj("DragonForUnity_Head", Obj("DragonForUnity_HeadParent", split).transform, typeof(Animation)).transform;
-		Obj("RO1_root", Obj("RO1_mover", Obj("RO1_Dragon", head).transform).transform);
-		Transform body = Obj("DragonForUnity_Body", Obj("DragonForUnity_BodyParent", split).transform, typeof(Animation)).transform;
-		Transform cards = Obj("RO1_Cards", Obj("RO1_skin", Obj("RO1_Dragon", body).transform).transform).transform;
-		foreach (string n in new string[] { "RO1_cards", "RO1_cards1", "RO1_cards2", "RO1_cards3", "RO1_cards4", "RO1_cards5",
-				"RO1_cards6", "RO1_cards7", "RO1_cards8" })
-			Obj(n, cards, typeof(MeshRenderer));
-		Obj("FireBreath", dragon.transform, typeof(ParticleEmitter));
+		GameObject dragon = Dragon(root, "DragonFinalWrapper");
 		Set(Script(dragon, "DragonAI_Final_Lava_script"), "local_scratchWrapper", GameObject.Find("ScratchWrapper"));
 		GameObject gb = Obj("GB_Final_Lava", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "SoundAssets_Lava_script", "SoundAssets_Dungeon_script", "GB_Final_Lava_script", "AnswerInput_script" })
