@@ -91,9 +91,9 @@ public class FinalBasketTests {
 
 	// All right, with five timesers done before: the Results frame cheers, there is no repeat, and the world is to be
 	// recycled; the timeser is marked finished; the last door rises and the checkpoint beyond opens the Recycle frame
-	// (world picker); the Winner frame (all done) stays down.
+	// (world picker); the Winner frame (all done) stays down. There the Machine and Load take the game to Machine1.
 	[Fact]
-	public void AllRightTheLastDoorLeadsToTheRecycleFrame() {
+	public void AllRightTheLastDoorLeadsToTheRecycleFrameAndItsChoice() {
 		ToDungeon5(5);
 		FinalBattle();
 		Assert.Equal(7, ScoreControl_script.GetFinalBossBattleTimeser());
@@ -112,6 +112,11 @@ public class FinalBasketTests {
 		FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
 		Assert.True(TAWindowBase.isActiveRecycleFrame);
 		Assert.Equal("Null", Engine.loadedLevelName);
+		Program.Frames(60);
+		Input.Click(525, 175); Program.Frames(5);   // the Machine
+		Input.Click(520, 380); Program.Frames(120); // Load
+		Assert.Equal("Machine1", Engine.loadedLevelName);
+		Assert.Equal(1, FileIO_script.GetCurrentWorld());
 		Assert.Empty(Engine.Exceptions);
 	}
 }
