@@ -1,6 +1,6 @@
 // The program's start: it plays Unity's part. It registers a builder for each scene that the game loads, opens the
 // scene named on the command line, runs the frame loop and reads commands from standard input, one a line:
-//   frames N | key NAME | type TEXT | move X Y | click X Y | hold NAME | release NAME | touch A B | screen
+//   frames N | key NAME | type TEXT | move X Y | click X Y | hold NAME | release NAME | touch A B | leave A B | screen
 // It stops at the end of its input or when the game calls Application.Quit. Before the first scene it sets the build
 // switches that nothing in the code assigns from a settings file (settings.txt beside it, or --settings FILE).
 using System;
@@ -53,7 +53,8 @@ public static class Program {
 			case "click": { float[] p = Point(rest); Input.Click(p[0], p[1]); Frames(1); break; }
 			case "hold": Input.Hold(rest); Frames(1); break;
 			case "release": Input.Release(rest); Frames(1); break;
-			case "touch": Touch(rest, output); break;
+			case "touch": Touch(rest, output, false); break;
+			case "leave": Touch(rest, output, true); break;
 			case "screen": PrintScreen(output); break;
 			default: output.WriteLine("unknown command: " + line); break;
 		}
@@ -78,12 +79,12 @@ public static class Program {
 		}
 	}
 
-	// What Unity's physics does when the objects named A and B meet; then one frame runs.
-	static void Touch(string names, TextWriter output) {
+	// What Unity's physics does when the objects named A and B meet (or part); then one frame runs.
+	static void Touch(string names, TextWriter output, bool leave) {
 		string[] ab = names.Split(' ');
 		GameObject a = Toucher(ab[0]), b = ab.Length > 1 ? Toucher(ab[1]) : null;
-		if (a == null || b == null) { output.WriteLine("touch: no object named " + (a == null ? ab[0] : names.Substring(ab[0].Length).Trim())); return; }
-		Physics.Touch(a, b);
+		if (a == null || b == null) { output.WriteLine((leave ? "leave" : "touch") + ": no object named " + (a == null ? ab[0] : names.Substring(ab[0].Length).Trim())); return; }
+		if (leave) Physics.Leave(a, b); else Physics.Touch(a, b);
 		Frames(1);
 	}
 

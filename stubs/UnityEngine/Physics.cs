@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine: physics that casts rays against the colliders' boxes and keeps a character on
 // the ground where it was placed. The level geometry is missing art, so it finds no contacts by itself: Touch sends
-// what Unity sends when two objects meet (the player's `touch A B`).
+// what Unity sends when two objects meet (the player's `touch A B`), and Leave what it sends when they part (`leave A B`).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -60,6 +60,15 @@ namespace UnityEngine {
 			} else {
 				a.SendMessage("OnCollisionEnter", Collision.With(cb, b, a), SendMessageOptions.DontRequireReceiver);
 				b.SendMessage("OnCollisionEnter", Collision.With(ca, a, b), SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		// A and B part: a trigger tells both.
+		public static void Leave(GameObject a, GameObject b) {
+			Collider ca = a.collider, cb = b.collider;
+			if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger)) {
+				a.SendMessage("OnTriggerExit", cb, SendMessageOptions.DontRequireReceiver);
+				b.SendMessage("OnTriggerExit", ca, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
