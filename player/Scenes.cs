@@ -413,20 +413,23 @@ public static partial class Scenes {
 	// card's bundle hatches a spider.
 	static readonly string[] machineTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC", "Trigger_RoomD",
 		"Trigger_BattleA", "Trigger_BattleB", "Trigger_BattleC", "Trigger_Door0", "Trigger_Door1", "Trigger_Checkpoint" };
-	static readonly string[] machinePlaces = { "ScratchStartLocation", "BattleCardStartLocation1", "BattleCardStartLocation2",
-		"BattleCardStartLocation3", "walldoor0_c_", "pad", "Chopper", "Chopper0" };
+	static readonly string[] machinePlaces = { "ScratchStartLocation", "walldoor0_c_", "pad", "Chopper", "Chopper0" };
 	static void Machine() {
 		Component mirror;
 		Transform root = ScratchScene(out mirror);
 		foreach (string n in machinePlaces) Obj(n, root);
 		Script(Obj("Doors", root), "Door_Machine_script");
 		RoomTriggersKeyAndCard(root, "Machine", machineTriggers);
-		// The elevators that ElevatorAI_Machine_script raises with each room's mini boss: its places, its cards, its card.
+		// Each room's card and the elevator that ElevatorAI_Machine_script raises with its mini boss: its places a floor
+		// (4 high) apart, the card on each floor (each turned 30 degrees more), its card. The elevator ends at the next
+		// room's level.
 		for (int i = 0; i < 3; i++) {
+			At("BattleCardStartLocation" + (i + 1), root, new Vector3(0, 16 * i, 0));
 			Obj("MiniBoss" + i + "_c_", root);
-			for (int j = 0; j < 5; j++) Obj("MiniBossLocator_" + i + "_" + j, root);
+			for (int j = 0; j < 5; j++) At("MiniBossLocator_" + i + "_" + j, root, new Vector3(20 * i, 16 * i + 4 * j, 0));
 		}
-		for (int i = 0; i < 12; i++) Obj("card" + i + "_c_", root);
+		for (int i = 0; i < 12; i++)
+			At("card" + i + "_c_", root, new Vector3(20 * (i / 4), 16 * (i / 4) + 4 * (i % 4), 2)).transform.rotation = Quaternion.Euler(0, 30 * (i % 4), 0);
 		Transform miniCard = Obj("BattleCardMiniRoot", root).transform;
 		foreach (string n in battleCard) Obj("M_" + n, miniCard, typeof(MeshRenderer));
 		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor_Placeholder" + i, root, typeof(MeshRenderer), typeof(BoxCollider)), "ElectricDoor_script"), "scriptIdx", i);
@@ -449,6 +452,7 @@ public static partial class Scenes {
 		foreach (string s in new string[] { "SoundAssets_Machine_script", "SoundAssets_Dungeon_script", "Textures_Machine_script", "GB_Machine_script", "BattleControl_script", "AnswerInput_script" })
 			Script(gb, s);
 		Script(Obj("Elevator", root), "ElevatorAI_Machine_script");
+		MachineDoorsAndRobot(root);
 	}
 
 	// An ogre: its body (animations, the fact sprites on its belly), its head with three faces, and the places it

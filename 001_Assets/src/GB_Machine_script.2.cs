@@ -77,6 +77,16 @@ public partial class GB_Machine_script : MonoBehaviour
         GB_Machine_script.wallDoor = GameObject.Find("walldoor0_c_");
         GB_Machine_script.dungeon4Pad = GameObject.Find("pad");
 
+        // the elevators' mini battle card lies on the card of the floor where it stops (card0_c_..card11_c_, four
+        // floors a room), turned and sized as that card is
+        ElevatorAI_Machine_script.cardRotation = new float[4, 3, 4];
+        for (int i = 0; i < 12; i++)
+        {
+            GameObject card = GameObject.Find("card" + i + "_c_");
+            ElevatorAI_Machine_script.cardRotation[LevelControl_script.currentBasket - 1, i / 4, i % 4] = card.transform.eulerAngles.y;
+            ElevatorAI_Machine_script.adjustmentScale = card.transform.lossyScale;
+        }
+
         // rooms A..D are unlocked in turn, from room A: a won mini boss battle (ElevatorAI_Machine_script)
         // or the key (KeyCollision_Machine_script) moves it on, 4 is the checkpoint
         GB_Machine_script.scratchCanUnlockIdx = 0;

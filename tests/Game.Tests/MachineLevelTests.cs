@@ -1,20 +1,23 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The Machine's first basket from the program's start: a saved game "Ada" in world 1 that has reached checkpoint 1 is
-// chosen in the shell and Go loads GetBasketName's "Machine1". The test sends the triggers' messages as Unity would.
+// The Machine's baskets from the program's start: a saved game "Ada" in world 1 that has reached checkpoint 1 (or 5)
+// is chosen in the shell and Go loads GetBasketName's "Machine1" (or the final, "Machine5"). The tests send the
+// triggers' messages as Unity's physics would (touch, and leave where Scratch is carried out of a trigger).
 public class MachineLevelTests {
-	static void ToMachine1() {
+	static void ToMachine(int checkpoint, int finishedTimesers = 0) {
 		GameFileContents ada = new GameFileContents("Ada");
 		ada.currentWorld = 1;
-		ada.whichCheckpointReached = 1;
+		ada.whichCheckpointReached = checkpoint;
+		for (int i = 0; i < finishedTimesers; i++) ada.timeserStats[ada.timeserOrder[i] - 1].finished = 1;
 		Fresh.PlaySaved(ada);
 	}
 
 	[Fact]
 	public void ASavedGameInTheMachineAtCheckpointOneOpensMachine1WithRoomAFirst() {
-		ToMachine1();
+		ToMachine(1);
 		Assert.Equal("Machine1", Engine.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 		Assert.Equal(0, GB_Machine_script.scratchCanUnlockIdx);
@@ -29,7 +32,7 @@ public class MachineLevelTests {
 	// right answer hides the card and the room's electric door fades away.
 	[Fact]
 	public void RoomAsTriggerShowsTheCardAndTheRightAnswerOpensItsElectricDoor() {
-		ToMachine1();
+		ToMachine(1);
 		GameObject door = GameObject.Find("ElectricDoor_Placeholder0");
 		Fresh.Enter("Trigger_RoomA");
 		Assert.True(BattleControl_script.IsActiveBattleCard());
@@ -43,18 +46,90 @@ public class MachineLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Behind the open door, Room A's battle trigger wakes its elevator: the mini boss battle starts and the mini boss
-	// rises from its first place toward the next.
+	static void FramesUntil(Func<bool> done) {
+		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
+	}
+
+	static void Type(int number) {
+		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+	}
+
+	// Each fact is answered as soon as it is asked, until done; wrong when the final robot asks wrongFinalTimesee.
+	static void Answer(Func<bool> done, int wrongFinalTimesee = -1) {
+		for (int f = 0; f < 8000 && !done(); f++) {
+			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
+				Type(AnswerInput_script.targetNumber + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
+			Program.Frames(1);
+		}
+	}
+
+	// Scratch walks into the room, throws every bundle at its electric door and answers the card; once the door is
+	// gone he steps onto the elevator (the battle trigger), which carries him up and out of the trigger.
+	static void OpenRoomAndBoardElevator(string room) {
+		Fresh.Enter("Trigger_Room" + room);
+		ThrowEveryBundle();
+		Type(AnswerInput_script.targetNumber);
+		Program.Frames(200);
+		Fresh.Enter("Trigger_Battle" + room);
+		Program.Command("leave ScratchWrapper Trigger_Battle" + room);
+	}
+
+	// Room A's elevator lifts Scratch a floor and its mini boss asks on that floor's card; a wrong answer costs health
+	// and takes them back down, where it asks again; three right in a row reach the top floor and win the battle, and
+	// Room B's trigger shows its card.
 	[Fact]
-	public void TheBattleTriggerBehindTheDoorStartsTheMiniBossBattleAndRaisesTheElevator() {
-		ToMachine1();
-		GameObject.Find("MiniBossLocator_0_1").transform.position = new Vector3(0, 10, 0);
-		Fresh.Enter("Trigger_BattleA");
-		Program.Frames(15);
+	public void TheElevatorRisesAFloorARightAnswerAndThreeInARowWinTheMiniBossBattle() {
+		ToMachine(1);
+		OpenRoomAndBoardElevator("A");
 		Assert.True(ScoreControl_script.battleInProgress);
-		Assert.Equal(0, ElevatorAI_Machine_script.mode);
-		float y = GameObject.Find("MiniBoss0_c_").transform.position.y;
-		Assert.InRange(y, 0.01f, 9.99f);
+		FramesUntil(() => ScoreControl_script.factInProgress);
+		Transform miniBoss = GameObject.Find("MiniBoss0_c_").transform;
+		Assert.Equal(4f, miniBoss.position.y, 3);
+		Transform card = GameObject.Find("BattleCardMiniRoot").transform;
+		Assert.Equal(GameObject.Find("card1_c_").transform.position, card.position);
+		Assert.Equal(30f, card.eulerAngles.y, 3);
+		Type(AnswerInput_script.targetNumber + 1);
+		FramesUntil(() => ScoreControl_script.factInProgress);
+		Assert.Equal(0f, miniBoss.position.y, 3);
+		Assert.Equal(0.95, GameHUD_Health.percentageHealth, 5);
+		Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1);
+		Assert.Equal(16f, miniBoss.position.y, 3);
+		Program.Frames(60);
+		Assert.False(ScoreControl_script.battleInProgress);
+		Fresh.Enter("Trigger_RoomB");
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The first double door slides its leaves apart; Rooms A to C are won in turn; Room D's trigger opens the second
+	// double door on the robot, which asks the basket's facts; beaten, it leaves the key, which raises the checkpoint:
+	// checkpoint 2 is saved and Machine2 loads.
+	[Fact]
+	public void RoomDsRobotLeavesTheKeyToTheCheckpointWhichLoadsMachine2() {
+		ToMachine(1);
+		StringWriter log = new StringWriter();
+		Engine.Log = log;
+		Transform leaf = GameObject.Find("door1Lft").transform;
+		float x = leaf.position.x;
+		Fresh.Enter("Trigger_Door0");
+		Program.Frames(120);
+		Assert.InRange(x - leaf.position.x, 6f, 6.1f);
+		string[] rooms = { "A", "B", "C" };
+		for (int i = 0; i < 3; i++) {
+			OpenRoomAndBoardElevator(rooms[i]);
+			Answer(() => GB_Machine_script.scratchCanUnlockIdx == i + 1);
+			Assert.Equal(i + 1, GB_Machine_script.scratchCanUnlockIdx);
+		}
+		Fresh.Enter("Trigger_Door1");
+		Fresh.Enter("Trigger_RoomD");
+		Assert.True(RobotAI_Machine_script.botWrapper.active);
+		Answer(() => Key_Machine_script.keyWrapper.active);
+		Assert.True(Door_Machine_script.doorOpened[1]);
+		Assert.False(RobotAI_Machine_script.botWrapper.active);
+		Fresh.Enter("KeyWrapper");
+		FramesUntil(() => Engine.loadedLevelName == "Machine2");
+		Assert.Contains("[level] Machine2", log.ToString());
+		Assert.Equal(2, FileIO_script.GetWhichCheckpointReached());
 		Assert.Empty(Engine.Exceptions);
 	}
 }

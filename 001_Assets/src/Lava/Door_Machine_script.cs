@@ -33,6 +33,29 @@ public class Door_Machine_script : MonoBehaviour
 	{
 	}
 	
+	// the three double doors, each a left and a right leaf sliding apart along the line between them
+	public void Awake()
+	{
+		door1Lft = GameObject.Find("door1Lft");
+		door1Rgt = GameObject.Find("door1Rgt");
+		door2Lft = GameObject.Find("door2Lft");
+		door2Rgt = GameObject.Find("door2Rgt");
+		door3Lft = GameObject.Find("door3Lft");
+		door3Rgt = GameObject.Find("door3Rgt");
+		
+		doorLft = new GameObject[] { door1Lft, door2Lft, door3Lft };
+		doorRgt = new GameObject[] { door1Rgt, door2Rgt, door3Rgt };
+		doorMoveVector = new Vector3[3];
+		for (int i=0; i<3; i++)
+		{
+			if (doorLft[i]!=null && doorRgt[i]!=null)
+				doorMoveVector[i] = (doorRgt[i].transform.localPosition - doorLft[i].transform.localPosition).normalized;
+		}
+		
+		doorOpened = new bool[3];
+		doorIdx = -1;
+	}
+	
 	public	static void	Open( int _doorIdx )
 	{
 		Open(_doorIdx, 6.0f);
