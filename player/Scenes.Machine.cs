@@ -1,4 +1,4 @@
-// The Machine's builders beside Machine() in Scenes.cs: the double doors and Room D's robot.
+// The Machine's builders beside Machine() in Scenes.cs: Room D's double doors and robot, and the final basket.
 using UnityEngine;
 
 public static partial class Scenes {
@@ -32,5 +32,23 @@ public static partial class Scenes {
 		At("BotStartLocation", places, new Vector3(0, y, 10));
 		for (int i = 1; i <= 3; i++) At("BotWaypoint" + i, places, new Vector3(5 * i, y, 10));
 		Set(Script(bot, script), "local_scratchWrapper", GameObject.Find("ScratchWrapper"));
+	}
+
+	// The Machine's final basket "Machine5": GB_Machine_Final_script (with AnswerInput_script and the machine's sounds),
+	// the countdown, the trigger volumes that wake the robot and lead on (TriggerTest_Machine_script), and the robot.
+	static void MachineFinal() {
+		Component mirror;
+		Transform root = ScratchScene(out mirror);
+		Obj("ScratchStartLocation", root);
+		Obj("Countdown", root, typeof(GUITexture));
+		foreach (string n in new string[] { "Trigger_RoomA", "Trigger_Checkpoint" }) {
+			GameObject trigger = Obj(n, root, typeof(BoxCollider));
+			trigger.collider.isTrigger = true;
+			Script(trigger, "TriggerTest_Machine_script");
+		}
+		Bot(root, "RobotAI_Final_Machine_script", 0);
+		GameObject gb = Obj("GB_Machine_Final", root, typeof(AudioSource));
+		foreach (string s in new string[] { "SoundAssets_Machine_script", "GB_Machine_Final_script", "AnswerInput_script" })
+			Script(gb, s);
 	}
 }

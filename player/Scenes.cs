@@ -15,6 +15,7 @@ public static partial class Scenes {
 		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Dungeon" + i, Dungeon);
 		Engine.RegisterScene("Dungeon5", DungeonFinal);
 		for (int i = 1; i <= 4; i++) Engine.RegisterScene("Machine" + i, Machine);
+		Engine.RegisterScene("Machine5", MachineFinal);
 		Engine.RegisterScene("V2_Boot", V2Boot);
 		Engine.RegisterScene("Kernel", Kernel);
 		Engine.RegisterScene("V2_Cell", V2Cell);

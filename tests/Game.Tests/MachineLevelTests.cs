@@ -132,4 +132,43 @@ public class MachineLevelTests {
 		Assert.Equal(2, FileIO_script.GetWhichCheckpointReached());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Machine5: Scratch's step into the robot's room wakes it; after the countdown it asks the lowest unfinished timeser
+	// times each timesee once; one wrong (3) ends in the Results frame and the Repeat splash, which loads the basket
+	// that asks 3, Machine4.
+	[Fact]
+	public void TheFinalRobotAsksEveryTimeseeAfterTheCountdownAndAMissedOneLeadsToTheRepeatBasket() {
+		ToMachine(5);
+		Assert.Equal("Machine5", Engine.loadedLevelName);
+		Fresh.Enter("Trigger_RoomA");
+		Assert.True(RobotAI_Final_Machine_script.botWrapper.active);
+		Program.Frames(120);
+		Assert.True(GB_Machine_Final_script.countdown.active);
+		Assert.False(ScoreControl_script.factInProgress);
+		Answer(() => GB_Machine_Final_script.finalMode >= 5, 3);
+		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		Assert.True(FileIO_script.IsRepeat());
+		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
+		FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
+		FramesUntil(() => Engine.loadedLevelName != "Machine5");
+		Assert.Equal("Machine4", Engine.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// All right, with five timesers done before: after the Results frame the world is to be recycled, and the
+	// checkpoint beyond the robot opens the Recycle frame.
+	[Fact]
+	public void AllRightTheFinalCheckpointOpensTheRecycleFrame() {
+		ToMachine(5, 5);
+		Fresh.Enter("Trigger_RoomA");
+		Answer(() => GB_Machine_Final_script.finalMode >= 5);
+		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
+		Assert.True(ScoreControl_script.recycleWorld);
+		Assert.False(RobotAI_Final_Machine_script.botWrapper.active);
+		Fresh.Enter("Trigger_Checkpoint");
+		FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
+		Assert.Equal("Null", Engine.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
