@@ -1,11 +1,12 @@
 // Plain stand-in for the Unity engine: WWW reads file:// addresses from disk and talks HTTP to this machine only;
-// every other host is refused as if it could not be found. Also TextAsset and AssetBundle.
+// every other host is refused as if it could not be found. The game's servers (the .example hosts) are stand-ins here
+// (stubs/Servers): the setting TA_EXAMPLE_HOSTS, an address and port of this machine, points those hosts at them. A
+// request to this machine has its answer at once, before the next frame. Also TextAsset and AssetBundle.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public sealed class WWWForm {
@@ -28,7 +29,7 @@ namespace UnityEngine {
 
 	public sealed class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient();
-		volatile bool done;
+		bool done;
 		byte[] result = new byte[0];
 		string failure, url;
 		AssetBundle bundle;
@@ -44,17 +45,19 @@ namespace UnityEngine {
 			}
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https")) { Fail("Malformed URL: " + url); return; }
+			string here = Environment.GetEnvironmentVariable("TA_EXAMPLE_HOSTS");
+			if (uri.Host.EndsWith(".example") && !string.IsNullOrEmpty(here)) uri = new Uri("http://" + here + uri.PathAndQuery);
 			if (!uri.IsLoopback) { Fail("Could not resolve host: " + uri.Host); return; }
-			Task.Run(async delegate {
-				try {
-					HttpResponseMessage r = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
-					result = await r.Content.ReadAsByteArrayAsync();
-					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
-				} catch (Exception e) {
-					failure = e.GetBaseException().Message;
-				}
-				done = true;
-			});
+			try {
+				HttpResponseMessage r = client.Send(new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, uri) { Content = form == null ? null : form.Content() });
+				MemoryStream body = new MemoryStream();
+				r.Content.ReadAsStream().CopyTo(body);
+				result = body.ToArray();
+				if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
+			} catch (Exception e) {
+				failure = e.GetBaseException().Message;
+			}
+			done = true;
 		}
 		void Fail(string message) { failure = message; done = true; }
 
@@ -85,21 +88,19 @@ namespace UnityEngine {
 		public string text { get { return contents; } }
 	}
 
-	// A real bundle cannot be decoded here. Its main asset is guessed from the file's bytes: a PNG gives a blank
-	// Texture2D of its size, a Unity bundle ("UnityWeb") or nothing gives the blank placeholder prefab of its name
-	// (as Resources.Load does), and anything else a TextAsset of its text.
+	// A bundle as the asset server sends it: "UnityWeb", the payload, one byte, then the Base64 MD5 of all before that
+	// byte. Its main asset is the payload: a PNG gives a blank Texture2D of its size, anything else a TextAsset of its text.
 	public sealed class AssetBundle : Object {
 		public Object mainAsset;
 		internal AssetBundle(string url, byte[] data) {
-			string file = Path.GetFileNameWithoutExtension(url.Split('?')[0]);
-			name = file;
+			name = Path.GetFileNameWithoutExtension(url.Split('?')[0]);
+			if (data.Length >= 33 && Encoding.ASCII.GetString(data, 0, 8) == "UnityWeb") data = data[8..^25];
 			if (data.Length >= 24 && data[0] == 137 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G') {
 				int w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
 				mainAsset = new Texture2D(w, h);
 			}
-			else if (data.Length == 0 || Encoding.ASCII.GetString(data, 0, Math.Min(data.Length, 8)) == "UnityWeb") mainAsset = Engine.LoadResource(file);
 			else mainAsset = new TextAsset(Encoding.UTF8.GetString(data));
-			mainAsset.name = file;
+			mainAsset.name = name;
 		}
 		public void Unload(bool unloadAllLoadedObjects) {}
 	}

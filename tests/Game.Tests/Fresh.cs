@@ -44,12 +44,13 @@ public static class Fresh {
 		return v;
 	}
 
-	// Starts the program on a scene, feeds it the commands and returns what it printed.
-	public static string Play(string scene, string commands, string dataDir = null) {
+	// Starts the program on a scene (with the build switches of a settings file), feeds it the commands and returns what
+	// it printed.
+	public static string Play(string scene, string commands, string dataDir = null, string settings = null) {
 		Start(dataDir);
 		StringWriter output = new StringWriter();
 		Engine.Log = output;
-		Program.Start(scene);
+		Program.Start(scene, settings);
 		Program.Run(new StringReader(commands), output);
 		return output.ToString();
 	}
