@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -21,18 +22,19 @@ namespace TimezServers {
 		public void SetPurchaseStatus(string gID, string status) { purchases[gID] = status; }
 
 		// The answer to a request, or null where the server has no such page.
-		public byte[] Answer(string path, NameValueCollection q, byte[] body, string contentType) {
-			string id = q["gID"] ?? "", line;
+		public byte[] Answer(HttpListenerRequest r, byte[] body) {
+			string path = r.Url.AbsolutePath, query = r.Url.Query.TrimStart('?'), id = r.QueryString["gID"] ?? "", line;
+			NameValueCollection q = r.QueryString;
 			switch (path + (path == "/Online/OnlineGIO.php" ? "?" + q["GAction"] : "")) {
 				case "/Online/OnlineGIO.php?GetGData": line = games.GetValueOrDefault(id, ""); break;
 				case "/Online/OnlineGIO.php?SetGData": games[id] = q["gData"]; line = ""; break;
 				case "/Online/OnlineGIO.php?GetPurchaseStatus": line = purchases.GetValueOrDefault(id, "free"); break;
 				case "/Online/OnlineGIO.php?GetExpirationDate": line = DateTimeOffset.UtcNow.AddDays(-30).ToUnixTimeSeconds().ToString(); break;
-				case "/Online/OnlineGIO.php?ReportDebugInfo": debugInfo.Add(q.ToString()); line = ""; break;
-				case "/PilotIDCheck.php": pings.Add(q.ToString()); line = ""; break;
+				case "/Online/OnlineGIO.php?ReportDebugInfo": debugInfo.Add(query); line = ""; break;
+				case "/PilotIDCheck.php": pings.Add(query); line = ""; break;
 				case "/SystemCheck.php": return new byte[0];
 				case "/UploadScreenshots.php": {
-					byte[] png = FormFile(body, contentType, "fileUpload");
+					byte[] png = FormFile(body, r.ContentType, "fileUpload");
 					if (png == null) return null;
 					screenshots.Add(png);
 					if (screenshotFolder != null) File.WriteAllBytes(Path.Combine(screenshotFolder, "ScreenShot" + screenshots.Count + ".png"), png);

@@ -32,7 +32,7 @@ namespace TimezServers {
 				MemoryStream body = new MemoryStream();
 				c.Request.InputStream.CopyTo(body);
 				byte[] answer = path.StartsWith(AssetServer.Folder) ? assets.Bundle(path.Substring(AssetServer.Folder.Length))
-					: game.Answer(path, c.Request.QueryString, body.ToArray(), c.Request.ContentType);
+					: game.Answer(c.Request, body.ToArray());
 				c.Response.StatusCode = answer == null ? 404 : 200;
 				answer = answer ?? new byte[0];
 				c.Response.OutputStream.Write(answer, 0, answer.Length);

@@ -24,10 +24,13 @@ public static class Fresh {
 	}
 
 	// The game keeps its state in statics: each test gets them back as they were when the classes were first set up
-	// (a class's static initializer runs once in a process, so their first values are kept and copied back).
+	// (a class's static initializer runs once in a process, so their first values are kept and copied back; one made
+	// from the data folder, as LM_DownloadManager's cache folder, names this test's folder).
 	static Dictionary<FieldInfo, object> firstValues;
+	static string firstDataPath;
 	static void ResetGameStatics() {
 		if (firstValues == null) {
+			firstDataPath = Engine.DataPath;
 			firstValues = new Dictionary<FieldInfo, object>();
 			foreach (Type t in typeof(GB).Assembly.GetTypes()) {
 				if (t.ContainsGenericParameters) continue;
@@ -36,7 +39,8 @@ public static class Fresh {
 					if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = Copy(f.GetValue(null));
 			}
 		}
-		foreach (KeyValuePair<FieldInfo, object> kv in firstValues) kv.Key.SetValue(null, Copy(kv.Value));
+		foreach (KeyValuePair<FieldInfo, object> kv in firstValues)
+			kv.Key.SetValue(null, kv.Value is string ? ((string)kv.Value).Replace(firstDataPath, Engine.DataPath) : Copy(kv.Value));
 	}
 	static object Copy(object v) {
 		if (v is ICloneable && !(v is string)) return ((ICloneable)v).Clone();

@@ -4,16 +4,51 @@ using UnityEngine;
 using Xunit;
 
 public class GroundTests {
-	// The program's start on the "FEB REDO" kernel: a white splash frame, then the asset server can't be reached
-	// (its host is not this machine), and the kernel's fatal error quits.
+	// The program's start on the "FEB REDO" kernel, with the asset server (stubs/Servers); returns the textures that its
+	// splash screens show, in order, until it quits.
+	static List<string> Kernel(string dataDir = null) {
+		Fresh.Start(dataDir);
+		Program.Start("Kernel");
+		List<string> shown = new List<string>();
+		for (int f = 0; f < 6000 && !Engine.quitRequested; f++) {
+			Program.Frames(1);
+			foreach (DrawCall d in Engine.Drawn) if (d.text != "" && !shown.Contains(d.text)) shown.Add(d.text);
+		}
+		return shown;
+	}
+	static string Cache(string bundle) { return Path.Combine(Engine.DataPath, "..", "..", "cache2", bundle); }
+	static string ErrorLog() { return File.ReadAllText(Path.Combine(Engine.DataPath, "..", "errors_game.txt")); }
+
+	// L1_TimezAttack downloads the splash and font bundles into cache2 and checks them, shows its three splashes and
+	// quits. On the next start a cached bundle whose trailer no longer matches its contents is fetched again, alone.
 	[Fact]
-	public void KernelShowsItsSplashScreenThenQuitsWhenTheSplashArtCannotBeDownloaded() {
-		string output = Fresh.Play("Kernel", "frames 2\nscreen\nframes 120\n");
-		Assert.Contains("[level] Kernel", output);
-		Assert.Contains("gl \"\" at (0,", output);
-		Assert.EndsWith("[quit]" + System.Environment.NewLine, output);
-		string log = File.ReadAllText(Path.Combine(Engine.DataPath, "..", "errors_game.txt"));
-		Assert.Contains("FATAL ERROR in L1_PregameSplash", log);
+	public void KernelFillsItsCacheShowsItsSplashesAndQuitsAndFetchesACorruptedBundleAgain() {
+		using (TimezServers.Servers servers = OnlineTests.StartServers()) {
+			string[] splashes = { "Presplash1Texture_V1(Clone)", "Presplash2Texture_V1(Clone)", "Presplash3aTexture_V1(Clone)" };
+			Assert.Equal(splashes, Kernel());
+			Assert.True(Engine.quitRequested);
+			Assert.Equal(18, Directory.GetFiles(Cache("")).Length);
+			Assert.Equal(18, servers.requests.Count);
+
+			byte[] bundle = File.ReadAllBytes(Cache("Font_ArialNB16_V1.assetbundle"));
+			bundle[20] ^= 1;
+			File.WriteAllBytes(Cache("Font_ArialNB16_V1.assetbundle"), bundle);
+			Assert.Equal(splashes, Kernel(Engine.DataPath));
+			Assert.Contains("asset re-download initiated: http://assets.example/OnlineAssetResources/Assets/Font_ArialNB16_V1.assetbundle", ErrorLog());
+			Assert.Equal(19, servers.requests.Count);
+			Assert.EndsWith("/Font_ArialNB16_V1.assetbundle", servers.requests[18]);
+		}
+	}
+
+	// A bundle that the server can't give is reported by LM_ErrorManager, and the kernel ends after the first splash.
+	[Fact]
+	public void KernelEndsWhenTheServerCannotGiveABundle() {
+		using (TimezServers.Servers servers = OnlineTests.StartServers()) {
+			servers.assets.Lose("Presplash2Texture_V1.assetbundle");
+			Assert.Equal(new string[] { "Presplash1Texture_V1(Clone)" }, Kernel());
+			Assert.True(Engine.quitRequested);
+			Assert.Contains("[FATAL ERROR in L1_PregameSplashManifest] - error downloading PRESPLASH2", ErrorLog());
+		}
 	}
 
 	// A 5x5 grid with a wall in column 2 that is open only at the top row.
