@@ -15,7 +15,6 @@ using UnityEngine;
 namespace TimezServers {
 	public sealed class MacUrlHelper : IDisposable {
 		public const string Folder = "/Library/Application Support/TimezAttack/";
-		public int refused;
 		public TextWriter log = TextWriter.Null;
 		volatile bool stopped;
 
@@ -34,7 +33,6 @@ namespace TimezServers {
 				File.Delete(Folder + "request_data.txt");
 				// GetURLFromPluginUsingFileMessages.MakeRequest's key, built on a Mac player
 				if (!HMACSHA1.HashData(Encoding.UTF8.GetBytes("sAfE1ty"), Encoding.UTF8.GetBytes(url)).SequenceEqual(mac)) {
-					refused++;
 					log.WriteLine("helper: refused " + url);
 					continue;
 				}
