@@ -43,28 +43,19 @@ public class DungeonLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static void FramesUntil(Func<bool> done) {
-		for (int f = 0; f < 3000 && !done(); f++) Program.Frames(1);
-	}
-
-	// The player types a number, a digit a frame.
-	static void Type(int number) {
-		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
-	}
-
 	// With the room's key Scratch walks in, throws every bundle and answers the card: its door opens on the ogre.
 	static void OpenRoom(string trigger) {
 		Enter("KeyWrapper");
 		Enter(trigger);
 		ThrowEveryBundle();
-		Type(AnswerInput_script.targetNumber);
+		Fresh.Type(AnswerInput_script.targetNumber);
 	}
 
 	// Each of the ogre's facts is answered right as soon as it is asked, until the ogre leaves its key.
 	static void AnswerTheOgre() {
 		for (int f = 0; f < 3000 && !Key_Dungeon_script.keyWrapper.active; f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Type(AnswerInput_script.targetNumber);
+				Fresh.Type(AnswerInput_script.targetNumber);
 			Program.Frames(1);
 		}
 	}
@@ -104,12 +95,12 @@ public class DungeonLevelTests {
 	public void TheOgreAsksItsFactsAgainstTheCountdownAndShootsWhenItRunsOut() {
 		ToDungeon1();
 		OpenRoom("Trigger_RoomA");
-		FramesUntil(() => ScoreControl_script.factInProgress);
+		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
 		Assert.Equal(8, AnswerInput_script.targetNumber);
-		Type(8); Program.Frames(2);
+		Fresh.Type(8); Program.Frames(2);
 		Assert.Equal(2 / 3.0, GameHUD_Boss.percentageRight, 5);
-		FramesUntil(() => AnswerInput_script.mode == 0);
-		FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER);
+		Fresh.FramesUntil(() => AnswerInput_script.mode == 0);
+		Fresh.FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER);
 		Assert.True(GameHUD_Boss.percentageWrong <= 0);
 		Assert.Equal(1f, GameHUD_Boss.percentageRight);
 		Assert.Equal(0.9, GameHUD_Health.percentageHealth, 5);
@@ -125,16 +116,16 @@ public class DungeonLevelTests {
 	public void AWrongAnswerKnocksScratchDownAndOnceHeIsUpTheOgreAsksAgain() {
 		ToDungeon1();
 		OpenRoom("Trigger_RoomA");
-		FramesUntil(() => ScoreControl_script.factInProgress);
-		Type(AnswerInput_script.targetNumber + 1);
-		FramesUntil(() => WalkScratch_script.revive);
+		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
+		Fresh.Type(AnswerInput_script.targetNumber + 1);
+		Fresh.FramesUntil(() => WalkScratch_script.revive);
 		Assert.True(WalkScratch_script.revive);
 		Assert.Equal(OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER, OgreAI_Dungeon_script.ogreMode);
-		FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE);
+		Fresh.FramesUntil(() => OgreAI_Dungeon_script.ogreMode == OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE);
 		Assert.False(WalkScratch_script.lyingDown || WalkScratch_script.revive);
 		Program.Frames(1);
 		Assert.True(WalkScratch_script.animationComp.IsPlaying("think"));
-		Type(8); Program.Frames(2);
+		Fresh.Type(8); Program.Frames(2);
 		Assert.Equal(OgreAI_Dungeon_script.OgreModeEnum.OM_RIGHT, OgreAI_Dungeon_script.ogreMode);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -16,14 +16,6 @@ public class FinalBasketTests {
 
 	static void Enter(string trigger) { Fresh.Enter(trigger); }
 
-	static void FramesUntil(Func<bool> done) {
-		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
-	}
-
-	static void Type(int number) {
-		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
-	}
-
 	// Scratch walks onto the ogre's pad; it rises, and the ogre asks its facts; each is answered as soon as it is
 	// asked, wrong for the timesees in wrong; returns the timesees in the order asked.
 	static List<int> FinalBattle(params int[] wrong) {
@@ -33,7 +25,7 @@ public class FinalBasketTests {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered) {
 				int t = OgreAI_Final_Dungeon_script.currentFinalTimesee;
 				asked.Add(t);
-				Type(AnswerInput_script.targetNumber + (Array.IndexOf(wrong, t) >= 0 ? 1 : 0));
+				Fresh.Type(AnswerInput_script.targetNumber + (Array.IndexOf(wrong, t) >= 0 ? 1 : 0));
 			}
 			Program.Frames(1);
 		}
@@ -70,8 +62,8 @@ public class FinalBasketTests {
 		StringWriter log = new StringWriter();
 		Engine.Log = log;
 		FinalBattle(3, 7);
-		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
-		FramesUntil(() => Engine.Drawn.Exists(d => d.text == "Almost there!"));
+		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => Engine.Drawn.Exists(d => d.text == "Almost there!"));
 		List<string> right = new List<string>(), wrong = new List<string>();
 		foreach (DrawCall d in Engine.Drawn)
 			if (d.kind == "text" && d.text != "" && d.rect.y < 300) (d.rect.x < 320 ? right : wrong).Add(d.text);
@@ -80,9 +72,9 @@ public class FinalBasketTests {
 		Assert.True(FileIO_script.IsRepeat());
 		Assert.Equal(2, FileIO_script.GetRepeatTimeser());
 		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
-		FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
 		Assert.False(TAWindowBase.isActiveResultsFrame);
-		FramesUntil(() => Engine.loadedLevelName != "Dungeon5");
+		Fresh.FramesUntil(() => Engine.loadedLevelName != "Dungeon5");
 		Assert.Equal("Dungeon4", Engine.loadedLevelName);
 		Assert.Equal(2, FileIO_script.GetRepeatMiniBossMarker());
 		Assert.Equal(5, FileIO_script.GetWhichCheckpointReached());
@@ -97,8 +89,8 @@ public class FinalBasketTests {
 		ToDungeon5(5);
 		FinalBattle();
 		Assert.Equal(7, ScoreControl_script.GetFinalBossBattleTimeser());
-		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
-		FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
 		Assert.False(TAWindowBase.isActiveRepeatSplash);
 		Assert.False(TAWindowBase.isActiveWinnerFrame);
 		Assert.False(FileIO_script.IsRepeat());
@@ -109,7 +101,7 @@ public class FinalBasketTests {
 		Program.Frames(60);
 		Assert.True(GB_Dungeon_Final_script.finalDungeonDoor0.transform.position.y > gate);
 		Enter("Trigger_RoomB");
-		FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
 		Assert.True(TAWindowBase.isActiveRecycleFrame);
 		Assert.Equal("Null", Engine.loadedLevelName);
 		Program.Frames(60);

@@ -81,6 +81,16 @@ public static class Fresh {
 		Input.Click(530, 160); Program.Frames(300);  // Go
 	}
 
+	// Frames run until done (at most 5000).
+	public static void FramesUntil(Func<bool> done) {
+		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
+	}
+
+	// The player types a number, a digit a frame.
+	public static void Type(int number) {
+		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+	}
+
 	// Scratch walks into a trigger (or the key): the player's touch.
 	public static void Enter(string trigger) {
 		Program.Command("touch ScratchWrapper " + trigger);

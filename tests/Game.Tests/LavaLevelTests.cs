@@ -17,15 +17,11 @@ public class LavaLevelTests {
 
 	static void ToLava5() { ToLava(5); }
 
-	static void Type(int number) {
-		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
-	}
-
 	// Each fact asked is answered as soon as it is asked (wrong: one more), until done.
 	static void Answer(Func<bool> done, bool wrong = false) {
 		for (int f = 0; f < 8000 && !done(); f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Type(AnswerInput_script.targetNumber + (wrong ? 1 : 0));
+				Fresh.Type(AnswerInput_script.targetNumber + (wrong ? 1 : 0));
 			Program.Frames(1);
 		}
 	}
@@ -37,7 +33,7 @@ public class LavaLevelTests {
 		string r = "ABC".Substring(room, 1);
 		Fresh.Enter("Trigger_Battle" + r);
 		Fresh.ThrowEveryBundle(i => "lowerJaw" + "ABC"[i] + "_c_");
-		Type(AnswerInput_script.targetNumber);
+		Fresh.Type(AnswerInput_script.targetNumber);
 		Program.Frames(200);
 		Program.Command("touch ScratchWrapper Rock" + r + "1_c_");
 		Fresh.Enter("Trigger_MiniBoss" + r);

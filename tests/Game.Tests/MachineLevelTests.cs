@@ -46,19 +46,11 @@ public class MachineLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static void FramesUntil(Func<bool> done) {
-		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
-	}
-
-	static void Type(int number) {
-		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
-	}
-
 	// Each fact is answered as soon as it is asked, until done; wrong when the final robot asks wrongFinalTimesee.
 	static void Answer(Func<bool> done, int wrongFinalTimesee = -1) {
 		for (int f = 0; f < 8000 && !done(); f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Type(AnswerInput_script.targetNumber + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
+				Fresh.Type(AnswerInput_script.targetNumber + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
 			Program.Frames(1);
 		}
 	}
@@ -68,7 +60,7 @@ public class MachineLevelTests {
 	static void OpenRoomAndBoardElevator(string room) {
 		Fresh.Enter("Trigger_Room" + room);
 		ThrowEveryBundle();
-		Type(AnswerInput_script.targetNumber);
+		Fresh.Type(AnswerInput_script.targetNumber);
 		Program.Frames(200);
 		Fresh.Enter("Trigger_Battle" + room);
 		Program.Command("leave ScratchWrapper Trigger_Battle" + room);
@@ -82,14 +74,14 @@ public class MachineLevelTests {
 		ToMachine(1);
 		OpenRoomAndBoardElevator("A");
 		Assert.True(ScoreControl_script.battleInProgress);
-		FramesUntil(() => ScoreControl_script.factInProgress);
+		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
 		Transform miniBoss = GameObject.Find("MiniBoss0_c_").transform;
 		Assert.Equal(4f, miniBoss.position.y, 3);
 		Transform card = GameObject.Find("BattleCardMiniRoot").transform;
 		Assert.Equal(GameObject.Find("card1_c_").transform.position, card.position);
 		Assert.Equal(30f, card.eulerAngles.y, 3);
-		Type(AnswerInput_script.targetNumber + 1);
-		FramesUntil(() => ScoreControl_script.factInProgress);
+		Fresh.Type(AnswerInput_script.targetNumber + 1);
+		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
 		Assert.Equal(0f, miniBoss.position.y, 3);
 		Assert.Equal(0.95, GameHUD_Health.percentageHealth, 5);
 		Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1);
@@ -127,7 +119,7 @@ public class MachineLevelTests {
 		Assert.True(Door_Machine_script.doorOpened[1]);
 		Assert.False(RobotAI_Machine_script.botWrapper.active);
 		Fresh.Enter("KeyWrapper");
-		FramesUntil(() => Engine.loadedLevelName == "Machine2");
+		Fresh.FramesUntil(() => Engine.loadedLevelName == "Machine2");
 		Assert.Contains("[level] Machine2", log.ToString());
 		Assert.Equal(2, FileIO_script.GetWhichCheckpointReached());
 		Assert.Empty(Engine.Exceptions);
@@ -146,11 +138,11 @@ public class MachineLevelTests {
 		Assert.True(GB_Machine_Final_script.countdown.active);
 		Assert.False(ScoreControl_script.factInProgress);
 		Answer(() => GB_Machine_Final_script.finalMode >= 5, 3);
-		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
 		Assert.True(FileIO_script.IsRepeat());
 		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
-		FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
-		FramesUntil(() => Engine.loadedLevelName != "Machine5");
+		Fresh.FramesUntil(() => TAWindowBase.isActiveRepeatSplash);
+		Fresh.FramesUntil(() => Engine.loadedLevelName != "Machine5");
 		Assert.Equal("Machine4", Engine.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -162,12 +154,12 @@ public class MachineLevelTests {
 		ToMachine(5, 5);
 		Fresh.Enter("Trigger_RoomA");
 		Answer(() => GB_Machine_Final_script.finalMode >= 5);
-		FramesUntil(() => TAWindowBase.isActiveResultsFrame);
-		FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
+		Fresh.FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
 		Assert.True(ScoreControl_script.recycleWorld);
 		Assert.False(RobotAI_Final_Machine_script.botWrapper.active);
 		Fresh.Enter("Trigger_Checkpoint");
-		FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
+		Fresh.FramesUntil(() => TAWindowBase.isActiveRecycleFrame);
 		Assert.Equal("Null", Engine.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
