@@ -48,7 +48,7 @@ public static partial class Scenes {
 		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
 		// DigDug's roach, magnet (two rings) and power-up
-		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => Script(go, "Cockroach"));
+		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => { Script(go, "Cockroach"); ((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2); });
 		Engine.RegisterPrefab("Prefabs/Items/Magnet", go => {
 			Script(go, "MagnetRotate");
 			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
@@ -72,6 +72,11 @@ public static partial class Scenes {
 			Component c = Script(go, "ChomperBehaviour");
 			foreach (string f in new string[] { "idles", "flying", "walks" }) Set(c, f, new AnimationClip[] { Clip(f + "0"), Clip(f + "1") });
 			foreach (string f in new string[] { "attackAnim", "deathAnim", "menaceAnim", "hitAnim", "frozenAnim", "unfrozenAnim" }) Set(c, f, Clip(f));
+			foreach (string f in new string[] { "swoopTime", "hoverTime", "orientEase" }) Set(c, f, 1f);
+			Set(c, "takeOffDistance", 3f); Set(c, "landingApproachHeight", 3f); Set(c, "hoverBob", Vector3.one);
+			Set(c, "walkRate", 2f); Set(c, "turnRate", 90f); Set(c, "scratchSpace", 2f); Set(c, "personalSpace", 1f);
+			Set(c, "factDisplayHeight", 3f); Set(c, "attackConeAngle", 60f);
+			((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
 		});
 		// Dodgeball's ball, a mesh that the Ball script shapes
 		Engine.RegisterPrefab("Prefabs/Items/BallToDodge", go => {

@@ -8,6 +8,7 @@ public class CockroachSupervisor : TargetHolder
 
 	public Transform[]			cockroaches;
 	public int					numCockroaches;
+	int							numRequested;
 
 	Cockroach					hitOne;
 	Transform					hitOneTransform;
@@ -37,6 +38,7 @@ public class CockroachSupervisor : TargetHolder
 
 		roachGen = new RoachGenerator(this, p.lift, p.liftDescent, p.liftTravelTime, p.liftDelay, p.liftPause);
 		roachGen.RequestRoaches(p.numRoachesAtOnce);
+		numRequested = p.numRoachesAtOnce;
 		
 		spawnPoints = new Transform[p.spawnPoints.Length];
 		for (int i=0; i<spawnPoints.Length; i++)
@@ -179,6 +181,7 @@ public class CockroachSupervisor : TargetHolder
 						fact.DisplayCorrectAnswerGreen(1, true);
 						break;
 					case 5: // Everything's over, they got it wrong and we're overdone
+						RFC.SetFactResult(factID, false);
 						hitOne.RecoverFromHit();
 						hitOne = null;
 						fact.Destroy();
@@ -188,6 +191,11 @@ public class CockroachSupervisor : TargetHolder
 						RFC.SetFactResult(factID, true);
 						fact.Destroy();
 						RemoveCockroach(hitOneTransform);
+						if (numRequested < p.totalNumCockroaches)
+						{
+							roachGen.RequestRoaches(1);
+							numRequested++;
+						}
 						hitOne = null;
 						entered = false;
 						break;

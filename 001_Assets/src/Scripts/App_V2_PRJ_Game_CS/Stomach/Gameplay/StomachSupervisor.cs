@@ -33,6 +33,7 @@ public class StomachSupervisor : TargetHolder {
       pods = new PodManager(podPos, podRot, p.dropTime, p.dropHeight, p.minPodSeparation, p.tentOriginHeight, p.podCentreOffset);
       pods.desiredNumSeeds = 3;
       chompers = new ChomperManager(this, pods);
+      chompers.desiredNumChompers = 3;
    }
 
    public void Update() {
