@@ -668,14 +668,14 @@ public static partial class Scenes {
 		lift.lift = Obj("Lift", root).transform;
 		Set(dodge, "lift", lift);
 		GunSupervisorParams g = new GunSupervisorParams();
-		g.screen = At("Screen", root, new Vector3(0, 0, 10)).transform;
+		g.screen = At("Screen", root, new Vector3(0, 8, 0)).transform;      // over the lift, the guns round it at its height
 		for (int i = 0; i < 4; i++) Obj("Gear" + i, g.screen);
 		g.screenGearRadius = 1; g.screenPanelOffset = new Vector3(0, 4, 2); g.ballBarrelOffset = new Vector3(0, 0, 1);
 		g.guns = new Transform[4]; g.deadGuns = new Transform[4];
 		for (int i = 0; i < 4; i++) {
 			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
 			g.guns[i] = At("Gun" + i, root, place).transform;
-			Obj("gun", g.guns[i]);
+			((BoxCollider)At("gun", g.guns[i], place).AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
 			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
 			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
 		}
