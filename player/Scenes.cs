@@ -48,7 +48,7 @@ public static partial class Scenes {
 		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
 		// DigDug's roach, magnet (two rings) and power-up
-		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => { Script(go, "Cockroach"); ((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2); });
+		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => { Script(go, "Cockroach"); Target(go); });
 		Engine.RegisterPrefab("Prefabs/Items/Magnet", go => {
 			Script(go, "MagnetRotate");
 			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
@@ -76,7 +76,7 @@ public static partial class Scenes {
 			Set(c, "takeOffDistance", 3f); Set(c, "landingApproachHeight", 3f); Set(c, "hoverBob", Vector3.one);
 			Set(c, "walkRate", 2f); Set(c, "turnRate", 90f); Set(c, "scratchSpace", 2f); Set(c, "personalSpace", 1f);
 			Set(c, "factDisplayHeight", 3f); Set(c, "attackConeAngle", 60f);
-			((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
+			Target(go);
 		});
 		// Dodgeball's ball, a mesh that the Ball script shapes
 		Engine.RegisterPrefab("Prefabs/Items/BallToDodge", go => {
@@ -92,7 +92,7 @@ public static partial class Scenes {
 			foreach (string n in new string[] { "Top", "Bottom", "Left", "Right" }) Obj(n, center, typeof(MeshRenderer));
 		});
 		// the Lab's crate (which fades when hit) and the canister it leaves
-		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); });
+		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); Target(go); });
 		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
 		// the Recycler's enter prompt
 		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
@@ -115,6 +115,11 @@ public static partial class Scenes {
 		go.transform.position = position;
 		go.transform.localScale = size;
 		return go;
+	}
+
+	// A target of a room's reticle: the box collider, about a creature's size, that Reticle's raycast hits.
+	static void Target(GameObject go) {
+		((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
 	}
 
 	static GameObject Camera(string name) {
@@ -675,7 +680,7 @@ public static partial class Scenes {
 		for (int i = 0; i < 4; i++) {
 			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
 			g.guns[i] = At("Gun" + i, root, place).transform;
-			((BoxCollider)At("gun", g.guns[i], place).AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
+			Target(At("gun", g.guns[i], place));
 			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
 			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
 		}
@@ -698,6 +703,7 @@ public static partial class Scenes {
 		n.scratchPlatformRadius = n.trooperPlatformRadius = 5;
 		n.trooperSpawnPoint = At("TrooperSpawn", root, new Vector3(0, 0, -45)).transform;
 		n.scratchDispenserLoc = At("ScratchDispenser", n.scratchPlatform, new Vector3(4, 1, -15)).transform;
+		Target(n.scratchDispenserLoc.gameObject);
 		n.trooperDispenserLoc = At("TrooperDispenser", n.trooperPlatform, new Vector3(4, 1, -35)).transform;
 		n.scratchBridge = At("ScratchBridge", root, new Vector3(0, 0, -25)).transform;
 		n.trooperBridge = At("TrooperBridge", root, new Vector3(0, 0, -40)).transform;
@@ -754,11 +760,13 @@ public static partial class Scenes {
 		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
 		p.navKeeper = nav;
 		p.waypointParent = Obj("Waypoints", root).transform;
-		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 5, 28)), "GraphNode");
+		// the first floor, which CrateBrain drops the crates on (a ray down from their spawn points, a unit over it)
+		((BoxCollider)At("FirstFloorSlab", root, new Vector3(0, 4.5f, 15)).AddComponent(typeof(BoxCollider))).size = new Vector3(30, 1, 30);
+		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 6, 28)), "GraphNode");
 		meter.energyMeter = true;
 		GameObject[] spawns = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
-			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 5, 20)), "GraphNode");
+			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 6, 20)), "GraphNode");
 			n.crateSpawnPoint = true;
 			n.linkedNodes = new GameObject[] { meter.gameObject };
 		}
@@ -792,6 +800,7 @@ public static partial class Scenes {
 			picture.AddComponent(typeof(MeshRenderer)).renderer.material.mainTexture = new MovieTexture();
 			Script(picture, "VideoScreen");
 			p.gateTriggers[i] = (GateTrigger)Script(At("GateTrigger" + i, root, p.gates[i].position), "GateTrigger");
+			((BoxCollider)p.gateTriggers[i].gameObject.AddComponent(typeof(BoxCollider))).isTrigger = true;      // Scratch walks into it (touch)
 			p.gateTriggers[i].gateID = i;
 		}
 		p.gateBlue = Inspector.Blank("GateBlue"); p.gateRed = Inspector.Blank("GateRed"); p.gateOff = Inspector.Blank("GateOff");

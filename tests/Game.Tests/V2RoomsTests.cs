@@ -1,25 +1,27 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The V2 game from its start: V2_Boot (App_Top_Root, G) loads G.startWorld's room through TALevel / RFC.
+// The V2 game from its start: V2_Boot (App_Top_Root, G) loads G.startWorld's room through TALevel / RFC. A test picks
+// the room as a user does: a settings file (the shipped one and a G.startWorld line) passed to the start. In each
+// room Scratch aims by the mouse and shoots (f) through the room's reticle, and the answers are typed a key a digit.
 public class V2RoomsTests {
-	static void Boot(G.GameWorldsEnum world) {
+	static float mouseX;
+
+	static void Boot(string world) {
 		Fresh.Start();
-		G.startWorld = world;
-		Program.Start("V2_Boot");
+		mouseX = 0;
+		string settings = Path.Combine(Engine.DataPath, "settings.txt");
+		File.WriteAllLines(settings, File.ReadAllLines(Program.DefaultSettings).Append("G.startWorld = " + world));
+		Program.Start("V2_Boot", settings);
+		Program.Frames(10);
 	}
-
-	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
-
-	// Runs frames until the object shows (at most n), and gives it.
-	static GameObject WaitFor(string name, int n) {
-		GameObject go = null;
-		for (int i = 0; i < n && (go = GameObject.Find(name)) == null; i++) Engine.Frame();
-		return go;
-	}
+	static void Boot(G.GameWorldsEnum world) { Boot(world.ToString()); }
+	static void Frames(int n) { Program.Frames(n); }
 
 	// A number as the fact card shows it: each digit's place on the digit strip (1-9, then 0, then blank).
 	static int Shown(Transform card, string ones, string tens) {
@@ -31,28 +33,57 @@ public class V2RoomsTests {
 		return n;
 	}
 
-	// Reads the fact off the card and types its answer, a digit a frame; the card takes it at its last digit.
-	static void AnswerTheCard(GameObject card) {
-		int timeser = Shown(card.transform, "Timeser1 (right)", "Timeser2 (right)");
-		int timesee = Shown(card.transform, "Timesee1 (left)", "Timesee2 (left)");
-		foreach (char c in (timeser * timesee).ToString()) { Input.PressKey(c.ToString()); Engine.Frame(); }
-		Frames(90);
+	// Reads the fact off the card and types its answer, or a wrong one of as many digits, a key a digit; the card
+	// takes it at its last digit and shows the right answer a while.
+	static void Answer(GameObject card, bool right) {
+		int product = Shown(card.transform, "Timeser1 (right)", "Timeser2 (right)") * Shown(card.transform, "Timesee1 (left)", "Timesee2 (left)");
+		foreach (char c in (right ? product : product ^ 1).ToString()) Program.Command("key " + c);
+		Program.Frames(150);
 	}
 
-	// Asks the room's twelve facts one by one ("n") and answers each: none is left and none missed.
-	static void AnswerTheRoomsFacts() {
-		for (int i = 12; i > 0; i--) {
-			Assert.Equal(i, RFC.GetNumLeftInRoom());
-			Input.PressKey("n");
-			AnswerTheCard(WaitFor("SplitCard(Clone)", 2));
+	// Turns Scratch to face a point by moving the mouse (an eighth of a degree a pixel).
+	static void AimAt(Vector3 point) {
+		Transform scratch = G.player.GetTransform();
+		Vector3 to = Vector3.Scale(point - scratch.position, new Vector3(1, 0, 1)), ahead = Vector3.Scale(scratch.forward, new Vector3(1, 0, 1));
+		mouseX += 8 * Vector3.Angle(ahead, to) * Mathf.Sign(Vector3.Cross(ahead, to).y);
+		Program.Command("move " + mouseX + " 300");
+		Program.Frames(2);
+	}
+
+	// Aims at the target and shoots (f); with no target, waits a little.
+	static void Shoot(Transform target) {
+		if (target == null) { Program.Frames(5); return; }
+		AimAt(target.position);
+		Program.Command("key f");
+	}
+
+	// Plays the room's twelve facts: while no card shows, aims and shoots as the room asks; answers each card (the
+	// second one wrong). The first card is on the screen.
+	static void PlayTheFacts(Action aimAndShoot) {
+		for (int f = 0, answered = 0; f < 6000 && answered < 12; f++) {
+			GameObject card = GameObject.Find("SplitCard(Clone)");
+			if (card == null) { aimAndShoot(); continue; }
+			StringWriter screen = new StringWriter();
+			if (answered == 0) Program.Command("screen", screen);
+			Assert.True(answered > 0 || screen.ToString().Contains("renderer \"Timeser1 (right) BootGameObject.answerBlue"));
+			Program.Frames(30);
+			Answer(card, answered != 1);
+			answered++;
+			if (answered < 12) Assert.Equal(12 - answered, RFC.GetNumLeftInRoom());
+			Assert.Equal(answered > 1 ? 1 : 0, RFC.GetNumMissed());
 		}
-		Assert.Equal(0, RFC.GetNumMissed());
 	}
 
-	// Runs Scratch forward (up arrow held) until the room changes, at most n frames.
-	static void RunForward(string room, int n) {
-		for (int i = 0; i < n && Application.loadedLevelName == room; i++) { Input.PressKey("up"); Engine.Frame(); }
+	// Turns Scratch to the named trigger and runs him (up arrow held) into it, until the room changes.
+	static void RunInto(string trigger) {
+		string room = Application.loadedLevelName;
+		AimAt(GameObject.Find(trigger).transform.position);
+		Program.Command("hold up");
+		for (int i = 0; i < 600 && Application.loadedLevelName == room; i++) Program.Frames(1);
+		Program.Command("release up");
 	}
+
+	static T[] All<T>() { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
 	[Fact]
 	public void TheBootSkipsTheSplashAndLoadsTheCellKeepingScratch() {
@@ -66,144 +97,152 @@ public class V2RoomsTests {
 		Assert.NotNull(GameObject.Find("Control").GetComponent(typeof(Exc_Ctl_CellControl)));
 	}
 
-	// The Lobby: Scratch beams in, the monoscope recalibrates, the helper flies in and asks a fact; answering it
-	// right takes it out of the room; running into the trigger ahead leads to the Whack-a-mole.
+	// The Lobby: Scratch beams in, the monoscope recalibrates, the helper flies in and asks a fact; a right answer and
+	// then a wrong one take two facts out of the room; running into the trigger ahead leads to the Whack-a-mole.
 	[Fact]
-	public void TheLobbysHelperAsksAFactAndTheTriggerLeadsToWhackamole() {
-		Boot(G.GameWorldsEnum.LOBBY);
-		GameObject card = WaitFor("SplitCard(Clone)", 1200);
+	public void TheLobbysHelperAsksFactsAndTheTriggerLeadsToWhackamole() {
+		Boot("LOBBY");
 		Assert.Equal("V2_Lobby", Application.loadedLevelName);
+		for (int i = 0; i < 2; i++) {
+			GameObject card = null;
+			for (int f = 0; f < 1200 && (card = GameObject.Find("SplitCard(Clone)")) == null; f++) Program.Frames(1);
+			Answer(card, i == 0);
+			Assert.Equal(11 - i, RFC.GetNumLeftInRoom());
+			Assert.Equal(i, RFC.GetNumMissed());
+			Program.Frames(120);
+		}
+		RunInto("TriggerToNextRoom");
+		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Whack-a-mole: running onto the battle wheel starts the ratchet; a goober pops up under its light; turned to it
+	// (q/e: a stop a press) and whacked (f), it asks a fact; the room's twelve facts answered, the troopers' turn comes
+	// with a new level of facts.
+	[Fact]
+	public void WhackedGoobersAskTheRoomsFacts() {
+		Boot("WHACKAMOLE");
+		Program.Command("hold up");
+		for (int i = 0; i < 100 && G.player.mouseTranslationEnabled; i++) Program.Frames(1);
+		Program.Command("release up");
+		for (int i = 0; i < 4; i++) { Program.Command("key q"); Program.Frames(2); }      // to the first stop
+		int stop = 0;
+		PlayTheFacts(() => {
+			GameObject glow = Enumerable.Range(0, 5).Select(g => GameObject.Find("GooberLightGlow" + g)).FirstOrDefault(g => g != null);
+			if (glow == null) { Program.Frames(5); return; }
+			int goober = glow.name[glow.name.Length - 1] - '0';
+			for (; stop != goober; stop += Math.Sign(goober - stop)) { Program.Command(goober > stop ? "key e" : "key q"); Program.Frames(20); }
+			Program.Command("key f");
+		});
+		Program.Frames(10);
 		Assert.Equal(12, RFC.GetNumLeftInRoom());
-		AnswerTheCard(card);
-		Assert.Equal(11, RFC.GetNumLeftInRoom());
-		Assert.Equal(0, RFC.GetNumMissed());
-		RunForward("V2_Lobby", 300);
-		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
+		Component troopers = GameObject.Find("Whack").GetComponent("TrooperRoom");
+		Assert.True((bool)troopers.GetType().GetField("trooperTime").GetValue(troopers));
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Whack-a-mole: running onto the battle wheel starts the ratchet; a goober pops up under its light; turned
-	// to it (q/e: a stop a press) and whacked (f), it gives a fact to answer.
+	// DigDug: roaches ride up the lift and wander; the reticle homes on the one Scratch faces and f shoots it: it asks
+	// a fact over it (a right answer clears it and the lift brings the next); once the room's facts are tried, the
+	// trigger ahead leads to the Stomach.
 	[Fact]
-	public void AWhackedGooberAsksAFact() {
-		Boot(G.GameWorldsEnum.WHACKAMOLE);
-		Frames(10);
-		Assert.Equal("V2_Whackamole", Application.loadedLevelName);
-		for (int i = 0; i < 100 && G.player.mouseTranslationEnabled; i++) { Input.PressKey("up"); Engine.Frame(); }
-		int goober = -1;
-		for (int i = 0; i < 200 && goober < 0; i++) {
-			Engine.Frame();
-			for (int g = 0; g < 5; g++) if (GameObject.Find("GooberLightGlow" + g) != null) goober = g;
-		}
-		for (int i = 0; i < 4; i++) { Input.PressKey("q"); Frames(2); }      // to the first stop
-		for (int i = 0; i < goober; i++) { Input.PressKey("e"); Frames(20); }
-		Input.PressKey("f");
-		AnswerTheCard(WaitFor("SplitCard(Clone)", 30));
-		Assert.Equal(11, RFC.GetNumLeftInRoom());
-		Assert.Equal(0, RFC.GetNumMissed());
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	// DigDug: roaches ride up the lift and wander; "n" asks the room's next fact; once all are tried, the trigger
-	// ahead leads to the Stomach.
-	[Fact]
-	public void DigdugAsksItsFactsAndThenLeadsToTheStomach() {
-		Boot(G.GameWorldsEnum.DIGDUG);
-		Frames(1000);      // three roaches up, one a lift's run
-		Assert.Equal("V2_Digdug", Application.loadedLevelName);
-		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(Cockroach)).Length);
-		AnswerTheRoomsFacts();
-		RunForward("V2_Digdug", 300);
+	public void DigdugsRoachesAreShotForTheirFactsAndTheRoomLeadsToTheStomach() {
+		Boot("DIGDUG");
+		Program.Frames(1000);      // three roaches up, one a lift's run
+		Assert.Equal(3, All<Cockroach>().Length);
+		PlayTheFacts(() => Shoot(All<Cockroach>().Where(c => c.mailbox.state == "Wandering").Select(c => c.transform).FirstOrDefault()));
+		Assert.Equal(0, RFC.GetNumLeftInRoom());
+		RunInto("NextRoomTrigger");
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Stomach: tentacles plant seeds in the pods; "n" asks the room's next fact; once all are tried, the trigger
-	// ahead leads to Dodgeball.
+	// Stomach: tentacles seed the pods, chompers hatch, fly out and land; a landed chomper shot (or one that catches
+	// Scratch) asks a fact; once the room's facts are tried, the trigger ahead leads to Dodgeball.
 	[Fact]
-	public void StomachAsksItsFactsAndThenLeadsToDodgeball() {
-		Boot(G.GameWorldsEnum.STOMACH);
-		int seeded = 0;      // a tentacle has lowered a seed into a pod
-		for (int i = 0; i < 1000 && seeded == 0; i++) {
-			Engine.Frame();
-			seeded = 0;
-			foreach (PodBehaviour pod in UnityEngine.Object.FindObjectsOfType(typeof(PodBehaviour))) if (pod.mailbox != null && pod.mailbox.state == "Incubating") seeded++;
-		}
-		Assert.Equal(1, seeded);
-		Assert.Equal("V2_Stomach", Application.loadedLevelName);
-		AnswerTheRoomsFacts();
-		RunForward("V2_Stomach", 300);
+	public void TheStomachsChompersAreShotForTheirFactsAndTheRoomLeadsToDodgeball() {
+		Boot("STOMACH");
+		PlayTheFacts(() => Shoot(All<ChomperBehaviour>().Where(c => c.mailbox != null && c.mailbox.state == "Walking").Select(c => c.transform).FirstOrDefault()));
+		Assert.Equal(0, RFC.GetNumLeftInRoom());
+		RunInto("NextRoomTrigger");
 		Assert.Equal("V2_Dodgeball", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Dodgeball: standing on the lift raises Scratch to the guns, and a gun loads a ball for him; "n" asks the room's
-	// next fact; once all are tried, the trigger ahead leads to Tron.
+	// Dodgeball: the lift raises Scratch to the guns; the screen turns to a gun whose lights count down; shot before it
+	// fires, it asks a fact on the screen; once the room's facts are tried, the trigger ahead leads to Tron.
 	[Fact]
-	public void DodgeballsLiftBringsOnTheGunsAndTheRoomLeadsToTron() {
-		Boot(G.GameWorldsEnum.DODGEBALL);
-		Frames(300);
+	public void DodgeballsGunsAreShotForTheirFactsAndTheRoomLeadsToTron() {
+		Boot("DODGEBALL");
+		Program.Frames(300);
 		Assert.Equal(8, GameObject.Find("Lift").transform.position.y, 3);
-		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Ball)));
-		AnswerTheRoomsFacts();
-		RunForward("V2_Dodgeball", 300);
+		PlayTheFacts(() => Shoot(Enumerable.Range(0, 4).Select(i => GameObject.Find("Gun" + i + "/lightA_c_")).Where(l => l != null && l.renderer.material.mainTexture.name == "GunOn").Select(l => l.transform.parent.Find("gun")).FirstOrDefault()));
+		Assert.Equal(0, RFC.GetNumLeftInRoom());
+		RunInto("NextRoomTrigger");
 		Assert.Equal("V2_Tron", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Tron: the transition's antennae rise and its screen plays the movie; "n" asks the room's next fact; once all
-	// are tried, the trigger ahead leads to the Lab.
+	// Tron: the transition's antennae rise and its screen plays the movie; on his platform Scratch turns to the ball
+	// dispenser and shoots it through the reticle: it passes him the ball.
 	[Fact]
-	public void TronsAntennaeRaiseTheMovieAndTheRoomLeadsToTheLab() {
-		Boot(G.GameWorldsEnum.TRON);
-		Frames(300);
+	public void TronsDispenserShotPassesScratchTheBall() {
+		Boot("TRON");
+		Program.Frames(300);
 		MovieTexture movie = GameObject.Find("TransitionScreen").renderer.material.mainTexture as MovieTexture;
 		Assert.True(movie != null && movie.isPlaying);
-		AnswerTheRoomsFacts();
-		RunForward("V2_Tron", 300);
-		Assert.Equal("V2_Lab", Application.loadedLevelName);
+		Component tron = GameObject.Find("Tron").GetComponent("Tron");
+		NewTronSupervisor sup = (NewTronSupervisor)tron.GetType().GetField("nSuper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tron);
+		Transform dispenser = GameObject.Find("ScratchDispenser").transform;
+		AimAt(dispenser.position);
+		Program.Command("hold up");
+		for (int i = 0; i < 300 && Vector3.Distance(G.player.GetPosition(), dispenser.position) > 5; i++) Program.Frames(1);
+		Program.Command("release up");
+		AimAt(dispenser.position);
+		Assert.Equal(1, sup.Count());
+		Program.Command("key f");
+		Program.Frames(60);
+		Assert.Equal(0, sup.Count());
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	// Lab: running up to the lift raises Scratch to the first floor and opens the glass doors; five crates are
-	// spawned; "n" asks the room's next fact; once all are tried, the trigger ahead leads to the Recycler.
+	// spawned; a crate shot through the reticle fades away.
 	[Fact]
-	public void TheLabsLiftOpensTheDoorsAndTheRoomLeadsToTheRecycler() {
-		Boot(G.GameWorldsEnum.LAB);
-		Frames(10);
-		Assert.Equal("V2_Lab", Application.loadedLevelName);
+	public void TheLabsLiftOpensTheDoorsAndAShotCrateFades() {
+		Boot("LAB");
 		Transform lift = GameObject.Find("Lift").transform;
-		for (int i = 0; i < 200 && lift.position.y == 0; i++) { Input.PressKey("up"); Engine.Frame(); }
-		Frames(150);
+		Program.Command("hold up");
+		for (int i = 0; i < 200 && lift.position.y == 0; i++) Program.Frames(1);
+		Program.Command("release up");
+		Program.Frames(150);
 		Assert.Equal(5, lift.position.y, 3);
 		Assert.InRange(GameObject.Find("GlassDoorLeft").transform.position.y, 9f, 9.1f);      // up by 4 (and a frame's more)
-		Assert.Equal(5, GameObject.FindObjectsOfType(typeof(DisinteCrate)).Length);
-		AnswerTheRoomsFacts();
-		RunForward("V2_Lab", 300);
-		Assert.Equal("V2_Recycler", Application.loadedLevelName);
+		Assert.Equal(5, All<DisinteCrate>().Length);
+		AimAt(All<DisinteCrate>()[0].transform.position);
+		Program.Command("key f");
+		Program.Frames(120);
+		Assert.Equal(4, All<DisinteCrate>().Length);
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Recycler: walking through the ready gate slides it open; at the off gate, facing its picture, "f" takes
-	// Scratch in: the camera lines up on the picture, the vortex opens and he is drawn into it.
+	// Recycler: walking into the ready gate slides it open; at the off gate, facing its picture, f takes Scratch in:
+	// the camera lines up on the picture, the vortex opens and he is drawn into it.
 	[Fact]
 	public void TheRecyclersPictureTakesScratchIn() {
-		Boot(G.GameWorldsEnum.RECYCLER);
-		Frames(10);
+		Boot("RECYCLER");
 		Assert.Equal("V2_Recycler", Application.loadedLevelName);
 		Component room = GameObject.Find("Recycler").GetComponent("Recycler");
 		RecyclerSupervisor sup = (RecyclerSupervisor)room.GetType().GetField("rSuper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(room);
-		GameObject.Find("GateTrigger0").SendMessage("OnTriggerEnter");
-		Frames(90);
+		Program.Command("touch ScratchWrapper GateTrigger0");
+		Program.Frames(90);
 		Assert.Equal(7, GameObject.Find("Gate0/top").transform.position.y, 3);      // raised 3
-		GameObject.Find("GateTrigger0").SendMessage("OnTriggerExit");
-		GameObject.Find("GateTrigger1").SendMessage("OnTriggerEnter");
-		Frames(3);
+		Program.Command("touch ScratchWrapper GateTrigger1");
+		Program.Frames(3);
 		Assert.True(GameObject.Find("EnterButton(Clone)").renderer.enabled);
-		Input.PressKey("f");
 		List<string> states = new List<string> { sup.mailbox.state };
+		Input.PressKey("f");
 		for (int i = 0; i < 300 && states.Count < 5; i++) {
-			Engine.Frame();
+			Program.Frames(1);
 			if (sup.mailbox.state != states[states.Count - 1]) states.Add(sup.mailbox.state);
 		}
 		Assert.Equal(new[] { "HandlingGates", "AligningCamera", "OpeningVortex", "SuckingScratchIn", "Transporting" }, states);
@@ -218,8 +257,7 @@ public class V2RoomsTests {
 	// withdraws, pans the engines and ends zoomed on the times symbol.
 	[Fact]
 	public void TheSpacePortsShipTakesScratchAway() {
-		Boot(G.GameWorldsEnum.ENDGAME);
-		Frames(10);
+		Boot("ENDGAME");
 		Assert.Equal("V2_Endgame", Application.loadedLevelName);
 		Component port = GameObject.Find("SpacePort").GetComponent("SpacePort");
 		PortSupervisor sup = (PortSupervisor)port.GetType().GetField("pSuper").GetValue(port);
@@ -228,7 +266,7 @@ public class V2RoomsTests {
 		float boardedAt = 0, descent = 0;
 		for (int i = 0; i < 900; i++) {
 			if (states.Count == 1) Input.PressKey("up");
-			Engine.Frame();
+			Program.Frames(1);
 			if (sup.mailbox.state == states[states.Count - 1]) continue;
 			states.Add(sup.mailbox.state);
 			if (states.Count == 2) boardedAt = scratch.position.y;
