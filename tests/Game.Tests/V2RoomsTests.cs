@@ -156,6 +156,30 @@ public class V2RoomsTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Pause: Escape stops the room: Scratch stays put with the up arrow held, the roaches stand still, the room's time
+	// (its states, its fact cards' timers) stops; F1 starts it again.
+	[Fact]
+	public void EscapePausesTheRoomUntilF1() {
+		Boot("DIGDUG");
+		Program.Frames(1000);
+		Transform roach = All<Cockroach>()[0].transform;
+		Vector3 roachAt = roach.position, scratchAt = G.player.GetPosition();
+		float time = Time.time;
+		Program.Command("key escape");
+		Program.Command("hold up");
+		Program.Frames(120);
+		Assert.Equal(roachAt, roach.position);
+		Assert.Equal(scratchAt, G.player.GetPosition());
+		Assert.InRange(Time.time, time, time + 0.02f);
+		Program.Command("release up");
+		Program.Command("key f1");
+		Program.Command("hold up");
+		Program.Frames(60);
+		Assert.NotEqual(roachAt, roach.position);
+		Assert.True(G.player.GetPosition().z > scratchAt.z + 5);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Stomach: tentacles seed the pods, chompers hatch, fly out and land; a landed chomper shot (or one that catches
 	// Scratch) asks a fact; once the room's facts are tried, the trigger ahead leads to Dodgeball.
 	[Fact]

@@ -70,6 +70,7 @@ public class App_Top_Root: MonoBehaviour
                 mode6Silliness = false;
                 mode = 6;
                 callDoFrame = false;
+                Time.timeScale = 0.0f;
             }
         }
     }
@@ -130,6 +131,7 @@ public class App_Top_Root: MonoBehaviour
                 {
                     mode = 3;
                     callDoFrame = true;
+                    Time.timeScale = 1.0f;
                 }
             }
             else

@@ -20,16 +20,18 @@ namespace UnityEngine {
 		public static void DontDestroyOnLoad(Object target) { Object.DontDestroyOnLoad(target); }
 	}
 
+	// Game time runs at timeScale (0 stops it, as a pause does); real time runs on.
 	public sealed class Time {
 		public const float frameTime = 1f / 60f;
-		static float now, levelStart;
-		internal static void Reset() { now = 0f; levelStart = 0f; }
-		internal static void Advance() { now += frameTime; }
+		static float now, real, levelStart;
+		public static float timeScale = 1f;
+		internal static void Reset() { now = 0f; real = 0f; levelStart = 0f; timeScale = 1f; }
+		internal static void Advance() { now += frameTime * timeScale; real += frameTime; }
 		internal static void LevelLoaded() { levelStart = now; }
 		public static float time { get { return now; } }
-		public static float deltaTime { get { return frameTime; } }
-		public static float smoothDeltaTime { get { return frameTime; } }
-		public static float realtimeSinceStartup { get { return now; } }
+		public static float deltaTime { get { return frameTime * timeScale; } }
+		public static float smoothDeltaTime { get { return frameTime * timeScale; } }
+		public static float realtimeSinceStartup { get { return real; } }
 		public static float timeSinceLevelLoad { get { return now - levelStart; } }
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
