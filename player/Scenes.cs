@@ -84,6 +84,28 @@ public static partial class Scenes {
 			Script(go, "Ball");
 		});
 		Engine.RegisterPrefab("Prefabs/Items/TronBall", go => Script(go, "TronBall"));
+		// the Whack-a-mole's (and Tron's) trooper: its animations, how it walks, its hips' skin (which a right answer
+		// bursts into prizes: one triangle facing up), and the missile it fires and its explosion
+		Engine.RegisterPrefab("Prefabs/Items/WhackTrooper", go => {
+			go.AddComponent(typeof(Animation));
+			Component t = Script(go, "WhackTrooperBehaviour");
+			foreach (string f in new string[] { "idleAnim", "walkAnim", "runAnim", "attackAnim", "warmUpAnim", "catchAnim", "ballIdleAnim", "ballWalkAnim", "ballRunAnim", "throwAnim" }) Set(t, f, Clip(f));
+			LocomotorParams loco = new LocomotorParams();
+			loco.groundRayHeight = 1; loco.fallThreshold = 2; loco.gravity = 9.8f; loco.mass = 1; loco.topSpeed = 4; loco.motionForce = 8;
+			loco.brakeForce = 16; loco.maxCentri = 16; loco.targetProx = 0.5f; loco.cornerProx = 1; loco.kerf = 0.5f; loco.lineAttraction = 0.1f; loco.turnRate = 180;
+			Set(t, "loco", loco); Set(t, "runSpeedThreshold", 3f); Set(t, "missileReleasePoint", new Vector3(0, 2, 1));
+			Mesh skin = new Mesh();
+			skin.vertices = new Vector3[] { Vector3.zero, Vector3.forward, Vector3.right };
+			skin.triangles = new int[] { 0, 1, 2 };
+			((SkinnedMeshRenderer)Obj("R01:Hips", Obj("R01:RoboBot_Joints", go.transform).transform, typeof(SkinnedMeshRenderer)).renderer).sharedMesh = skin;
+			Target(go);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Missile", go => {
+			go.AddComponent(typeof(ParticleEmitter));
+			Component m = Script(go, "SuperTrooperMissile");
+			Set(m, "motionForce", 20f); Set(m, "warmUpTime", 0.5f); Set(m, "hitDist", 1f);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/MissileExplosion", go => go.AddComponent(typeof(ParticleEmitter)));
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -546,8 +568,10 @@ public static partial class Scenes {
 	}
 
 	// V2 Whack-a-mole: the ratchet trigger before the battle wheel, five goobers around it with their lights, the
-	// battle gate and light tower; TrooperRoom beside Whack with its troopers' nav keeper, markers, doors and exit
-	// (no troopers: numTroopers 0, so no trooper prefab, nav triangles or paths are asked for).
+	// battle gate and light tower; TrooperRoom beside Whack with its troopers' nav square, their numbered start, path,
+	// wait and transition places (TrooperVisor reads the number off each name's last two digits), doors and exit, and
+	// the floor they walk on. Eleven troopers, as TrooperRoom asks its supervisor for: four march out of the first
+	// chamber behind Scratch's start (facing the wheel), four wait in the ante room, three in the transition room.
 	static void V2Whackamole() {
 		Transform root = Obj("SceneRoot", null).transform;
 		GameObject whackGo = Obj("Whack", root);
@@ -577,16 +601,24 @@ public static partial class Scenes {
 		Set(trooper, "sceneRoot", root.gameObject);
 		Set(trooper, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 30), new Vector3(4, 40, 4)));
 		TrooperVisorParams tp = new TrooperVisorParams();
-		tp.navKeeperObject = Obj("NavKeeper", root);
-		Script(tp.navKeeperObject, "NavMeshKeeper");
+		tp.navKeeperObject = NavSquare(root, 0, -10, 45).gameObject;
+		((BoxCollider)At("Floor", root, new Vector3(0, -0.5f, 17)).AddComponent(typeof(BoxCollider))).size = new Vector3(40, 1, 60);
+		tp.numTroopers = 11;
 		tp.trooperStartPointKeeper = Obj("TrooperStarts", root).transform;
 		tp.trooperFormationPointKeeper = Obj("TrooperFormation", root).transform;
 		tp.trooperWaitPointKeeper = Obj("TrooperWaits", root).transform;
 		tp.trooperPathKeeper = Obj("TrooperPaths", root).transform;
 		tp.trooperTransWaitKeeper = Obj("TrooperTransWaits", root).transform;
+		for (int i = 0; i < 4; i++) {
+			Vector3 start = At("TrooperStart" + i.ToString("00"), tp.trooperStartPointKeeper, new Vector3(-6 + 4 * i, 0, -8)).transform.position;
+			Set(Script(Obj("TrooperPath" + i.ToString("00"), tp.trooperPathKeeper), "FormPath"), "points", new Vector3[] { start, start + new Vector3(0, 0, 6) });
+			At("TrooperWait" + i.ToString("00"), tp.trooperWaitPointKeeper, new Vector3(-6 + 4 * i, 0, 24));
+			if (i < 3) At("TrooperTransWait" + i.ToString("00"), tp.trooperTransWaitKeeper, new Vector3(-4 + 4 * i, 0, 36));
+		}
 		tp.anteRoomEntryMarker = Obj("AnteRoomEntry", root).transform;
 		tp.anteRoomEntryMarker.position = new Vector3(0, 0, 20);
 		tp.maxPlotWait = 1; tp.plotInterval = 1; tp.attackDistance = 3; tp.trooperPersonalSpace = 1; tp.firstChamberDoorOpenTime = 2;
+		tp.missileDelay = 0.5f; tp.missileTimeOut = 10; tp.answerTime = 5;
 		foreach (string n in new string[] { "firstChamberExit", "transRoomDoor" }) {
 			GameObject doorGo = Obj(n, root);
 			Door door = (Door)Script(doorGo, "Door");
@@ -608,6 +640,16 @@ public static partial class Scenes {
 		return go;
 	}
 
+	// A room's nav mesh: a square 30 wide (40 from z0 to z1 deeper than 30) at height y, of two triangles.
+	static NavMeshKeeper NavSquare(Transform root, float y, float z0, float z1) {
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		float x = z1 - z0 > 30 ? 20 : 15;
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -x : x, y, i < 2 ? z0 : z1));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		return nav;
+	}
+
 	// A V2 room: its script on an object of its name under SceneRoot, given the start place and the scene root it reads.
 	static Component Room(string script, out Transform root) {
 		root = Obj("SceneRoot", null).transform;
@@ -624,11 +666,7 @@ public static partial class Scenes {
 		Component dig = Room("Dig", out root);
 		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		CockroachSupervisorParams c = new CockroachSupervisorParams();
-		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
-		GameObject[] v = new GameObject[4];
-		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 0, i < 2 ? -15 : 15));
-		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
-		c.navKeeper = nav;
+		c.navKeeper = NavSquare(root, 0, -15, 15);
 		c.totalNumCockroaches = 12; c.numRoachesAtOnce = 3;
 		c.roomCentre = At("RoomCentre", root, new Vector3(0, 0, 8)).transform;
 		c.lift = At("Lift", root, new Vector3(0, 0, 12)).transform;
@@ -754,11 +792,7 @@ public static partial class Scenes {
 		lift.raiseTime = 1; lift.triggerDistance = 2;
 		Set(lab, "liftParams", lift);
 		LabSupervisorParams p = new LabSupervisorParams();
-		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
-		GameObject[] v = new GameObject[4];
-		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 5, i < 2 ? 0 : 30));
-		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
-		p.navKeeper = nav;
+		p.navKeeper = NavSquare(root, 5, 0, 30);
 		p.waypointParent = Obj("Waypoints", root).transform;
 		// the first floor, which CrateBrain drops the crates on (a ray down from their spawn points, a unit over it)
 		((BoxCollider)At("FirstFloorSlab", root, new Vector3(0, 4.5f, 15)).AddComponent(typeof(BoxCollider))).size = new Vector3(30, 1, 30);

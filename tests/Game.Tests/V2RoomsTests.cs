@@ -60,6 +60,7 @@ public class V2RoomsTests {
 	// Plays the room's twelve facts: while no card shows, aims and shoots as the room asks; answers each card (the
 	// second one wrong). The first card is on the screen.
 	static void PlayTheFacts(Action aimAndShoot) {
+		int missed = RFC.GetNumMissed();
 		for (int f = 0, answered = 0; f < 6000 && answered < 12; f++) {
 			GameObject card = GameObject.Find("SplitCard(Clone)");
 			if (card == null) { aimAndShoot(); continue; }
@@ -70,17 +71,22 @@ public class V2RoomsTests {
 			Answer(card, answered != 1);
 			answered++;
 			if (answered < 12) Assert.Equal(12 - answered, RFC.GetNumLeftInRoom());
-			Assert.Equal(answered > 1 ? 1 : 0, RFC.GetNumMissed());
+			Assert.Equal(missed + (answered > 1 ? 1 : 0), RFC.GetNumMissed());
 		}
 	}
 
-	// Turns Scratch to the named trigger and runs him (up arrow held) into it, until the room changes.
+	// Turns Scratch to a point and runs him there (up arrow held) until he has arrived.
+	static void RunTo(Vector3 point, Func<bool> arrived) {
+		AimAt(point);
+		Program.Command("hold up");
+		for (int i = 0; i < 600 && !arrived(); i++) Program.Frames(1);
+		Program.Command("release up");
+	}
+
+	// Runs Scratch into the named trigger, until the room changes.
 	static void RunInto(string trigger) {
 		string room = Application.loadedLevelName;
-		AimAt(GameObject.Find(trigger).transform.position);
-		Program.Command("hold up");
-		for (int i = 0; i < 600 && Application.loadedLevelName == room; i++) Program.Frames(1);
-		Program.Command("release up");
+		RunTo(GameObject.Find(trigger).transform.position, () => Application.loadedLevelName != room);
 	}
 
 	static T[] All<T>() { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -117,14 +123,14 @@ public class V2RoomsTests {
 	}
 
 	// Whack-a-mole: running onto the battle wheel starts the ratchet; a goober pops up under its light; turned to it
-	// (q/e: a stop a press) and whacked (f), it asks a fact; the room's twelve facts answered, the troopers' turn comes
-	// with a new level of facts.
+	// (q/e: a stop a press) and whacked (f), it asks a fact. The room's twelve facts answered, the troopers come with
+	// twelve more: four march out and come at Scratch (a trooper shot through the reticle, or one that fires at him,
+	// asks a fact; a right answer blows it up), then four in the ante room once he reaches it, then three more; the
+	// trigger ahead leads to DigDug.
 	[Fact]
-	public void WhackedGoobersAskTheRoomsFacts() {
+	public void WhackedGoobersAndShotTroopersAskTheRoomsFactsAndTheRoomLeadsToDigdug() {
 		Boot("WHACKAMOLE");
-		Program.Command("hold up");
-		for (int i = 0; i < 100 && G.player.mouseTranslationEnabled; i++) Program.Frames(1);
-		Program.Command("release up");
+		RunTo(GameObject.Find("BattleWheel").transform.position, () => !G.player.mouseTranslationEnabled);
 		for (int i = 0; i < 4; i++) { Program.Command("key q"); Program.Frames(2); }      // to the first stop
 		int stop = 0;
 		PlayTheFacts(() => {
@@ -134,10 +140,16 @@ public class V2RoomsTests {
 			for (; stop != goober; stop += Math.Sign(goober - stop)) { Program.Command(goober > stop ? "key e" : "key q"); Program.Frames(20); }
 			Program.Command("key f");
 		});
-		Program.Frames(10);
-		Assert.Equal(12, RFC.GetNumLeftInRoom());
-		Component troopers = GameObject.Find("Whack").GetComponent("TrooperRoom");
-		Assert.True((bool)troopers.GetType().GetField("trooperTime").GetValue(troopers));
+		Component room = GameObject.Find("Whack").GetComponent("TrooperRoom");
+		TrooperVisor troopers = (TrooperVisor)room.GetType().GetField("tSuper").GetValue(room);
+		Transform ante = GameObject.Find("AnteRoomEntry").transform;
+		PlayTheFacts(() => {
+			if (troopers.Count() > 0) Shoot(troopers.Item(0));
+			else RunTo(ante.position, () => (G.player.GetPosition() - ante.position).sqrMagnitude < 1);
+		});
+		Assert.Equal(0, RFC.GetNumLeftInRoom());
+		RunInto("NextRoomTrigger");
+		Assert.Equal("V2_Digdug", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
 	}
 

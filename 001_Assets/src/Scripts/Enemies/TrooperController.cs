@@ -259,6 +259,14 @@ public class TrooperController : MessageExchanger {
 		}
 	}
 	
+	[StateAction(0)]
+	public void Exploding(StateController state) {
+		if (state.entering) {
+			doomed = true;
+			state.SendMessage(supervisor, "Exploding");
+		}
+	}
+	
 	[StateAction]
 	public void AwaitingDoom(StateController state) {
 	}
