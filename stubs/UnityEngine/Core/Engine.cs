@@ -46,6 +46,7 @@ namespace UnityEngine {
 			pendingLevel = null; loadedLevelName = ""; loadedLevel = 0; quitRequested = false; deferAwake = false;
 			frameCount = 0;
 			Time.Reset(); Input.Reset(); Screen.Reset(); PlayerPrefs.Reset(); Random.seed = 0;
+			Object.nextID = 1;      // instance ids (objects' hash codes: the order a Hashtable of objects walks) as in a new process
 		}
 
 		public static void RegisterScene(string name, Action builder) {

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
-		static int nextID = 1;
+		internal static int nextID = 1;
 		int instanceID = nextID++;
 		string objectName = "";
 		internal bool destroyed;
