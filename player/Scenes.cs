@@ -601,7 +601,7 @@ public static partial class Scenes {
 		Set(trooper, "sceneRoot", root.gameObject);
 		Set(trooper, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 30), new Vector3(4, 40, 4)));
 		TrooperVisorParams tp = new TrooperVisorParams();
-		tp.navKeeperObject = NavSquare(root, 0, -10, 45).gameObject;
+		tp.navKeeperObject = NavSquare(root, 20, 0, -10, 45).gameObject;
 		((BoxCollider)At("Floor", root, new Vector3(0, -0.5f, 17)).AddComponent(typeof(BoxCollider))).size = new Vector3(40, 1, 60);
 		tp.numTroopers = 11;
 		tp.trooperStartPointKeeper = Obj("TrooperStarts", root).transform;
@@ -640,11 +640,10 @@ public static partial class Scenes {
 		return go;
 	}
 
-	// A room's nav mesh: a square 30 wide (40 from z0 to z1 deeper than 30) at height y, of two triangles.
-	static NavMeshKeeper NavSquare(Transform root, float y, float z0, float z1) {
+	// A room's nav mesh: a rectangle from -x to x and z0 to z1 at height y, of two triangles.
+	static NavMeshKeeper NavSquare(Transform root, float x, float y, float z0, float z1) {
 		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
 		GameObject[] v = new GameObject[4];
-		float x = z1 - z0 > 30 ? 20 : 15;
 		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -x : x, y, i < 2 ? z0 : z1));
 		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
 		return nav;
@@ -666,7 +665,7 @@ public static partial class Scenes {
 		Component dig = Room("Dig", out root);
 		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		CockroachSupervisorParams c = new CockroachSupervisorParams();
-		c.navKeeper = NavSquare(root, 0, -15, 15);
+		c.navKeeper = NavSquare(root, 15, 0, -15, 15);
 		c.totalNumCockroaches = 12; c.numRoachesAtOnce = 3;
 		c.roomCentre = At("RoomCentre", root, new Vector3(0, 0, 8)).transform;
 		c.lift = At("Lift", root, new Vector3(0, 0, 12)).transform;
@@ -792,7 +791,7 @@ public static partial class Scenes {
 		lift.raiseTime = 1; lift.triggerDistance = 2;
 		Set(lab, "liftParams", lift);
 		LabSupervisorParams p = new LabSupervisorParams();
-		p.navKeeper = NavSquare(root, 5, 0, 30);
+		p.navKeeper = NavSquare(root, 15, 5, 0, 30);
 		p.waypointParent = Obj("Waypoints", root).transform;
 		// the first floor, which CrateBrain drops the crates on (a ray down from their spawn points, a unit over it)
 		((BoxCollider)At("FirstFloorSlab", root, new Vector3(0, 4.5f, 15)).AddComponent(typeof(BoxCollider))).size = new Vector3(30, 1, 30);
