@@ -161,11 +161,27 @@ public class V2RoomsTests {
 		Boot("DIGDUG");
 		Program.Frames(1000);      // three roaches up, one a lift's run
 		Assert.Equal(3, All<Cockroach>().Length);
-		PlayTheFacts(() => Shoot(All<Cockroach>().Where(c => c.mailbox.state == "Wandering").Select(c => c.transform).FirstOrDefault()));
+		PlayTheFacts(() => Shoot(AWanderingRoach()));
 		Assert.Equal(0, RFC.GetNumLeftInRoom());
 		RunInto("NextRoomTrigger");
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	static Transform AWanderingRoach() {
+		return All<Cockroach>().Where(c => c.mailbox.state == "Wandering").Select(c => c.transform).FirstOrDefault();
+	}
+
+	// Thirteen missed facts fail the session (each miss a roach's counts): DigDug hands back to the Dungeon.
+	[Fact]
+	public void ThirteenMissedFactsFailTheSessionBackToTheDungeon() {
+		Boot("DIGDUG");
+		for (int f = 0, missed = 0; f < 6000 && Application.loadedLevelName == "V2_Digdug"; f++) {
+			GameObject card = GameObject.Find("SplitCard(Clone)");
+			if (card == null) Shoot(AWanderingRoach());
+			else { Answer(card, false); Assert.Equal(++missed % 13, RFC.GetNumMissed()); }
+		}
+		Assert.Equal("V2_Dungeon", Application.loadedLevelName);
 	}
 
 	// Pause: Escape stops the room: Scratch stays put with the up arrow held, the roaches stand still, the room's time
