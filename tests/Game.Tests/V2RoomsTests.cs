@@ -235,7 +235,7 @@ public class V2RoomsTests {
 	}
 
 	// Tron: the transition's antennae rise and its screen plays the movie; on his platform Scratch turns to the ball
-	// dispenser and shoots it through the reticle: it passes him the ball.
+	// dispenser, the reticle's ray hits it in front of him and f shoots it: it passes him the ball (issue 9).
 	[Fact]
 	public void TronsDispenserShotPassesScratchTheBall() {
 		Boot("TRON");
