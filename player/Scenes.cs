@@ -718,7 +718,7 @@ public static partial class Scenes {
 			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
 			g.guns[i] = At("Gun" + i, root, place).transform;
 			Target(At("gun", g.guns[i], place));
-			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
+			for (int l = 0; l < 3; l++) At("light" + "ABC"[l] + "_c_", g.guns[i], place + new Vector3(0, 2, 0.5f * l)).AddComponent(typeof(MeshRenderer));
 			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
 		}
 		g.gunOnTexture = Inspector.Blank("GunOn"); g.gunOffTexture = Inspector.Blank("GunOff");
