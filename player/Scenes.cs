@@ -139,9 +139,11 @@ public static partial class Scenes {
 		return go;
 	}
 
-	// A target of a room's reticle: the box collider, about a creature's size, that Reticle's raycast hits.
+	// A target of a room's reticle: the box collider, about a creature's size, that Reticle's raycast hits, and a
+	// renderer, so that screen shows where it is.
 	static void Target(GameObject go) {
 		((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
+		if (go.renderer == null) go.AddComponent(typeof(MeshRenderer));
 	}
 
 	static GameObject Camera(string name) {
