@@ -209,7 +209,8 @@ public class V2RoomsTests {
 	}
 
 	// Stomach: tentacles seed the pods, chompers hatch, fly out and land; a landed chomper shot (or one that catches
-	// Scratch) asks a fact; once the room's facts are tried, the trigger ahead leads to Dodgeball.
+	// Scratch) asks a fact; once the room's facts are tried, the trigger ahead leads to Dodgeball, and the room's
+	// reticle goes with it.
 	[Fact]
 	public void TheStomachsChompersAreShotForTheirFactsAndTheRoomLeadsToDodgeball() {
 		Boot("STOMACH");
@@ -217,6 +218,8 @@ public class V2RoomsTests {
 		Assert.Equal(0, RFC.GetNumLeftInRoom());
 		RunInto("NextRoomTrigger");
 		Assert.Equal("V2_Dodgeball", Application.loadedLevelName);
+		Program.Frames(10);
+		Assert.Single(All<Reticle>());      // Dodgeball's: the Stomach's, on the camera that outlives the room, went with it
 		Assert.Empty(Engine.Exceptions);
 	}
 

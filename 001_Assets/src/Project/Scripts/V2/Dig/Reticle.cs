@@ -171,6 +171,11 @@ public class Reticle : MonoBehaviour {
 		blankCol = Vector4.Scale ( normalCol, new Vector4 ( 1, 1, 1, 0 ) );
 	}
 	
+	// the reticle hangs on the camera, which outlives the room: it goes with the room whose targets it sights
+	void OnLevelWasLoaded () {
+		DestroyImmediate ( gameObject );
+	}
+	
 	bool Firing (){
 		return ( Input.GetMouseButtonDown ( 0 ) || Input.GetKeyDown ( "f" ) );
 	}
