@@ -51,7 +51,7 @@ public static partial class Scenes {
 		Engine.RegisterPrefab("Prefabs/Items/BrainWaves", go => Obj("Square", go.transform, typeof(MeshRenderer)));
 		Engine.RegisterPrefab("Prefabs/Items/Goober", go => go.AddComponent(typeof(Animation)));
 		// DigDug's roach, magnet (two rings) and power-up
-		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => Script(go, "Cockroach"));
+		Engine.RegisterPrefab("Prefabs/Items/Cockroach", go => { Script(go, "Cockroach"); Target(go); });
 		Engine.RegisterPrefab("Prefabs/Items/Magnet", go => {
 			Script(go, "MagnetRotate");
 			foreach (string n in new string[] { "Outer", "Inner" }) Obj(n, go.transform, typeof(MeshRenderer));
@@ -75,6 +75,11 @@ public static partial class Scenes {
 			Component c = Script(go, "ChomperBehaviour");
 			foreach (string f in new string[] { "idles", "flying", "walks" }) Set(c, f, new AnimationClip[] { Clip(f + "0"), Clip(f + "1") });
 			foreach (string f in new string[] { "attackAnim", "deathAnim", "menaceAnim", "hitAnim", "frozenAnim", "unfrozenAnim" }) Set(c, f, Clip(f));
+			foreach (string f in new string[] { "swoopTime", "hoverTime", "orientEase" }) Set(c, f, 1f);
+			Set(c, "takeOffDistance", 3f); Set(c, "landingApproachHeight", 3f); Set(c, "hoverBob", Vector3.one);
+			Set(c, "walkRate", 2f); Set(c, "turnRate", 90f); Set(c, "scratchSpace", 2f); Set(c, "personalSpace", 1f);
+			Set(c, "factDisplayHeight", 3f); Set(c, "attackConeAngle", 60f);
+			Target(go);
 		});
 		// Dodgeball's ball, a mesh that the Ball script shapes
 		Engine.RegisterPrefab("Prefabs/Items/BallToDodge", go => {
@@ -82,6 +87,28 @@ public static partial class Scenes {
 			Script(go, "Ball");
 		});
 		Engine.RegisterPrefab("Prefabs/Items/TronBall", go => Script(go, "TronBall"));
+		// the Whack-a-mole's (and Tron's) trooper: its animations, how it walks, its hips' skin (which a right answer
+		// bursts into prizes: one triangle facing up), and the missile it fires and its explosion
+		Engine.RegisterPrefab("Prefabs/Items/WhackTrooper", go => {
+			go.AddComponent(typeof(Animation));
+			Component t = Script(go, "WhackTrooperBehaviour");
+			foreach (string f in new string[] { "idleAnim", "walkAnim", "runAnim", "attackAnim", "warmUpAnim", "catchAnim", "ballIdleAnim", "ballWalkAnim", "ballRunAnim", "throwAnim" }) Set(t, f, Clip(f));
+			LocomotorParams loco = new LocomotorParams();
+			loco.groundRayHeight = 1; loco.fallThreshold = 2; loco.gravity = 9.8f; loco.mass = 1; loco.topSpeed = 4; loco.motionForce = 8;
+			loco.brakeForce = 16; loco.maxCentri = 16; loco.targetProx = 0.5f; loco.cornerProx = 1; loco.kerf = 0.5f; loco.lineAttraction = 0.1f; loco.turnRate = 180;
+			Set(t, "loco", loco); Set(t, "runSpeedThreshold", 3f); Set(t, "missileReleasePoint", new Vector3(0, 2, 1));
+			Mesh skin = new Mesh();
+			skin.vertices = new Vector3[] { Vector3.zero, Vector3.forward, Vector3.right };
+			skin.triangles = new int[] { 0, 1, 2 };
+			((SkinnedMeshRenderer)Obj("R01:Hips", Obj("R01:RoboBot_Joints", go.transform).transform, typeof(SkinnedMeshRenderer)).renderer).sharedMesh = skin;
+			Target(go);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/Missile", go => {
+			go.AddComponent(typeof(ParticleEmitter));
+			Component m = Script(go, "SuperTrooperMissile");
+			Set(m, "motionForce", 20f); Set(m, "warmUpTime", 0.5f); Set(m, "hitDist", 1f);
+		});
+		Engine.RegisterPrefab("Prefabs/Items/MissileExplosion", go => go.AddComponent(typeof(ParticleEmitter)));
 		Engine.RegisterPrefab("Prefabs/Items/Reticle", go => {
 			Script(go, "Reticle");
 			Obj("Edges", go.transform, typeof(MeshRenderer));
@@ -90,7 +117,7 @@ public static partial class Scenes {
 			foreach (string n in new string[] { "Top", "Bottom", "Left", "Right" }) Obj(n, center, typeof(MeshRenderer));
 		});
 		// the Lab's crate (which fades when hit) and the canister it leaves
-		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); });
+		Engine.RegisterPrefab("Prefabs/Items/GenericCrate", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "DisinteCrate"); Target(go); });
 		Engine.RegisterPrefab("Prefabs/Items/Canister", go => { go.AddComponent(typeof(MeshRenderer)); Script(go, "CanisterBehaviour"); });
 		// the Recycler's enter prompt
 		Engine.RegisterPrefab("Prefabs/Items/EnterButton", go => go.AddComponent(typeof(MeshRenderer)));
@@ -114,6 +141,13 @@ public static partial class Scenes {
 		go.transform.position = position;
 		go.transform.localScale = size;
 		return go;
+	}
+
+	// A target of a room's reticle: the box collider, about a creature's size, that Reticle's raycast hits, and a
+	// renderer, so that screen shows where it is.
+	static void Target(GameObject go) {
+		((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(2, 3, 2);
+		if (go.renderer == null) go.AddComponent(typeof(MeshRenderer));
 	}
 
 	static GameObject Camera(string name) {
@@ -542,8 +576,10 @@ public static partial class Scenes {
 	}
 
 	// V2 Whack-a-mole: the ratchet trigger before the battle wheel, five goobers around it with their lights, the
-	// battle gate and light tower; TrooperRoom beside Whack with its troopers' nav keeper, markers, doors and exit
-	// (no troopers: numTroopers 0, so no trooper prefab, nav triangles or paths are asked for).
+	// battle gate and light tower; TrooperRoom beside Whack with its troopers' nav square, their numbered start, path,
+	// wait and transition places (TrooperVisor reads the number off each name's last two digits), doors and exit, and
+	// the floor they walk on. Eleven troopers, as TrooperRoom asks its supervisor for: four march out of the first
+	// chamber behind Scratch's start (facing the wheel), four wait in the ante room, three in the transition room.
 	static void V2Whackamole() {
 		Transform root = Obj("SceneRoot", null).transform;
 		GameObject whackGo = Obj("Whack", root);
@@ -573,16 +609,24 @@ public static partial class Scenes {
 		Set(trooper, "sceneRoot", root.gameObject);
 		Set(trooper, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 30), new Vector3(4, 40, 4)));
 		TrooperVisorParams tp = new TrooperVisorParams();
-		tp.navKeeperObject = Obj("NavKeeper", root);
-		Script(tp.navKeeperObject, "NavMeshKeeper");
+		tp.navKeeperObject = NavSquare(root, 20, 0, -10, 45).gameObject;
+		((BoxCollider)At("Floor", root, new Vector3(0, -0.5f, 17)).AddComponent(typeof(BoxCollider))).size = new Vector3(40, 1, 60);
+		tp.numTroopers = 11;
 		tp.trooperStartPointKeeper = Obj("TrooperStarts", root).transform;
 		tp.trooperFormationPointKeeper = Obj("TrooperFormation", root).transform;
 		tp.trooperWaitPointKeeper = Obj("TrooperWaits", root).transform;
 		tp.trooperPathKeeper = Obj("TrooperPaths", root).transform;
 		tp.trooperTransWaitKeeper = Obj("TrooperTransWaits", root).transform;
+		for (int i = 0; i < 4; i++) {
+			Vector3 start = At("TrooperStart" + i.ToString("00"), tp.trooperStartPointKeeper, new Vector3(-6 + 4 * i, 0, -8)).transform.position;
+			Set(Script(Obj("TrooperPath" + i.ToString("00"), tp.trooperPathKeeper), "FormPath"), "points", new Vector3[] { start, start + new Vector3(0, 0, 6) });
+			At("TrooperWait" + i.ToString("00"), tp.trooperWaitPointKeeper, new Vector3(-6 + 4 * i, 0, 24));
+			if (i < 3) At("TrooperTransWait" + i.ToString("00"), tp.trooperTransWaitKeeper, new Vector3(-4 + 4 * i, 0, 36));
+		}
 		tp.anteRoomEntryMarker = Obj("AnteRoomEntry", root).transform;
 		tp.anteRoomEntryMarker.position = new Vector3(0, 0, 20);
 		tp.maxPlotWait = 1; tp.plotInterval = 1; tp.attackDistance = 3; tp.trooperPersonalSpace = 1; tp.firstChamberDoorOpenTime = 2;
+		tp.missileDelay = 0.5f; tp.missileTimeOut = 10; tp.answerTime = 5;
 		foreach (string n in new string[] { "firstChamberExit", "transRoomDoor" }) {
 			GameObject doorGo = Obj(n, root);
 			Door door = (Door)Script(doorGo, "Door");
@@ -604,6 +648,15 @@ public static partial class Scenes {
 		return go;
 	}
 
+	// A room's nav mesh: a rectangle from -x to x and z0 to z1 at height y, of two triangles.
+	static NavMeshKeeper NavSquare(Transform root, float x, float y, float z0, float z1) {
+		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
+		GameObject[] v = new GameObject[4];
+		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -x : x, y, i < 2 ? z0 : z1));
+		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
+		return nav;
+	}
+
 	// A V2 room: its script on an object of its name under SceneRoot, given the start place and the scene root it reads.
 	static Component Room(string script, out Transform root) {
 		root = Obj("SceneRoot", null).transform;
@@ -620,11 +673,7 @@ public static partial class Scenes {
 		Component dig = Room("Dig", out root);
 		Set(dig, "nextRoomTriggerGO", Box("NextRoomTrigger", root, new Vector3(0, 0, 20), new Vector3(4, 40, 4)));
 		CockroachSupervisorParams c = new CockroachSupervisorParams();
-		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
-		GameObject[] v = new GameObject[4];
-		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 0, i < 2 ? -15 : 15));
-		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
-		c.navKeeper = nav;
+		c.navKeeper = NavSquare(root, 15, 0, -15, 15);
 		c.totalNumCockroaches = 12; c.numRoachesAtOnce = 3;
 		c.roomCentre = At("RoomCentre", root, new Vector3(0, 0, 8)).transform;
 		c.lift = At("Lift", root, new Vector3(0, 0, 12)).transform;
@@ -669,15 +718,15 @@ public static partial class Scenes {
 		lift.lift = Obj("Lift", root).transform;
 		Set(dodge, "lift", lift);
 		GunSupervisorParams g = new GunSupervisorParams();
-		g.screen = At("Screen", root, new Vector3(0, 0, 10)).transform;
+		g.screen = At("Screen", root, new Vector3(0, 8, 0)).transform;      // over the lift, the guns round it at its height
 		for (int i = 0; i < 4; i++) Obj("Gear" + i, g.screen);
 		g.screenGearRadius = 1; g.screenPanelOffset = new Vector3(0, 4, 2); g.ballBarrelOffset = new Vector3(0, 0, 1);
 		g.guns = new Transform[4]; g.deadGuns = new Transform[4];
 		for (int i = 0; i < 4; i++) {
 			Vector3 place = g.screen.position + Quaternion.Euler(0, i * 90, 0) * Vector3.forward * 10;
 			g.guns[i] = At("Gun" + i, root, place).transform;
-			Obj("gun", g.guns[i]);
-			foreach (string n in new string[] { "lightA_c_", "lightB_c_", "lightC_c_" }) Obj(n, g.guns[i], typeof(MeshRenderer));
+			Target(At("gun", g.guns[i], place));
+			for (int l = 0; l < 3; l++) At("light" + "ABC"[l] + "_c_", g.guns[i], place + new Vector3(0, 2, 0.5f * l)).AddComponent(typeof(MeshRenderer));
 			g.deadGuns[i] = At("DeadGun" + i, root, place).transform;
 		}
 		g.gunOnTexture = Inspector.Blank("GunOn"); g.gunOffTexture = Inspector.Blank("GunOff");
@@ -699,6 +748,7 @@ public static partial class Scenes {
 		n.scratchPlatformRadius = n.trooperPlatformRadius = 5;
 		n.trooperSpawnPoint = At("TrooperSpawn", root, new Vector3(0, 0, -45)).transform;
 		n.scratchDispenserLoc = At("ScratchDispenser", n.scratchPlatform, new Vector3(4, 1, -15)).transform;
+		Target(n.scratchDispenserLoc.gameObject);
 		n.trooperDispenserLoc = At("TrooperDispenser", n.trooperPlatform, new Vector3(4, 1, -35)).transform;
 		n.scratchBridge = At("ScratchBridge", root, new Vector3(0, 0, -25)).transform;
 		n.trooperBridge = At("TrooperBridge", root, new Vector3(0, 0, -40)).transform;
@@ -749,17 +799,15 @@ public static partial class Scenes {
 		lift.raiseTime = 1; lift.triggerDistance = 2;
 		Set(lab, "liftParams", lift);
 		LabSupervisorParams p = new LabSupervisorParams();
-		NavMeshKeeper nav = (NavMeshKeeper)Script(Obj("NavKeeper", root), "NavMeshKeeper");
-		GameObject[] v = new GameObject[4];
-		for (int i = 0; i < 4; i++) v[i] = At("NavVert" + i, nav.transform, new Vector3(i % 3 == 0 ? -15 : 15, 5, i < 2 ? 0 : 30));
-		nav.triangles = new GameObject[] { v[0], v[1], v[2], v[0], v[2], v[3] };
-		p.navKeeper = nav;
+		p.navKeeper = NavSquare(root, 15, 5, 0, 30);
 		p.waypointParent = Obj("Waypoints", root).transform;
-		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 5, 28)), "GraphNode");
+		// the first floor, which CrateBrain drops the crates on (a ray down from their spawn points, a unit over it)
+		((BoxCollider)At("FirstFloorSlab", root, new Vector3(0, 4.5f, 15)).AddComponent(typeof(BoxCollider))).size = new Vector3(30, 1, 30);
+		GraphNode meter = (GraphNode)Script(At("EnergyMeter", p.waypointParent, new Vector3(0, 6, 28)), "GraphNode");
 		meter.energyMeter = true;
 		GameObject[] spawns = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
-			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 5, 20)), "GraphNode");
+			GraphNode n = (GraphNode)Script(spawns[i] = At("CrateSpawn" + i, p.waypointParent, new Vector3(-10 + 5 * i, 6, 20)), "GraphNode");
 			n.crateSpawnPoint = true;
 			n.linkedNodes = new GameObject[] { meter.gameObject };
 		}
@@ -793,6 +841,7 @@ public static partial class Scenes {
 			picture.AddComponent(typeof(MeshRenderer)).renderer.material.mainTexture = new MovieTexture();
 			Script(picture, "VideoScreen");
 			p.gateTriggers[i] = (GateTrigger)Script(At("GateTrigger" + i, root, p.gates[i].position), "GateTrigger");
+			((BoxCollider)p.gateTriggers[i].gameObject.AddComponent(typeof(BoxCollider))).isTrigger = true;      // Scratch walks into it (touch)
 			p.gateTriggers[i].gateID = i;
 		}
 		p.gateBlue = Inspector.Blank("GateBlue"); p.gateRed = Inspector.Blank("GateRed"); p.gateOff = Inspector.Blank("GateOff");

@@ -77,6 +77,7 @@ public class App_Top_Root: MonoBehaviour
                 mode6Silliness = false;
                 mode = 6;
                 callDoFrame = false;
+                Time.timeScale = 0.0f;
             }
         }
     }
@@ -137,6 +138,7 @@ public class App_Top_Root: MonoBehaviour
                 {
                     mode = 3;
                     callDoFrame = true;
+                    Time.timeScale = 1.0f;
                 }
             }
             else
