@@ -326,15 +326,16 @@ public static partial class Scenes {
 	}
 
 	// The Cell's rooms under SceneRoot, as GB_Cell_script and CellGame look them up: "Cell" with the blocks that fall
-	// and the parts switched off for the low level of detail (LOD).
+	// (BlockTopShadow_script's shadow encloses their renderers) and the parts switched off for the low level of detail
+	// (LOD).
 	static Transform CellRooms(Transform root) {
 		Transform cell = Obj("Cell", root).transform;
 		foreach (string n in new string[] { "Stairs_c_", "Floor1_c_", "RoomLower_c_", "Dirt", "wallsOut_c_", "InvisibleRamp0_c_", "InvisibleRamp1_c_" })
 			Obj(n, cell);
 		Transform stairBlocks = Obj("Stairblocks", Obj("stairs", cell).transform).transform;
-		for (int i = 0; i < 9; i++) Obj("block" + i + "_rc_", stairBlocks);
+		for (int i = 0; i < 9; i++) Obj("block" + i + "_rc_", stairBlocks, typeof(MeshRenderer));
 		Transform floorBlocks = Obj("BlocksFloor", Obj("Floorup", cell).transform).transform;
-		for (int i = 0; i < 19; i++) Obj("block" + i + "_c_", floorBlocks);
+		for (int i = 0; i < 19; i++) Obj("block" + i + "_c_", floorBlocks, typeof(MeshRenderer));
 		Transform lod = Obj("LOD", root).transform;
 		foreach (string n in new string[] { "RoomLowerLo_c_", "wallsOutLo_c_", "InvisiableBarriers" }) Obj(n, lod);
 		return cell;
@@ -404,7 +405,8 @@ public static partial class Scenes {
 
 	// The Dungeon's final basket "Dungeon5": GB_Dungeon_Final_script (with AnswerInput_script and the dungeon sounds) and
 	// what it and the final ogre look up: the pad the ogre rises on, the countdown picture, the wall door, the two exit
-	// gates, the portal back to the top and the trigger volumes; the battle card as in baskets 1-4.
+	// gates, the portal back to the top and the trigger volumes; the battle card as in baskets 1-4. The ogre waits in its
+	// pit ahead of Scratch, on the pad at its rest height (49), and rises with it to his floor (65.6).
 	static readonly string[] finalTriggers = { "Trigger_RoomA", "Trigger_RoomB", "Trigger_Pit", "Trigger_ShortcutToTop",
 		"Trigger_LastDoor" };
 	static readonly string[] finalPlaces = { "ScratchStartLocation", "ScratchStartLocationTop", "TorchMasterHighLOD",
@@ -422,6 +424,10 @@ public static partial class Scenes {
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
 		Ogre(root, "OgreFinalWrapper", "OgreAI_Final_Dungeon_script");
+		Transform ogre = GameObject.Find("OgreFinalWrapper").transform;
+		GameObject.Find("ScratchStartLocation").transform.position = new Vector3(0, 65.6f, 0);
+		GameObject.Find("pad_c_").transform.position = ogre.position = new Vector3(12, 49, 0);
+		ogre.rotation = Quaternion.Euler(0, 180, 0);
 		GameObject gb = Obj("GB_Dungeon_Final", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "GB_Dungeon_Final_script", "AnswerInput_script", "SoundAssets_Dungeon_script" })
 			Script(gb, s);
@@ -889,7 +895,8 @@ public static partial class Scenes {
 	// FlameThrowerForVents, the two closing platforms and their stops, the boss pad, BossForce, the countdown and the
 	// portal; TriggerTest_Lava_script makes the trigger volumes of the objects it finds by name. The dragon heads of
 	// Dragonhead_Lava_script, a sinking rock, the key, the final dragon (its head and body with the fact cards on its
-	// belly, its fire breath) and the battle card.
+	// belly, its fire breath) and the battle card. The dragon waits in its pit ahead of Scratch, on the boss pad, which
+	// the script lowers to -20 and raises with it to Scratch's floor.
 	static readonly string[] lavaFinalPlaces = { "ScratchStart0", "ScratchStartLocationTop", "movingLava0", "movingLava1",
 		"GlowLava0", "lavaFountain0", "FireBlast0", "FireBlast1", "platform0_c_", "aMiniBossB5start0", "aMiniBossB4end0",
 		"platform1_c_", "bMiniBossB5start1", "bMiniBossB5end1", "up_c_", "BossForce_c_", "Portalnew", "Trigger_DoorBoss",
@@ -911,6 +918,8 @@ public static partial class Scenes {
 		Transform card = Obj("BattleCardRoot", root).transform;
 		foreach (string n in battleCard) Obj(n, card, typeof(MeshRenderer));
 		GameObject dragon = Dragon(root, "DragonFinalWrapper");
+		GameObject.Find("up_c_").transform.position = dragon.transform.position = new Vector3(12, -20, 0);
+		dragon.transform.rotation = Quaternion.Euler(0, 180, 0);
 		Set(Script(dragon, "DragonAI_Final_Lava_script"), "local_scratchWrapper", GameObject.Find("ScratchWrapper"));
 		GameObject gb = Obj("GB_Final_Lava", root, typeof(GUIText), typeof(AudioSource));
 		foreach (string s in new string[] { "SoundAssets_Lava_script", "SoundAssets_Dungeon_script", "GB_Final_Lava_script", "AnswerInput_script" })

@@ -762,7 +762,7 @@ public class FileIO_script : MonoBehaviour
 				repeatTimeseeThatWasPassedOff.Add(i+1);
 			}
 		}
-		int basketIdx = (12 / 4) - 1;
+		int basketIdx = 4 - 1;
 		int battleRoomIdx = 3 - 1;
 		for (int i = 0; i < repeatCount; ++i)
 		{

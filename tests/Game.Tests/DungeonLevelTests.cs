@@ -48,14 +48,15 @@ public class DungeonLevelTests {
 		Enter("KeyWrapper");
 		Enter(trigger);
 		ThrowEveryBundle();
-		Fresh.Type(AnswerInput_script.targetNumber);
+		Fresh.Type(Fresh.Shown(Fresh.Card));
 	}
 
-	// Each of the ogre's facts is answered right as soon as it is asked, until the ogre leaves its key.
+	// Each of the ogre's facts is read off its belly and answered right as soon as it is asked, until the ogre leaves
+	// its key.
 	static void AnswerTheOgre() {
 		for (int f = 0; f < 3000 && !Key_Dungeon_script.keyWrapper.active; f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(AnswerInput_script.targetNumber);
+				Fresh.Type(Fresh.Shown(Fresh.OgreBelly));
 			Program.Frames(1);
 		}
 	}
@@ -117,7 +118,7 @@ public class DungeonLevelTests {
 		ToDungeon1();
 		OpenRoom("Trigger_RoomA");
 		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
-		Fresh.Type(AnswerInput_script.targetNumber + 1);
+		Fresh.Type(Fresh.Shown(Fresh.OgreBelly) + 1);
 		Fresh.FramesUntil(() => WalkScratch_script.revive);
 		Assert.True(WalkScratch_script.revive);
 		Assert.Equal(OgreAI_Dungeon_script.OgreModeEnum.OM_IDLE_SHOWING_CORRECT_ANSWER, OgreAI_Dungeon_script.ogreMode);
@@ -150,31 +151,42 @@ public class DungeonLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Rooms B and C go as Room A; Room D's key wakes the basket ogre at once (nine facts), and its key raises the
-	// checkpoint screen; checkpoint 2 is saved and GetBasketName's next basket, Dungeon2, loads.
+	// A new game in one start: the Cell, where the stairs' blocks fall as Scratch climbs, and its checkpoint; in each of
+	// Dungeon1-4 Rooms B and C go as Room A, Room D's key wakes the basket ogre at once (nine facts), and its key raises
+	// the checkpoint screen, which saves the next checkpoint and loads the next basket; in Dungeon5 the final ogre asks
+	// the timeser's twelve facts. Every fact is read off the screen.
 	[Fact]
-	public void TheBasketOgresKeyReachesTheCheckpointWhichLoadsTheNextBasket() {
-		ToDungeon1();
-		StringWriter log = new StringWriter();
-		Engine.Log = log;
-		foreach (string room in new string[] { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC" }) {
-			OpenRoom(room);
+	public void ANewGamePlaysTheCellAndEveryDungeonBasketToTheFinalInOneStart() {
+		Fresh.Start();
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(120, 450); Program.Frames(31);
+		Input.Click(200, 70); Program.Frames(6);
+		Input.TypeText("Ada"); Program.Frames(1);
+		Input.PressKey("return"); Program.Frames(31);
+		Input.PressKey("return"); Program.Frames(300);
+		Enter("Trigger_StairBlocks");
+		Enter("Trigger_UpperFloor");
+		Program.Frames(300);
+		Enter("Trigger_Checkpoint");
+		for (int basket = 1; basket <= 4; basket++) {
+			Fresh.FramesUntil(() => Engine.loadedLevelName == "Dungeon" + basket);
+			foreach (string room in new string[] { "Trigger_RoomA", "Trigger_RoomB", "Trigger_RoomC" }) {
+				OpenRoom(room);
+				AnswerTheOgre();
+			}
+			Enter("KeyWrapper");
+			Enter("Trigger_RoomD");
+			Assert.True(OgreAI_Basket_Dungeon_script.ogreWrapper.active);
 			AnswerTheOgre();
+			Assert.Equal(4, Key_Dungeon_script.battleLocationIdx);
+			Enter("KeyWrapper");
+			Fresh.FramesUntil(() => TAWindowBase.isActiveCheckpoint);
+			Assert.Equal(basket + 1, FileIO_script.GetWhichCheckpointReached());
 		}
-		Enter("KeyWrapper");
-		Enter("Trigger_RoomD");
-		Assert.True(OgreAI_Basket_Dungeon_script.ogreWrapper.active);
-		AnswerTheOgre();
-		Assert.Equal(4, Key_Dungeon_script.battleLocationIdx);
-		Enter("KeyWrapper");
-		Program.Frames(60);
-		Assert.True(TAWindowBase.isActiveCheckpoint);
-		Assert.Contains(Engine.Drawn, d => d.text == "CHECKPOINT REACHED");
-		Program.Frames(180);
-		Assert.False(TAWindowBase.isActiveCheckpoint);
-		Assert.Contains("[level] Dungeon2", log.ToString());
-		Assert.Equal(2, FileIO_script.GetWhichCheckpointReached());
-		Assert.Equal(0, Key_Dungeon_script.battleLocationIdx);
+		Fresh.FramesUntil(() => Engine.loadedLevelName == "Dungeon5");
+		FinalBasketTests.FinalBattle();
+		Assert.True(ScoreControl_script.DidWeWinFinalBattle());
 		Assert.Empty(Engine.Exceptions);
 	}
 }

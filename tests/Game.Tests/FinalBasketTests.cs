@@ -16,16 +16,17 @@ public class FinalBasketTests {
 
 	static void Enter(string trigger) { Fresh.Enter(trigger); }
 
-	// Scratch walks onto the ogre's pad; it rises, and the ogre asks its facts; each is answered as soon as it is
-	// asked, wrong for the timesees in wrong; returns the timesees in the order asked.
-	static List<int> FinalBattle(params int[] wrong) {
+	// Scratch walks onto the ogre's pad; it rises, and the ogre asks its facts; each is read off its belly on the
+	// screen and answered as soon as it is asked, wrong for the timesees in wrong; returns the timesees in the order
+	// asked.
+	internal static List<int> FinalBattle(params int[] wrong) {
 		List<int> asked = new List<int>();
 		Enter("Trigger_RoomA");
 		for (int f = 0; f < 8000 && GB_Dungeon_Final_script.finalMode < 5; f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered) {
 				int t = OgreAI_Final_Dungeon_script.currentFinalTimesee;
 				asked.Add(t);
-				Fresh.Type(AnswerInput_script.targetNumber + (Array.IndexOf(wrong, t) >= 0 ? 1 : 0));
+				Fresh.Type(Fresh.Shown(Fresh.OgreBelly) + (Array.IndexOf(wrong, t) >= 0 ? 1 : 0));
 			}
 			Program.Frames(1);
 		}
@@ -55,7 +56,7 @@ public class FinalBasketTests {
 
 	// Two wrong: the pad comes down, the Results frame lists the ten right timesees and the two wrong, says "Almost
 	// there!" (ten right), and gives way to the Repeat splash, which reloads the repeat basket for the two missed:
-	// Dungeon4, from its second mini-boss room.
+	// Dungeon4, from its second mini-boss room, whose card asks one of them; its answer wakes the room's ogre.
 	[Fact]
 	public void SomeWrongListsThemAndTheRepeatSplashReloadsTheRepeatBasket() {
 		ToDungeon5(0);
@@ -78,6 +79,15 @@ public class FinalBasketTests {
 		Assert.Equal("Dungeon4", Engine.loadedLevelName);
 		Assert.Equal(2, FileIO_script.GetRepeatMiniBossMarker());
 		Assert.Equal(5, FileIO_script.GetWhichCheckpointReached());
+		Enter("KeyWrapper");
+		Enter("Trigger_RoomB");
+		Fresh.ThrowEveryBundle(room => "Mdoor" + 2 * room + "_c_");
+		int product = Fresh.Shown(Fresh.Card);
+		Assert.Contains(product, new int[] { 6, 14 });
+		Fresh.Type(product);
+		Program.Frames(130);
+		Assert.False(BattleControl_script.IsActiveBattleCard());
+		Assert.True(OgreAI_Dungeon_script.ogreWrapper.active);
 		Assert.Empty(Engine.Exceptions);
 	}
 

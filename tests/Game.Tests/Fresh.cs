@@ -2,9 +2,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -86,9 +88,35 @@ public static class Fresh {
 		for (int f = 0; f < 5000 && !done(); f++) Program.Frames(1);
 	}
 
-	// The player types a number, a digit a frame.
+	// The player types a number on the number pad (past ten digits on the top row a level's next card pauses the game
+	// for the tip to use the pad), a digit a frame.
 	public static void Type(int number) {
-		foreach (char c in number.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+		foreach (char c in number.ToString()) { Input.PressKey("[" + c + "]"); Program.Frames(1); }
+	}
+
+	// Where a fact shows: the battle card's digits, the ogres' and the final dragon's belly's (the timeser's ones and
+	// tens, then the timesee's).
+	public static readonly string[] Card = { "Timeser1 (bottom)", "Timeser2 (bottom)", "Timesee1 (top)", "Timesee2 (top)" };
+	public static readonly string[] OgreBelly = { "RO1_TimeZer1s", "RO1_Timezer10s", "RO1_TimeZee1s", "RO1_TimeZee10s" };
+	public static readonly string[] DragonBelly = { "RO1_cards", "RO1_cards5", "RO1_cards1", "RO1_cards2" };
+
+	// The answer to the fact on the screen, as the player reads it off the screen command's renderers: each digit is
+	// a place on the digit strip (offsets of 1/12: 1-9, then 0, then blank).
+	public static int Shown(string[] digits) {
+		StringWriter screen = new StringWriter();
+		Program.Command("screen", screen);
+		int product = 1;
+		for (int i = 0; i < digits.Length; i += 2) {
+			int n = 0;
+			foreach (string digit in new string[] { digits[i + 1], digits[i] }) {
+				Match m = Regex.Match(screen.ToString(), "renderer \"" + Regex.Escape(digit) + " \\S+ offset ([0-9.]+),");
+				Assert.True(m.Success, digit + " is not on the screen");
+				int k = (int)Math.Round(double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) * 12);
+				n = n * 10 + (k < 9 ? k + 1 : 0);
+			}
+			product *= n;
+		}
+		return product;
 	}
 
 	// Scratch walks into a trigger (or the key): the player's touch.

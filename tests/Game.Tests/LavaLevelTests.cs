@@ -107,8 +107,8 @@ public class LavaLevelTests {
 	}
 
 	// With 11 timesers done, Scratch at the boss door wakes the dragon, which rises on the pad under the countdown; then
-	// it asks the last timeser (12) times each of the 12 timesees once, and the twelfth answer ends the battle: the pad
-	// comes down, the Results frame comes up and, all timesers done, the Winner frame.
+	// it asks the last timeser (12) times each of the 12 timesees once, on its belly, and the twelfth answer ends the
+	// battle: the pad comes down, the Results frame comes up and, all timesers done, the Winner frame.
 	[Fact]
 	public void TheFinalDragonAsksEveryTimeseeOnceAndTheLastTimeserWins() {
 		ToLava(5, 9);
@@ -119,7 +119,7 @@ public class LavaLevelTests {
 		for (int f = 0; f < 8000 && GB_Final_Lava_script.finalMode < 7; f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered) {
 				asked.Add(DragonAI_Final_Lava_script.currentFinalTimesee);
-				foreach (char c in AnswerInput_script.targetNumber.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
+				Fresh.Type(Fresh.Shown(Fresh.DragonBelly));
 			}
 			Program.Frames(1);
 		}
