@@ -8,14 +8,7 @@ public class CellLevelTests {
 	// saved game (settings.txt's GB.updateFile) and GetBasketName's next basket, Dungeon1, loads.
 	[Fact]
 	public void ANewGameRunsScratchToTheCellsCheckpoint() {
-		string data = Fresh.Start();
-		Program.Start("PreSplash");
-		Program.Frames(720);
-		Input.Click(120, 450); Program.Frames(31);
-		Input.Click(200, 70); Program.Frames(6);
-		Input.TypeText("Ada"); Program.Frames(1);
-		Input.PressKey("return"); Program.Frames(31);
-		Input.PressKey("return"); Program.Frames(300);
+		string data = Fresh.NewGame();
 		Assert.Equal("Cell", Engine.loadedLevelName);
 
 		Transform scratch = GameObject.Find("ScratchWrapper").transform;

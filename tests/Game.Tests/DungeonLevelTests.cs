@@ -157,14 +157,7 @@ public class DungeonLevelTests {
 	// the timeser's twelve facts. Every fact is read off the screen.
 	[Fact]
 	public void ANewGamePlaysTheCellAndEveryDungeonBasketToTheFinalInOneStart() {
-		Fresh.Start();
-		Program.Start("PreSplash");
-		Program.Frames(720);
-		Input.Click(120, 450); Program.Frames(31);
-		Input.Click(200, 70); Program.Frames(6);
-		Input.TypeText("Ada"); Program.Frames(1);
-		Input.PressKey("return"); Program.Frames(31);
-		Input.PressKey("return"); Program.Frames(300);
+		Fresh.NewGame();
 		Enter("Trigger_StairBlocks");
 		Enter("Trigger_UpperFloor");
 		Program.Frames(300);

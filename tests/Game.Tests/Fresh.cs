@@ -68,6 +68,20 @@ public static class Fresh {
 		foreach (string line in lines.Split('\n')) Program.Command(line);
 	}
 
+	// From the program's start, the splashes and the shell: Play, a new game "Ada" and Go load the Cell; returns the data
+	// folder.
+	public static string NewGame() {
+		string data = Start();
+		Program.Start("PreSplash");
+		Program.Frames(720);
+		Input.Click(120, 450); Program.Frames(31);
+		Input.Click(200, 70); Program.Frames(6);
+		Input.TypeText("Ada"); Program.Frames(1);
+		Input.PressKey("return"); Program.Frames(31);
+		Input.PressKey("return"); Program.Frames(300);
+		return data;
+	}
+
 	// The game set up by the test is saved in slot 1; from the program's start it is chosen in the shell (Play, the
 	// slot, Select) and Go loads its basket (LevelControl_script.GetBasketName).
 	public static void PlaySaved(GameFileContents game) {
