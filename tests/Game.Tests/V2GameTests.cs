@@ -4,14 +4,16 @@ using Xunit;
 // The V2 game's splashes and shell from V2_Boot, and the explore scene.
 public class V2GameTests {
 	// With trimTheFat and online off: the pre-game splash shows the free title; the shell its buttons, Play its saved
-	// games, Tutorial its robot; Quit and Really quit run the post-game splash and the credits to the end.
+	// games, a click on the first name (the frame the pointer reaches it) selects it, Tutorial shows its robot; Quit and
+	// Really quit run the post-game splash and the credits to the end.
 	[Fact]
 	public void TheShellsQuitRunsThePostGameSplashAndCreditsToTheEnd() {
-		string[] screens = Fresh.Play("V2_Boot", "frames 360\nscreen\nframes 300\nclick 208 599\nscreen\nclick 318 599\nscreen\n"
+		string[] screens = Fresh.Play("V2_Boot", "frames 360\nscreen\nframes 300\nclick 208 599\nclick 238 561\nscreen\nclick 318 599\nscreen\n"
 			+ "click 738 599\nframes 5\nclick 476 381\nframes 60\nscreen\nframes 600\nscreen\nframes 1200\n", null, "G.trimTheFat = false\nG.online = false\n").Split("[screen]");
 		Assert.Contains("splashTimezAttackFree", screens[1]);
 		Assert.Contains("savedGamesFrame", screens[2]);
 		Assert.Contains("button_Quit", screens[2]);
+		Assert.Contains("button_Select", screens[2]);
 		Assert.Contains("robot256x192", screens[3]);
 		Assert.Contains("splashScratchSeeYouSoon", screens[4]);
 		Assert.Contains("arialNarrowBold48", screens[5]);      // "Created by Peter Holloway"

@@ -53,7 +53,7 @@ partial class ShellContext_Play_5Names
                 }
 
                 fiveStates[i]++;
-                if (fiveStates[i] == 1) TASound.PlayOnce(WA.S.overButton1Asset);
+                if (fiveStates[i] == 1) TASound.PlayOnce(G.Snd.overButton1Asset);
             } else {
                 fiveStates[i] = 0;
             }

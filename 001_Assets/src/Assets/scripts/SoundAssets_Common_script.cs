@@ -35,6 +35,7 @@ public class SoundAssets_Common_script : MonoBehaviour {
 	public AudioClip timeExpire;
 	public AudioClip hit1;
 	public AudioClip ouch;
+	public AudioClip overButton1Asset;
 	public AudioClip wrong2;
 	public AudioClip n001;
 	public AudioClip n002;
