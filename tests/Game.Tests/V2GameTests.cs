@@ -21,6 +21,18 @@ public class V2GameTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// With trimTheFat off (online as G.cs gives it): after the splashes "Loading..." covers the Cell as it loads, then
+	// Scratch runs into its checkpoint and the middle game loads the Dungeon.
+	[Fact]
+	public void TheStartWithTheLoadingScreenShowsLoadingThenTheCellHandsOnToTheDungeon() {
+		string[] screens = Fresh.Play("V2_Boot", "frames 360\nscreen\nframes 274\nscreen\nframes 60\nhold up\nframes 100\nscreen\n", null, "G.trimTheFat = false\n").Split("[screen]");
+		Assert.Contains("splashTimezAttackFree", screens[1]);
+		Assert.StartsWith(" V2_Cell", screens[2]);
+		Assert.Contains("arialNarrowBold24", screens[2]);      // "Loading..."
+		Assert.StartsWith(" V2_Dungeon", screens[3]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The explore scene: up runs Scratch forward from his start place towards the wall, e turns him.
 	[Fact]
 	public void TheKeysWalkScratchThroughTheExploreScene() {

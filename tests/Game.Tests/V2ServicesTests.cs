@@ -33,12 +33,12 @@ public class V2ServicesTests {
 
 	class ThreeFrames : InGameGUIBase {
 		public int frames;
-		public override bool DoFrame() { return ++frames < 3; }
+		public override bool DoFrame() { return ++frames == 3; }
 	}
 
-	// A graph draws its plot once and is dropped; an element stays as long as its DoFrame says so.
+	// A graph draws its plot each frame and stays; an element goes once its DoFrame says it is done.
 	[Fact]
-	public void InGameGUIManagerDropsAnElementWhoseDoFrameReturnsFalse() {
+	public void InGameGUIManagerDropsAnElementWhoseDoFrameReturnsTrue() {
 		Fresh.Start();
 		ThreeFrames three = new ThreeFrames();
 		InGameGUIManager.Add(new Graph());
@@ -48,7 +48,7 @@ public class V2ServicesTests {
 		Assert.Equal("100 245 512 512", string.Format("{0:0} {1:0} {2:0} {3:0}", plot.rect.x, plot.rect.y, plot.rect.width, plot.rect.height));
 		Engine.Drawn.Clear();
 		for (int i = 0; i < 4; i++) InGameGUIManager.DoFrame();
-		Assert.Empty(Engine.Drawn);
+		Assert.Equal(4, Engine.Drawn.Count);
 		Assert.Equal(3, three.frames);
 	}
 

@@ -22,7 +22,7 @@ public class InGameGUIManager
         while (i < list.Count)
         {
             InGameGUIBase element = (InGameGUIBase)list[i];
-            if (element.DoFrame())
+            if (!element.DoFrame())
             {
                 i++;
             }

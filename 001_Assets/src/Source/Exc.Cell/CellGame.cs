@@ -80,6 +80,7 @@ internal class CellGame: LoadableBaseClass
 
     protected Transform _GetEndAnchor()
     {
+        if (control == null) { return new GameObject().transform; }     // control is looked up on the first frame
         return control.endAnchor.transform;
     }
     
