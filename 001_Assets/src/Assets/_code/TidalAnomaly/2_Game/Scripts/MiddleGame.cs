@@ -48,6 +48,8 @@ internal class MiddleGame: LoadableBaseClass
     protected void _Load(Transform prevEndAnchor)
     {
         startAnchor = prevEndAnchor;
+        startPosition = prevEndAnchor.position;     // the anchor goes with its level
+        startRotation = prevEndAnchor.rotation;
 
         TALevel.LoadLevel(G.GameWorldsEnum.DUNGEON);
 
@@ -86,8 +88,8 @@ internal class MiddleGame: LoadableBaseClass
 
             torches = new DungeonTorches(control, scratch.GetWrapper());
 
-            scratch.SetPosition(startAnchor.position);
-            scratch.SetRotation(startAnchor.rotation);
+            scratch.SetPosition(startPosition);
+            scratch.SetRotation(startRotation);
             scratch.Enable();
 
             // Scratch is in the dungeon: the stretch behind him can go
@@ -108,5 +110,7 @@ internal class MiddleGame: LoadableBaseClass
     protected TACamera camera;
 
     protected Transform startAnchor;
+    protected Vector3 startPosition;
+    protected Quaternion startRotation;
     protected GameObject dungeonGameObject;
 }
