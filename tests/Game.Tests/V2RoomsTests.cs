@@ -57,21 +57,20 @@ public class V2RoomsTests {
 		Program.Command("key f");
 	}
 
-	// Plays the room's twelve facts: while no card shows, aims and shoots as the room asks; answers each card (the
-	// second one wrong). The first card is on the screen.
+	// Plays the room's eleven facts all right: while no card shows, aims and shoots as the room asks; answers each
+	// card. The first card is on the screen.
 	static void PlayTheFacts(Action aimAndShoot) {
-		int missed = RFC.GetNumMissed();
-		for (int f = 0, answered = 0; f < 6000 && answered < 12; f++) {
+		for (int f = 0, answered = 0; f < 6000 && answered < 11; f++) {
 			GameObject card = GameObject.Find("SplitCard(Clone)");
 			if (card == null) { aimAndShoot(); continue; }
 			StringWriter screen = new StringWriter();
 			if (answered == 0) Program.Command("screen", screen);
 			Assert.True(answered > 0 || screen.ToString().Contains("renderer \"Timeser1 (right) BootGameObject.answerBlue"));
 			Program.Frames(30);
-			Answer(card, answered != 1);
+			Answer(card, true);
 			answered++;
-			if (answered < 12) Assert.Equal(12 - answered, RFC.GetNumLeftInRoom());
-			Assert.Equal(missed + (answered > 1 ? 1 : 0), RFC.GetNumMissed());
+			if (answered < 11) Assert.Equal(11 - answered, RFC.GetNumLeftInRoom());
+			Assert.Equal(0, RFC.GetNumMissed());
 		}
 	}
 
@@ -116,7 +115,7 @@ public class V2RoomsTests {
 			GameObject card = null;
 			for (int f = 0; f < 1200 && (card = GameObject.Find("SplitCard(Clone)")) == null; f++) Program.Frames(1);
 			Answer(card, i == 0);
-			Assert.Equal(11 - i, RFC.GetNumLeftInRoom());
+			Assert.Equal(10 - i, RFC.GetNumLeftInRoom());
 			Assert.Equal(i, RFC.GetNumMissed());
 			Program.Frames(120);
 		}
@@ -126,10 +125,10 @@ public class V2RoomsTests {
 	}
 
 	// Whack-a-mole: running onto the battle wheel starts the ratchet; a goober pops up under its light; turned to it
-	// (q/e: a stop a press) and whacked (f), it asks a fact. The room's twelve facts answered, the troopers come with
-	// twelve more: four march out and come at Scratch (a trooper shot through the reticle, or one that fires at him,
-	// asks a fact; a right answer blows it up), then four in the ante room once he reaches it, then three more; the
-	// trigger ahead leads to DigDug.
+	// (q/e: a stop a press) and whacked (f), it asks a fact. The room's eleven facts answered, the troopers come with
+	// eleven more: four march out and come at Scratch (a trooper shot through the reticle, or one that fires at him,
+	// asks a fact; a right answer blows it up), then four in the ante room once he reaches it, then three more; all
+	// answered right, the trigger ahead leads to DigDug.
 	[Fact]
 	public void WhackedGoobersAndShotTroopersAskTheRoomsFactsAndTheRoomLeadsToDigdug() {
 		Boot("WHACKAMOLE");

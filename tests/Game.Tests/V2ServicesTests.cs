@@ -64,7 +64,7 @@ public class V2ServicesTests {
 		return ids;
 	}
 
-	// A room's retention level: the 12 facts of the timeser passed, each one once; a fact not answered stays in
+	// A room's retention level: 11 of the 12 facts of the timeser passed, each one once; a fact not answered stays in
 	// the room and comes round again; each answer leaves one less, each miss counts.
 	[Fact]
 	public void RFCHandsOutARoomsFactsAndCountsThoseLeftAndMissed() {
@@ -77,18 +77,18 @@ public class V2ServicesTests {
 		Assert.Equal(1, RFC.GetNumTimesers());
 		int p, q;
 		int first = RFC.GetNextFact(out p, out q);
-		Assert.Equal(12, RFC.GetNumLeftInRoom());
+		Assert.Equal(11, RFC.GetNumLeftInRoom());
 		HashSet<int> timesees = new HashSet<int>();
-		for (int i = 0; i < 12; i++) {
+		for (int i = 0; i < 11; i++) {
 			int a, b;
 			int id = RFC.GetNextFact(out a, out b);
 			Assert.Equal(2, a);
 			timesees.Add(b);
-			if (i == 11) Assert.Equal(first, id);
+			if (i == 10) Assert.Equal(first, id);
 			RFC.SetFactResult(id, b % 4 != 0);
-			Assert.Equal(11 - i, RFC.GetNumLeftInRoom());
+			Assert.Equal(10 - i, RFC.GetNumLeftInRoom());
 		}
-		Assert.Equal(12, timesees.Count);
+		Assert.Equal(11, timesees.Count);
 		Assert.Equal(3, RFC.GetNumMissed());
 	}
 
@@ -107,12 +107,12 @@ public class V2ServicesTests {
 		RFC.FinishedThisRoom(G.GameWorldsEnum.STOMACH);
 		Engine.Frame();
 		Assert.Equal("V2_Stomach", Application.loadedLevelName);
-		Assert.Equal(12, RFC.GetNumLeftInRoom());
+		Assert.Equal(11, RFC.GetNumLeftInRoom());
 		List<int> missed = AnswerTheRoom(false);
 		Assert.Empty(missed.FindAll(right.Contains));
 		RFC.FinishedThisRoom(G.GameWorldsEnum.DODGEBALL);
 		int a, b;
-		RFC.SetFactResult(RFC.GetNextFact(out a, out b), false);
+		for (int i = 0; i < 2; i++) RFC.SetFactResult(RFC.GetNextFact(out a, out b), false);
 		Assert.Equal(13, RFC.GetNumMissed());
 		RFC.FailedSession_Missed13();
 		Engine.Frame();

@@ -11,7 +11,7 @@ using System.Linq;
 /// </summary>
 public class RFC
 {
-	protected static int				numFactsPerLevel	= 12;		// one table's worth of facts per room
+	protected static int				numFactsPerLevel	= 11;		// as many facts per room as Dodgeball's guns and the troopers ask
 
 	private static L1_SessionDataType	sessionData;					// timeser order and fact table
 	protected static List<int>			timesers;						// the timesers passed so far, in the order played
