@@ -23,20 +23,11 @@ public class V2RoomsTests {
 	static void Boot(G.GameWorldsEnum world) { Boot(world.ToString()); }
 	static void Frames(int n) { Program.Frames(n); }
 
-	// A number as the fact card shows it: each digit's place on the digit strip (1-9, then 0, then blank).
-	static int Shown(Transform card, string ones, string tens) {
-		int n = 0;
-		foreach (string d in new string[] { tens, ones }) {
-			int k = (int)Math.Round(card.Find("FactRoot/" + d).renderer.material.mainTextureOffset.x * 12);
-			n = n * 10 + (k < 9 ? k + 1 : 0);
-		}
-		return n;
-	}
-
-	// Reads the fact off the card and types its answer, or a wrong one of as many digits, a key a digit; the card
-	// takes it at its last digit and shows the right answer a while.
+	// Turns Scratch to the card, reads its fact off the screen and types its answer, or a wrong one of as many digits,
+	// a key a digit; the card takes it at its last digit and shows the right answer a while.
 	static void Answer(GameObject card, bool right) {
-		int product = Shown(card.transform, "Timeser1 (right)", "Timeser2 (right)") * Shown(card.transform, "Timesee1 (left)", "Timesee2 (left)");
+		AimAt(card.transform.Find("FactRoot").position);
+		int product = Fresh.Shown(new string[] { "Timeser1 (right)", "Timeser2 (right)", "Timesee1 (left)", "Timesee2 (left)" });
 		foreach (char c in (right ? product : product ^ 1).ToString()) Program.Command("key " + c);
 		Program.Frames(150);
 	}
