@@ -33,7 +33,7 @@ public static partial class Scenes {
 			string r = "abc".Substring(i, 1), R = r.ToUpper();
 			Obj("DragonflyBeacon" + i, root);
 			Obj(r + "DragonFly0", root);
-			Obj(r + "DragonFly1", root);
+			At(r + "DragonFly1", root, new Vector3(12, 6.5f, 0));      // where it asks, ahead of Scratch with its card below it
 			Obj("InvisibleForce" + (i + 3) + "_c_", root);
 			for (int j = 0; j < 5; j++) Obj(r + "MiniBoss" + j, root);
 			for (int j = 0; j < 4; j++) {

@@ -29,8 +29,8 @@ public static partial class Scenes {
 			foreach (string n in botSprites) Obj(n, sprites, typeof(MeshRenderer));
 		}
 		Transform places = Obj("BotLocations", root).transform;
-		At("BotStartLocation", places, new Vector3(0, y, 10));
-		for (int i = 1; i <= 3; i++) At("BotWaypoint" + i, places, new Vector3(5 * i, y, 10));
+		At("BotStartLocation", places, new Vector3(10, y, 0));
+		for (int i = 1; i <= 3; i++) At("BotWaypoint" + i, places, new Vector3(10, y, 5 * i));
 		Set(Script(bot, script), "local_scratchWrapper", GameObject.Find("ScratchWrapper"));
 	}
 

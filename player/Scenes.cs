@@ -466,15 +466,15 @@ public static partial class Scenes {
 		Script(Obj("Doors", root), "Door_Machine_script");
 		RoomTriggersKeyAndCard(root, "Machine", machineTriggers);
 		// Each room's card and the elevator that ElevatorAI_Machine_script raises with its mini boss: its places a floor
-		// (4 high) apart, the card on each floor (each turned 30 degrees more), its card. The elevator ends at the next
-		// room's level.
+		// (4 high) apart ahead of Scratch, the card on each floor before it (each turned 30 degrees more), its card. The
+		// elevator ends at the next room's level.
 		for (int i = 0; i < 3; i++) {
 			At("BattleCardStartLocation" + (i + 1), root, new Vector3(0, 16 * i, 0));
 			Obj("MiniBoss" + i + "_c_", root);
-			for (int j = 0; j < 5; j++) At("MiniBossLocator_" + i + "_" + j, root, new Vector3(20 * i, 16 * i + 4 * j, 0));
+			for (int j = 0; j < 5; j++) At("MiniBossLocator_" + i + "_" + j, root, new Vector3(20 * i + 12, 16 * i + 4 * j, 0));
 		}
 		for (int i = 0; i < 12; i++)
-			At("card" + i + "_c_", root, new Vector3(20 * (i / 4), 16 * (i / 4) + 4 * (i % 4), 2)).transform.rotation = Quaternion.Euler(0, 30 * (i % 4), 0);
+			At("card" + i + "_c_", root, new Vector3(20 * (i / 4) + 10, 16 * (i / 4) + 4 * (i % 4), 2)).transform.rotation = Quaternion.Euler(0, 30 * (i % 4), 0);
 		Transform miniCard = Obj("BattleCardMiniRoot", root).transform;
 		foreach (string n in battleCard) Obj("M_" + n, miniCard, typeof(MeshRenderer));
 		for (int i = 0; i < 3; i++) Set(Script(Obj("ElectricDoor_Placeholder" + i, root, typeof(MeshRenderer), typeof(BoxCollider)), "ElectricDoor_script"), "scriptIdx", i);

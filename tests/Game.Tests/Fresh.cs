@@ -108,9 +108,11 @@ public static class Fresh {
 		foreach (char c in number.ToString()) { Input.PressKey("[" + c + "]"); Program.Frames(1); }
 	}
 
-	// Where a fact shows: the battle card's digits, the ogres' and the final dragon's belly's (the timeser's ones and
-	// tens, then the timesee's).
+	// Where a fact shows: the battle card's digits, the mini bosses' card's, the ogres', the dragons' and the robots'
+	// bellies' (the timeser's ones and tens, then the timesee's).
 	public static readonly string[] Card = { "Timeser1 (bottom)", "Timeser2 (bottom)", "Timesee1 (top)", "Timesee2 (top)" };
+	public static readonly string[] MiniCard = Array.ConvertAll(Card, n => "M_" + n);
+	public static readonly string[] RobotBelly = { "R03:Timezer1", "R03:Timezer10", "R03:Timezee1", "R03:Timezee10" };
 	public static readonly string[] OgreBelly = { "RO1_TimeZer1s", "RO1_Timezer10s", "RO1_TimeZee1s", "RO1_TimeZee10s" };
 	public static readonly string[] DragonBelly = { "RO1_cards", "RO1_cards5", "RO1_cards1", "RO1_cards2" };
 

@@ -17,11 +17,11 @@ public class LavaLevelTests {
 
 	static void ToLava5() { ToLava(5); }
 
-	// Each fact asked is answered as soon as it is asked (wrong: one more), until done.
-	static void Answer(Func<bool> done, bool wrong = false) {
+	// Each fact asked is read where it shows and answered as soon as it is asked (wrong: one more), until done.
+	static void Answer(Func<bool> done, string[] shown, bool wrong = false) {
 		for (int f = 0; f < 8000 && !done(); f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(AnswerInput_script.targetNumber + (wrong ? 1 : 0));
+				Fresh.Type(Fresh.Shown(shown) + (wrong ? 1 : 0));
 			Program.Frames(1);
 		}
 	}
@@ -33,7 +33,7 @@ public class LavaLevelTests {
 		string r = "ABC".Substring(room, 1);
 		Fresh.Enter("Trigger_Battle" + r);
 		Fresh.ThrowEveryBundle(i => "lowerJaw" + "ABC"[i] + "_c_");
-		Fresh.Type(AnswerInput_script.targetNumber);
+		Fresh.Type(Fresh.Shown(Fresh.Card));
 		Program.Frames(200);
 		Program.Command("touch ScratchWrapper Rock" + r + "1_c_");
 		Fresh.Enter("Trigger_MiniBoss" + r);
@@ -49,13 +49,13 @@ public class LavaLevelTests {
 		for (int room = 0; room < 3; room++) {
 			ToTheDragonfly(room);
 			Assert.True(ScoreControl_script.battleInProgress);
-			Answer(() => GB_Lava_script.scratchCanUnlockIdx == room + 1);
+			Answer(() => GB_Lava_script.scratchCanUnlockIdx == room + 1, Fresh.MiniCard);
 			Assert.Equal(room + 1, GB_Lava_script.scratchCanUnlockIdx);
 			Assert.Null(GameObject.Find("InvisibleForce" + (room + 3) + "_c_"));   // its barrier is down
 		}
 		Fresh.Enter("Trigger_DoorBoss");
 		Assert.True(DragonAI_Lava_script.dragonWrapper.active);
-		Answer(() => Key_Lava_script.keyWrapper.active);
+		Answer(() => Key_Lava_script.keyWrapper.active, Fresh.DragonBelly);
 		Assert.Equal(4, Key_Lava_script.battleLocationIdx);
 		StringWriter log = new StringWriter();
 		Engine.Log = log;
@@ -74,7 +74,7 @@ public class LavaLevelTests {
 	public void TheLastWrongAnswerBringsTheTryAgainCoverWhichReloadsTheBasket() {
 		ToLava(1);
 		ToTheDragonfly(0);
-		Answer(() => TAWindowBase.isActiveRestartDied, true);
+		Answer(() => TAWindowBase.isActiveRestartDied, Fresh.MiniCard, true);
 		Assert.InRange(GameHUD_Health.percentageHealth, -0.01f, 0.01f);
 		Program.Frames(30);
 		Assert.Contains(Engine.Drawn, d => d.text == "TRY AGAIN!");

@@ -38,7 +38,7 @@ public class MachineLevelTests {
 		Assert.True(BattleControl_script.IsActiveBattleCard());
 		ThrowEveryBundle();
 		Assert.Equal(8, AnswerInput_script.targetNumber);
-		foreach (char c in "8") { Input.PressKey(c.ToString()); Program.Frames(1); }
+		Fresh.Type(Fresh.Shown(Fresh.Card));
 		Program.Frames(200);
 		Assert.False(BattleControl_script.IsActiveBattleCard());
 		Assert.False(door.active);
@@ -46,11 +46,12 @@ public class MachineLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Each fact is answered as soon as it is asked, until done; wrong when the final robot asks wrongFinalTimesee.
-	static void Answer(Func<bool> done, int wrongFinalTimesee = -1) {
+	// Each fact is read where it shows and answered as soon as it is asked, until done; wrong when the final robot asks
+	// wrongFinalTimesee.
+	static void Answer(Func<bool> done, string[] shown, int wrongFinalTimesee = -1) {
 		for (int f = 0; f < 8000 && !done(); f++) {
 			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(AnswerInput_script.targetNumber + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
+				Fresh.Type(Fresh.Shown(shown) + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
 			Program.Frames(1);
 		}
 	}
@@ -60,7 +61,7 @@ public class MachineLevelTests {
 	static void OpenRoomAndBoardElevator(string room) {
 		Fresh.Enter("Trigger_Room" + room);
 		ThrowEveryBundle();
-		Fresh.Type(AnswerInput_script.targetNumber);
+		Fresh.Type(Fresh.Shown(Fresh.Card));
 		Program.Frames(200);
 		Fresh.Enter("Trigger_Battle" + room);
 		Program.Command("leave ScratchWrapper Trigger_Battle" + room);
@@ -80,11 +81,11 @@ public class MachineLevelTests {
 		Transform card = GameObject.Find("BattleCardMiniRoot").transform;
 		Assert.Equal(GameObject.Find("card1_c_").transform.position, card.position);
 		Assert.Equal(30f, card.eulerAngles.y, 3);
-		Fresh.Type(AnswerInput_script.targetNumber + 1);
+		Fresh.Type(Fresh.Shown(Fresh.MiniCard) + 1);
 		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
 		Assert.Equal(0f, miniBoss.position.y, 3);
 		Assert.Equal(0.95, GameHUD_Health.percentageHealth, 5);
-		Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1);
+		Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1, Fresh.MiniCard);
 		Assert.Equal(16f, miniBoss.position.y, 3);
 		Program.Frames(60);
 		Assert.False(ScoreControl_script.battleInProgress);
@@ -109,13 +110,13 @@ public class MachineLevelTests {
 		string[] rooms = { "A", "B", "C" };
 		for (int i = 0; i < 3; i++) {
 			OpenRoomAndBoardElevator(rooms[i]);
-			Answer(() => GB_Machine_script.scratchCanUnlockIdx == i + 1);
+			Answer(() => GB_Machine_script.scratchCanUnlockIdx == i + 1, Fresh.MiniCard);
 			Assert.Equal(i + 1, GB_Machine_script.scratchCanUnlockIdx);
 		}
 		Fresh.Enter("Trigger_Door1");
 		Fresh.Enter("Trigger_RoomD");
 		Assert.True(RobotAI_Machine_script.botWrapper.active);
-		Answer(() => Key_Machine_script.keyWrapper.active);
+		Answer(() => Key_Machine_script.keyWrapper.active, Fresh.RobotBelly);
 		Assert.True(Door_Machine_script.doorOpened[1]);
 		Assert.False(RobotAI_Machine_script.botWrapper.active);
 		Fresh.Enter("KeyWrapper");
@@ -137,7 +138,7 @@ public class MachineLevelTests {
 		Program.Frames(120);
 		Assert.True(GB_Machine_Final_script.countdown.active);
 		Assert.False(ScoreControl_script.factInProgress);
-		Answer(() => GB_Machine_Final_script.finalMode >= 5, 3);
+		Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly, 3);
 		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
 		Assert.True(FileIO_script.IsRepeat());
 		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
@@ -153,7 +154,7 @@ public class MachineLevelTests {
 	public void AllRightTheFinalCheckpointOpensTheRecycleFrame() {
 		ToMachine(5, 5);
 		Fresh.Enter("Trigger_RoomA");
-		Answer(() => GB_Machine_Final_script.finalMode >= 5);
+		Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly);
 		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
 		Fresh.FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
 		Assert.True(ScoreControl_script.recycleWorld);

@@ -118,12 +118,7 @@ public class OnlineTests {
 			servers.game.games["Cy3"] = game.EncodeToString();
 			string output = PlayOnline("Cy3", "frames 1000\n");
 			Assert.Contains("[level] Dungeon5", output);
-			Fresh.Enter("Trigger_RoomA");
-			for (int f = 0; f < 8000 && GB_Dungeon_Final_script.finalMode < 5; f++) {
-				if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-					foreach (char c in AnswerInput_script.targetNumber.ToString()) { Input.PressKey(c.ToString()); Program.Frames(1); }
-				Program.Frames(1);
-			}
+			FinalBasketTests.FinalBattle();
 			Until(() => TAWindowBase.isActiveResultsFrame);
 			Until(() => !TAWindowBase.isActiveResultsFrame);
 			Fresh.Enter("Trigger_LastDoor");
