@@ -53,13 +53,7 @@ public class DungeonLevelTests {
 
 	// Each of the ogre's facts is read off its belly and answered right as soon as it is asked, until the ogre leaves
 	// its key.
-	static void AnswerTheOgre() {
-		for (int f = 0; f < 3000 && !Key_Dungeon_script.keyWrapper.active; f++) {
-			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(Fresh.Shown(Fresh.OgreBelly));
-			Program.Frames(1);
-		}
-	}
+	static void AnswerTheOgre() { Fresh.Answer(() => Key_Dungeon_script.keyWrapper.active, Fresh.OgreBelly, null, 3000); }
 
 	static void ThrowEveryBundle() { Fresh.ThrowEveryBundle(room => "Mdoor" + 2 * room + "_c_"); }
 

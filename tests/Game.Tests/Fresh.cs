@@ -135,6 +135,16 @@ public static class Fresh {
 		return product;
 	}
 
+	// Each fact is read off the screen where it shows and answered as soon as it is asked (one more where wrong says
+	// so), until done (at most frames frames).
+	public static void Answer(Func<bool> done, string[] shown, Func<bool> wrong = null, int frames = 8000) {
+		for (int f = 0; f < frames && !done(); f++) {
+			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
+				Type(Shown(shown) + (wrong != null && wrong() ? 1 : 0));
+			Program.Frames(1);
+		}
+	}
+
 	// Scratch walks into a trigger (or the key): the player's touch.
 	public static void Enter(string trigger) {
 		Program.Command("touch ScratchWrapper " + trigger);

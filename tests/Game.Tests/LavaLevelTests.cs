@@ -17,15 +17,6 @@ public class LavaLevelTests {
 
 	static void ToLava5() { ToLava(5); }
 
-	// Each fact asked is read where it shows and answered as soon as it is asked (wrong: one more), until done.
-	static void Answer(Func<bool> done, string[] shown, bool wrong = false) {
-		for (int f = 0; f < 8000 && !done(); f++) {
-			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(Fresh.Shown(shown) + (wrong ? 1 : 0));
-			Program.Frames(1);
-		}
-	}
-
 	// Scratch walks into a dragon head room (0-2): its head opens on the card; he throws each dragonfly's ball into
 	// the jaw and answers the card: the head drops the card and the room's dragonfly waits on its rock. He steps on
 	// the rock and into the mini boss's trigger.
@@ -49,13 +40,13 @@ public class LavaLevelTests {
 		for (int room = 0; room < 3; room++) {
 			ToTheDragonfly(room);
 			Assert.True(ScoreControl_script.battleInProgress);
-			Answer(() => GB_Lava_script.scratchCanUnlockIdx == room + 1, Fresh.MiniCard);
+			Fresh.Answer(() => GB_Lava_script.scratchCanUnlockIdx == room + 1, Fresh.MiniCard);
 			Assert.Equal(room + 1, GB_Lava_script.scratchCanUnlockIdx);
 			Assert.Null(GameObject.Find("InvisibleForce" + (room + 3) + "_c_"));   // its barrier is down
 		}
 		Fresh.Enter("Trigger_DoorBoss");
 		Assert.True(DragonAI_Lava_script.dragonWrapper.active);
-		Answer(() => Key_Lava_script.keyWrapper.active, Fresh.DragonBelly);
+		Fresh.Answer(() => Key_Lava_script.keyWrapper.active, Fresh.DragonBelly);
 		Assert.Equal(4, Key_Lava_script.battleLocationIdx);
 		StringWriter log = new StringWriter();
 		Engine.Log = log;
@@ -74,7 +65,7 @@ public class LavaLevelTests {
 	public void TheLastWrongAnswerBringsTheTryAgainCoverWhichReloadsTheBasket() {
 		ToLava(1);
 		ToTheDragonfly(0);
-		Answer(() => TAWindowBase.isActiveRestartDied, Fresh.MiniCard, true);
+		Fresh.Answer(() => TAWindowBase.isActiveRestartDied, Fresh.MiniCard, () => true);
 		Assert.InRange(GameHUD_Health.percentageHealth, -0.01f, 0.01f);
 		Program.Frames(30);
 		Assert.Contains(Engine.Drawn, d => d.text == "TRY AGAIN!");

@@ -46,16 +46,6 @@ public class MachineLevelTests {
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Each fact is read where it shows and answered as soon as it is asked, until done; wrong when the final robot asks
-	// wrongFinalTimesee.
-	static void Answer(Func<bool> done, string[] shown, int wrongFinalTimesee = -1) {
-		for (int f = 0; f < 8000 && !done(); f++) {
-			if (ScoreControl_script.factInProgress && AnswerInput_script.mode == 0 && !AnswerInput_script.answered)
-				Fresh.Type(Fresh.Shown(shown) + (RobotAI_Final_Machine_script.currentFinalTimesee == wrongFinalTimesee ? 1 : 0));
-			Program.Frames(1);
-		}
-	}
-
 	// Scratch walks into the room, throws every bundle at its electric door and answers the card; once the door is
 	// gone he steps onto the elevator (the battle trigger), which carries him up and out of the trigger.
 	static void OpenRoomAndBoardElevator(string room) {
@@ -85,7 +75,7 @@ public class MachineLevelTests {
 		Fresh.FramesUntil(() => ScoreControl_script.factInProgress);
 		Assert.Equal(0f, miniBoss.position.y, 3);
 		Assert.Equal(0.95, GameHUD_Health.percentageHealth, 5);
-		Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1, Fresh.MiniCard);
+		Fresh.Answer(() => GB_Machine_script.scratchCanUnlockIdx == 1, Fresh.MiniCard);
 		Assert.Equal(16f, miniBoss.position.y, 3);
 		Program.Frames(60);
 		Assert.False(ScoreControl_script.battleInProgress);
@@ -110,13 +100,13 @@ public class MachineLevelTests {
 		string[] rooms = { "A", "B", "C" };
 		for (int i = 0; i < 3; i++) {
 			OpenRoomAndBoardElevator(rooms[i]);
-			Answer(() => GB_Machine_script.scratchCanUnlockIdx == i + 1, Fresh.MiniCard);
+			Fresh.Answer(() => GB_Machine_script.scratchCanUnlockIdx == i + 1, Fresh.MiniCard);
 			Assert.Equal(i + 1, GB_Machine_script.scratchCanUnlockIdx);
 		}
 		Fresh.Enter("Trigger_Door1");
 		Fresh.Enter("Trigger_RoomD");
 		Assert.True(RobotAI_Machine_script.botWrapper.active);
-		Answer(() => Key_Machine_script.keyWrapper.active, Fresh.RobotBelly);
+		Fresh.Answer(() => Key_Machine_script.keyWrapper.active, Fresh.RobotBelly);
 		Assert.True(Door_Machine_script.doorOpened[1]);
 		Assert.False(RobotAI_Machine_script.botWrapper.active);
 		Fresh.Enter("KeyWrapper");
@@ -138,7 +128,7 @@ public class MachineLevelTests {
 		Program.Frames(120);
 		Assert.True(GB_Machine_Final_script.countdown.active);
 		Assert.False(ScoreControl_script.factInProgress);
-		Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly, 3);
+		Fresh.Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly, () => RobotAI_Final_Machine_script.currentFinalTimesee == 3);
 		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
 		Assert.True(FileIO_script.IsRepeat());
 		Assert.Equal(new int[] { 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 }, FileIO_script.currentGame.repeatTimesee);
@@ -154,7 +144,7 @@ public class MachineLevelTests {
 	public void AllRightTheFinalCheckpointOpensTheRecycleFrame() {
 		ToMachine(5, 5);
 		Fresh.Enter("Trigger_RoomA");
-		Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly);
+		Fresh.Answer(() => GB_Machine_Final_script.finalMode >= 5, Fresh.RobotBelly);
 		Fresh.FramesUntil(() => TAWindowBase.isActiveResultsFrame);
 		Fresh.FramesUntil(() => !TAWindowBase.isActiveResultsFrame);
 		Assert.True(ScoreControl_script.recycleWorld);
