@@ -158,6 +158,8 @@ public class PlaceTorchLights_script : MonoBehaviour
 		// Re-parent the HighLOD torch lights on to the LOD candle hierarchy, then move them to the LOD positions
 		for ( int i = 0; i < 10; i++ )
 		{
+			if ( torchLightsHigh[i] == null || torchesLo[i] == null )
+				continue;
 			torchLightsHigh[i].transform.parent = torchesLo[i].transform;
 			torchLightsHigh[i].transform.position = torchLightsLocationsLo[i].transform.position; // Should have zero offsets
 
