@@ -54,7 +54,7 @@ public partial class Contrail
 
     protected void _UpdatePosition(Vector3 newPos, Vector3 newDir)
     {
-        list.Add(new ContrailVertexPair(newPos, size, segmentLifespan));
+        list.Add(new ContrailVertexPair(newPos, newPos - newDir, size, segmentLifespan));
     }
 
     protected void DoRenderFrame()
@@ -70,7 +70,7 @@ public partial class Contrail
             bool loopIsFinished = cvp.DoFrame();
             if (loopIsFinished)
             {
-                if (i == list.Count - 2 || list.Count == 1)
+                if (i == 1 || list.Count == 1)
                 {
                     finishedALoop = true;
                 }
@@ -79,7 +79,7 @@ public partial class Contrail
 
         if (finishedALoop)
         {
-            list.RemoveAt(list.Count - 1);
+            list.RemoveAt(0);
         }
 
         if (list.Count == 0)
