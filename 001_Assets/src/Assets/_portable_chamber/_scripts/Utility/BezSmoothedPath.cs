@@ -21,7 +21,7 @@ public class BezSmoothedPath {
     for (int i = 2; i < points.Length - 2; i += 2) {
       points[i + 1] = (points[i + 2] - points[i - 2]) * 0.5f / 3;
     }
-    points[1] = (points[2] - points[0]) * 0.5f / 3;
+    points[1] = startVec * 0.5f / 3;
     points[points.Length - 1] = (points[points.Length - 2] - points[points.Length - 4]) * 0.5f / 3;
 
   }
