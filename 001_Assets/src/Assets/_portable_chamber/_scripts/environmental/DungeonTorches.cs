@@ -175,7 +175,10 @@ class DungeonTorches
   {
     for (int i = 0; i < NumTorches; i++)
     {
-      flames[i].DoFrame();
+      if (flames[i] != null)
+      {
+        flames[i].DoFrame();
+      }
     }
   }
 };
