@@ -131,7 +131,7 @@ protected void CheckDoorTriggers ()
 		
 	if (bossDoorFound)
 	if (TriggerTest_Lava_script.enterTrigger_DoorBoss == true)
-		Open(2);
+		Open(numOrdinalDoors);
 }
 
 }
