@@ -68,7 +68,7 @@ public partial class maParser {
 				}
 				
 				token = TokenEnum.T_NUMBERLITERAL;
-				fVal = Convert.ToSingle(sVal);
+				fVal = Convert.ToSingle(sVal, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
 			//-- increment on anything thats unknown
