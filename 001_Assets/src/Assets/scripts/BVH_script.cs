@@ -303,8 +303,8 @@ public partial class BVH_script
 		// Triangle Normal
 		float mag_N_2 = NN.sqrMagnitude;
 
-		// reject degenerate triangles, comparisons are sqrMag so compare to sqrThreshold
-		if (mag_N_2 < 1E-3f)
+		// reject degenerate triangles, whose sqrMag is zero or too small to invert
+		if (mag_N_2 == 0f || float.IsInfinity(1f / mag_N_2))
 		{
 			GB.Err(1, "triangle normal magnitude is near zero");
 			return false; // return failure
