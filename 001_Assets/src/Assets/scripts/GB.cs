@@ -716,7 +716,7 @@ public class GB : MonoBehaviour
  {
    if ( sdebugIdx >= 20 )
    {
-     for ( int i=0; i<19; i++ )
+     for ( int i=0; i<19 && i + 1 < debugStrings.Length; i++ )
        debugStrings[i] = debugStrings[i + 1];
      sdebugIdx = 19;
    }
