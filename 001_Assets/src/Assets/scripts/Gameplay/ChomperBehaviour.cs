@@ -152,6 +152,7 @@ public class ChomperBehaviour : MonoBehaviour, MessageExchanger {
 
 		if(state.entering) {
 			cStart = transform.position;
+			initRotation = transform.rotation;
 			cEnd = cStart + takeOffDisp*takeOffDistance;
 			
 			cCtrl1 = takeOffDisp*0.33f;
@@ -340,7 +341,7 @@ public class ChomperBehaviour : MonoBehaviour, MessageExchanger {
 		Vector3 aimPoint;
 		if(nnear>0) {
 			Vector3 dir = avdir/nnear;
-			aimPoint = transform.position+(transform.position-dir);
+			aimPoint = transform.position-dir;
 		} else aimPoint = playerPos;
 
 
