@@ -81,14 +81,14 @@ public partial class Ball : MonoBehaviour {
 				} else {
 					phi = Mathf.Lerp(Mathf.Min(phi, tubeRadius), phi, Mathf.Abs(theta-tubeMin)*squashiness);
 				}
-				if (stage==1) {
+				if (stage==1 && band==numBands) {
 					if (!crawling) {
 						crawling = true;
 						crawlStartTime = Time.time;
 					}
 					dt = (Time.time-crawlStartTime) / crawlTime;
-					transform.Translate(Vector3.up *(dt*crawlDistance));
-					tubePos -= dt*crawlDistance;
+					transform.Translate(Vector3.up *(Time.deltaTime/crawlTime*crawlDistance));
+					tubePos -= Time.deltaTime/crawlTime*crawlDistance;
 					if (dt>=1) {
 						stage = 2;
 					}
