@@ -28,7 +28,7 @@ public class MeshSquashEffect
 	{
 		rAxis = axis.normalized;
 
-		if (Vector3.Dot(rAxis, Vector3.up)> .9f)
+		if (Mathf.Abs(Vector3.Dot(rAxis, Vector3.up))> .9f)
 		{
 			if (Vector3.Dot(rAxis, Vector3.right) > .9f)
 			{
