@@ -72,10 +72,10 @@ public class PowerUpSupervisor
 
 		pillars = new Transform[p.pillars.Length];
 		pillarOrigins = new Vector3[pillars.Length];
-		pillarProgress = new float[4];
-		pillarVelocity = new float[4];
-		pillarAccel = new float[4];
-		for (int i=0; i<4; i++)
+		pillarProgress = new float[pillars.Length];
+		pillarVelocity = new float[pillars.Length];
+		pillarAccel = new float[pillars.Length];
+		for (int i=0; i<pillars.Length; i++)
 		{
 			pillars[i] = p.pillars[i];
 			pillarOrigins[i] = pillars[i].position;
@@ -83,7 +83,7 @@ public class PowerUpSupervisor
 		}
 
 
-		magnets = new MagnetRotate[4];
+		magnets = new MagnetRotate[p.magnetLocators.Length];
 		magnetLocators = new Transform[p.magnetLocators.Length];
 		for (int i=0; i<magnetLocators.Length; i++)
 		{
@@ -93,7 +93,7 @@ public class PowerUpSupervisor
 
 		}
 
-		powerUps = new GameObject[4];
+		powerUps = new GameObject[magnetLocators.Length];
 		for (int i=0; i<powerUps.Length; i++)
 		{
 			powerUps[i] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Items/PowerUpObject"), magnetLocators[i].position, Quaternion.identity);
