@@ -100,7 +100,7 @@ public class ScratchTronManager : MessageExchanger
 			hasBall = true;
 		}
 		
-		if (Firing())
+		if (hasBall && Firing())
 		{
 			hasBall = false;
 			Vector3 target = scratch.position + scratch.TransformDirection(p.scratchThrowVec); 
