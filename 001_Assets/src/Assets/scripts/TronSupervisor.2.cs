@@ -161,6 +161,9 @@ public class TronSupervisor : TargetHolder, MessageExchanger {
 				scratch = scratchGO.transform;
 			}
 		}
+		if (scratch == null) {
+			return;
+		}
 		
 		mainState.Update();
 		tDispState.Update();
