@@ -736,7 +736,7 @@ public class StateController : MessageExchanger
 		
 		while((!noQueuedMessages)    
 		      && (MQHead.id == msg.id) 
-		      && (!((msg.deliveryTime - MQHead.deliveryTime) >= timePeriod)))
+		      && (!((MQHead.deliveryTime - msg.deliveryTime) >= timePeriod)))
 		{
 			MQDrop();
 			dropCount++;
