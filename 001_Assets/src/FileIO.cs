@@ -1383,6 +1383,11 @@ public class FileIO_script : MonoBehaviour
 				DeleteClassGame(className, files[i]);
 			}
 		
+			string dsStoreFile = fullClassName + "/.DS_Store";
+			if (File.Exists(dsStoreFile))
+			{
+				File.Delete(dsStoreFile);
+			}
 			Directory.Delete(fullClassName);
 		}
 	}
