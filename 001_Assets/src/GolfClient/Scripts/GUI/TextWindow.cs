@@ -9,6 +9,7 @@ public class TextureWindow : Window
     public GUITexture guiTexture;
     public GUIText guiText;
     public AudioSource audio;
+    private static readonly System.Collections.Generic.List<GameObject> pendingDestroy = new System.Collections.Generic.List<GameObject>();
     #endregion
     #region Constructors
 
@@ -29,14 +30,31 @@ public class TextureWindow : Window
 
     ~TextureWindow()
     {
-        if (obj != null)
-            Object.Destroy(obj);
+        if ((object)obj != null)
+        {
+            lock (pendingDestroy)
+            {
+                pendingDestroy.Add(obj);
+            }
+        }
     }
     #endregion
     #region Methods
 
+    private static void DestroyPending()
+    {
+        lock (pendingDestroy)
+        {
+            for (int i = 0; i < pendingDestroy.Count; i++)
+                if (pendingDestroy[i] != null)
+                    Object.Destroy(pendingDestroy[i]);
+            pendingDestroy.Clear();
+        }
+    }
+
     public override void Disable(bool unlinkFromParent)
     {
+        DestroyPending();
         obj.active = false;
         Object.Destroy(obj);
 
@@ -50,6 +68,7 @@ public class TextureWindow : Window
 
     public void ConstructTextureWindow(int x, int y, int w, int h, string name, float _z)
     {
+        DestroyPending();
         X = x; Y = y; W = w; H = h;
         wX = x; wY = y;
         z = _z;
