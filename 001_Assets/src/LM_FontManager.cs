@@ -40,6 +40,8 @@ public class LM_FontManager
     public static float GetTextLengthInPixels(string s, int fontType)
     {
         int fontIdx = GetFontIdxFromFontType(fontType);
+        if (fonts[fontIdx] == null)
+            return 0.0f;
         return fonts[fontIdx].GetLengthInPixels(s, 1);
     }
 
