@@ -79,6 +79,25 @@ public class TriggerTest_Lava_script : MonoBehaviour
 		inTrigger_MiniBossBox1 = false;
 		inTrigger_MiniBossBox2 = false;
 		
+		inTrigger_FireBlast = false;
+		whichTrigger_FireBlast = -1;
+		inTrigger_FireBlast0 = false;
+		inTrigger_FireBlast1 = false;
+		inTrigger_FireBlast2 = false;
+		inTrigger_FireBlast3 = false;
+		inTrigger_FireBlast4 = false;
+		inTrigger_FireBlast5 = false;
+		inTrigger_FireBlast6 = false;
+		inTrigger_FireBlast7 = false;
+		inTrigger_FireBlast8 = false;
+		inTrigger_FireBlast9 = false;
+		
+		enterTrigger_Door0 = false;
+		enterTrigger_Door1 = false;
+		enterTrigger_Door2 = false;
+		enterTrigger_Door3 = false;
+		enterTrigger_DoorBoss = false;
+		
 
 		SetupTrigger( GameObject.Find( "Trigger_Checkpoint" ) );
 		
