@@ -77,7 +77,7 @@ internal class GetURLUsingThread_OSX
     {
         GetURLFromPluginUsingFileMessages getURLUsingThread = new GetURLFromPluginUsingFileMessages(URL, filename);
         getURLUsingThread.MakeRequest();
-        float time = GetTimestamp();
+        int time = GetTimestamp();
         while (!getURLUsingThread.IsDone())
         {
             Thread.Sleep(1000); // 1 second sleep
@@ -431,7 +431,7 @@ internal class SaveToFileUsingThread_WWW
     {
         try
         {
-            FileStream fs = new FileStream (filename, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream (filename, FileMode.Create);
             BinaryWriter w = new BinaryWriter (fs);
             w.Write (data);
             w.Close();
