@@ -383,6 +383,8 @@ public class NavMesh : AStarExpander
         LineSegment2D l = new LineSegment2D(p2, p2 + d2);
 
         int triNow = PointInWhichTriangle(pos);
+        if (triNow == -1)
+            return -1;
         for(int i = 0; i < 3; i++) {
             if (LineCrossesEdge(l, triEdges[triNow, i])) {
                 return OtherTriSharingEdge(triEdges[triNow, i], triNow);
