@@ -47,6 +47,7 @@ public class NavMeshKeeper : MonoBehaviour
         triangles[triangles.Length - 3] = a;
         triangles[triangles.Length - 2] = b;
         triangles[triangles.Length - 1] = c;
+        vertLookup = null;
     }
 
     public void AddSpecialTriangle(GameObject a, GameObject b, GameObject c)
