@@ -163,7 +163,7 @@ public class LabelledGraph : Digraph {
 			return backTrans [ arcs [ nodes [ ( int ) trans [ nodeIndex ] ] + arcIndex ] ];
 		}
 		set {
-			arcs [ nodes [ ( int ) trans [ nodeIndex ] ] + arcIndex ] = value;
+			arcs [ nodes [ ( int ) trans [ nodeIndex ] ] + arcIndex ] = ( int ) trans [ value ];
 		}
 	}
 	
