@@ -30,6 +30,7 @@ public class TrooperController : MessageExchanger {
 	
 	private bool factTimedOut;
 	private bool scratchAttacking;
+	private bool playerFrozen;
 	
 	private Color startCol;
 	private Color fadeCol;
@@ -176,6 +177,7 @@ public class TrooperController : MessageExchanger {
 		if (state.time > supervisor.p.missileTimeOut) {
 			state.SendMessage(missScript, "Desist");
 			state.SendMessage(supervisor, "AttackFailed");
+			if (playerFrozen) { G.player.Thaw(); playerFrozen = false; }
 			state.Standby();
 		}
 	}
@@ -185,7 +187,7 @@ public class TrooperController : MessageExchanger {
 			
 		if (state.entering) {
 			scratchAttacking = (state.stackTop.id == "Hit");
-			if (!scratchAttacking) G.player.Freeze();
+			if (!scratchAttacking) { G.player.Freeze(); playerFrozen = true; }
 			Transform scratch = G.player.GetTransform();
 			int mulA, mulB;
 			factID = RFC.GetNextFact(out mulA, out mulB);
@@ -253,7 +255,7 @@ public class TrooperController : MessageExchanger {
 			Vector3 spurtPos = G.player.GetPosition() + (Vector3.up * 3);
 			prizeSet.Init(0, 50, trooper.transform, mesh, spurtPos );
 			TABonus.AddBonus(prizeSet);
-			if (!scratchAttacking) G.player.Thaw();
+			if (!scratchAttacking) { G.player.Thaw(); playerFrozen = false; }
 			state.state = "Exploding";
 			break;
 		}
