@@ -54,7 +54,7 @@ internal class CellGame: LoadableBaseClass
 
         control = null;
 
-        audio = new AudioSource();
+        audio = null;
     }
 
     protected void _Load()
@@ -91,6 +91,7 @@ internal class CellGame: LoadableBaseClass
             firstFrame = false;
             // The level is in now
             cellGameObject = GameObject.Find("SceneRoot");
+            audio = (AudioSource) cellGameObject.AddComponent(typeof(AudioSource));
             GameObject controlGameObject = (GameObject) cellGameObject.transform.FindChild("Control").gameObject;
             if (controlGameObject == null)
             {
