@@ -116,7 +116,7 @@ public partial class TASound {
         if(soundID < 0 || soundID >= clipList.Length){
             return;
         }
-        clipList[soundID].stopping = true;
+        clipList[soundID].gameObject.transform.position = worldSpacePos;
         return;
     }
     protected static void _ContinueLooping(int soundID){
