@@ -200,5 +200,6 @@ public class GB_Lava_script : MonoBehaviour
         aGM.audio.loop = true;
         aGM.transform.parent = steam.transform;
         aGM.transform.localPosition = Vector3.zero;
+        aGM.audio.Play();
     }
 }
