@@ -22,6 +22,8 @@ public class DisinteCrate : MonoBehaviour
 			{
 				started = true;
 				startTime = Time.time;
+				startCol = renderer.material.color;
+				fadeCol = new Color (startCol.r, startCol.g, startCol.b, 0f);
 			}
 			float t = (Time.time - startTime) / fadeTime;
 			renderer.material.color = Color.Lerp (startCol, fadeCol, t);
