@@ -62,7 +62,7 @@ public class EnergyStreak : MonoBehaviour
 	{
 		if (running)
 		{
-			if (finishCount == numStrands - 1)
+			if (finishCount == numStrands)
 			{
 				running = false;
 				return;
@@ -70,6 +70,8 @@ public class EnergyStreak : MonoBehaviour
 			
 			for (int i = 0; i < numStrands; i++)
 			{
+				if (currStep[i] >= numSteps - 2)
+					continue;
 				if (progress[i] > 1 && currStep[i] < numSteps - 2)
 				{
 					progress[i] = 0; currStep[i]++;
