@@ -88,6 +88,7 @@ public class CrateBrain
 				for (int j = i + 1; j < numCrates; j++)
 				{
 					crates[j - 1] = crates[j];
+					crateSpawnIndices[j - 1] = crateSpawnIndices[j];
 				}
 				
 				numCrates -= 1;
