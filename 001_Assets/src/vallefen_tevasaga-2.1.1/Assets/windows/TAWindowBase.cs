@@ -407,7 +407,7 @@ public class TAWindowBase : MonoBehaviour
     
     public static void LowerGameHUD(int _gameHUDIdx)
     {
-        PostAnAction(22);
+        PostAnAction(100 + _gameHUDIdx);
         gameHUDIdx = _gameHUDIdx;
     }
     
@@ -491,6 +491,12 @@ public class TAWindowBase : MonoBehaviour
         // next, handle the pending actions on the original thread
         for (int i = 0; i < numPendingActions; i++)
         {
+            // a game HUD lower carries its HUD index in the action value
+            if (actionList[i] >= 100)
+            {
+                gameHUDIdx = actionList[i] - 100;
+                actionList[i] = 22;
+            }
             switch (actionList[i])
             {
             case 1:
