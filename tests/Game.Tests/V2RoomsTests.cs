@@ -231,7 +231,7 @@ public class V2RoomsTests {
 	}
 
 	// Tron: the transition's antennae rise and its screen plays the movie; on his platform Scratch turns to the ball
-	// dispenser, the reticle's ray hits it in front of him and f shoots it: it passes him the ball (issue 9).
+	// dispenser, the reticle's ray hits it in front of him and f shoots it: it passes him the ball.
 	[Fact]
 	public void TronsDispenserShotPassesScratchTheBall() {
 		Boot("TRON");
