@@ -86,11 +86,11 @@ public class PlaceTorchLights_Dungeon_script : MonoBehaviour {
 	
 		//Select the correct prefab to use
 	
-		GameObject temp = torchMasterLowLOD;
+		GameObject torchMaster = torchMasterLowLOD;
 	
 		if (useHighLOD) {
 	
-			temp = torchMasterHighLOD;
+			torchMaster = torchMasterHighLOD;
 	
 		}
 	
@@ -122,11 +122,11 @@ public class PlaceTorchLights_Dungeon_script : MonoBehaviour {
 		
 			//Get the locator
 		
-			GameObject temp3;
+			GameObject torchLocator;
 		
-			temp3 = GameObject.Find("TorchLocator" + i);
+			torchLocator = GameObject.Find("TorchLocator" + i);
 		
-			if (temp3 == null) {
+			if (torchLocator == null) {
 		
 				continue;
 			}
@@ -134,30 +134,30 @@ public class PlaceTorchLights_Dungeon_script : MonoBehaviour {
 		
 			//Create the torch
 		
-			GameObject temp2 = (GameObject)Instantiate(temp);
+			GameObject torch = (GameObject)Instantiate(torchMaster);
 		
-			temp2.name = "TorchMaster(Clone" + i + ")";
+			torch.name = "TorchMaster(Clone" + i + ")";
 		
-			temp2.transform.parent = useHighLOD ? torchParentHighLOD.transform : torchParentLowLOD.transform;
+			torch.transform.parent = useHighLOD ? torchParentHighLOD.transform : torchParentLowLOD.transform;
 		
-			temp2.transform.position = temp3.transform.position;
-			temp2.transform.rotation = temp3.transform.rotation;
-			temp2.transform.localScale = temp3.transform.localScale;
+			torch.transform.position = torchLocator.transform.position;
+			torch.transform.rotation = torchLocator.transform.rotation;
+			torch.transform.localScale = torchLocator.transform.localScale;
 		
-			torchesLo[i] = temp2;
+			torchesLo[i] = torch;
 			
 			//Shift a bit to put this at the base of the sconce, otherwise it rests on the mount, not 100% flush with the wall
 			
-			if(!useHighLOD) temp2.transform.position += temp2.transform.TransformDirection(new Vector3(0.0f, 0.0f, 0.1f));
+			if(!useHighLOD) torch.transform.position += torch.transform.TransformDirection(new Vector3(0.0f, 0.0f, 0.1f));
 			
 		
 			//Add a mesh collider to the torch frame and handle
 			
 			if (useHighLOD) {
-				GameObject temp4 = temp2.transform.FindChild("TorchFrame1").gameObject;
-				temp4.AddComponent(typeof(MeshCollider));
-				GameObject temp5 = temp2.transform.FindChild("TorchHolder").gameObject;
-				temp5.AddComponent(typeof(MeshCollider));
+				GameObject torchFrame = torch.transform.FindChild("TorchFrame1").gameObject;
+				torchFrame.AddComponent(typeof(MeshCollider));
+				GameObject torchHolder = torch.transform.FindChild("TorchHolder").gameObject;
+				torchHolder.AddComponent(typeof(MeshCollider));
 				
 			}
 			
@@ -175,33 +175,33 @@ public class PlaceTorchLights_Dungeon_script : MonoBehaviour {
 	
 			if (useHighLOD) {
 		
-				GameObject temp3b = (GameObject)temp2.transform.FindChild("PointLight").gameObject;
+				GameObject torchLight = torch.transform.FindChild("PointLight").gameObject;
 		
-				CharacterShadow tempCS = (CharacterShadow)temp3b.GetComponent(typeof(CharacterShadow));
-				tempCS.idx = i;
+				CharacterShadow torchLightShadow = (CharacterShadow)torchLight.GetComponent(typeof(CharacterShadow));
+				torchLightShadow.idx = i;
 				
-				torchLightsHigh[i] = temp3b;
+				torchLightsHigh[i] = torchLight;
 				
 		
-				GameObject temp4 = (GameObject)temp2.transform.FindChild("TorchFlame").gameObject;
-				torchAnimationsHigh[i] = temp4;
+				GameObject torchFlame = torch.transform.FindChild("TorchFlame").gameObject;
+				torchAnimationsHigh[i] = torchFlame;
 		
 				
 				//Built-in object material
-				GameObject tempWall = GameObject.Find("TorchWall" + i + "_c_");
-				tempWall.layer = 12;
-				tempCS.torchWallMaterial = tempWall.renderer.material;
+				GameObject torchWall = GameObject.Find("TorchWall" + i + "_c_");
+				torchWall.layer = 12;
+				torchLightShadow.torchWallMaterial = torchWall.renderer.material;
 				
 				
 				
 				
 				//Also, set the point lights to render the pillar shadows
-				temp3b.light.cullingMask |= 8192;
+				torchLight.light.cullingMask |= 8192;
 				
 				//Give torches 0 and 1 in torch room lights 30 ft deep
 				
 				if ((LevelControl_script.currentBasket == 4) && (i <= 1)) {
-					temp3b.light.range = 30;
+					torchLight.light.range = 30;
 				}
 			
 			
@@ -209,11 +209,11 @@ public class PlaceTorchLights_Dungeon_script : MonoBehaviour {
 			
 			else {
 			
-				GameObject temp5 = (GameObject)temp2.transform.FindChild("PointLightLocation").gameObject;
-				torchLightsLocationsLo[i] = temp5;
+				GameObject torchLightLocation = torch.transform.FindChild("PointLightLocation").gameObject;
+				torchLightsLocationsLo[i] = torchLightLocation;
 			
-				GameObject temp6 = (GameObject)temp2.transform.FindChild("TorchFlameLocation").gameObject;
-				torchAnimationsLocationsLo[i] = temp6;
+				GameObject torchFlameLocation = torch.transform.FindChild("TorchFlameLocation").gameObject;
+				torchAnimationsLocationsLo[i] = torchFlameLocation;
 			
 				wallLo[i] = GameObject.Find("TorchWall" + i + "_c_");
 				wallLo[i].layer = 12;
