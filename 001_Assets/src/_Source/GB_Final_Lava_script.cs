@@ -270,22 +270,22 @@ public class GB_Final_Lava_script : MonoBehaviour
                 {
                     break;
                 }
-                GameObject yyy = (GameObject)Instantiate(flameThrowerForVents);
-                yyy.transform.position = testObject.transform.position;
-                yyy.transform.rotation = testObject.transform.rotation;
-                FlameThrower_Lava_script zzz = (FlameThrower_Lava_script)yyy.AddComponent(typeof(FlameThrower_Lava_script));
+                GameObject flameThrower = (GameObject)Instantiate(flameThrowerForVents);
+                flameThrower.transform.position = testObject.transform.position;
+                flameThrower.transform.rotation = testObject.transform.rotation;
+                FlameThrower_Lava_script flameThrowerScript = (FlameThrower_Lava_script)flameThrower.AddComponent(typeof(FlameThrower_Lava_script));
 
                 GameObject aGM = (GameObject)Instantiate(GB.ASObjectL3);
                 aGM.audio.clip = SndL.L.flameThrower;
                 aGM.audio.loop = true;
-                aGM.transform.parent = yyy.transform;
+                aGM.transform.parent = flameThrower.transform;
                 aGM.transform.localPosition = Vector3.zero;
 
-                zzz.Initialize(index);
+                flameThrowerScript.Initialize(index);
 
                 if (index == 0)
                 {
-                    zzz.Initialize(index + 1, 3.0f, 3.0f, 0.0f);
+                    flameThrowerScript.Initialize(index + 1, 3.0f, 3.0f, 0.0f);
                 }
                 index++;
 
