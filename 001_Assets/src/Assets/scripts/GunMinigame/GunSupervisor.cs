@@ -301,12 +301,7 @@ public class GunSupervisor : TargetHolder {
 				scratch.position += deltaKnockPos;
 				knockVelocity -= knockVelocity.normalized*(scratchKnockDecel * Time.deltaTime);
 				scratchKnocked = knockVelocity.magnitude > 0.1f;
-				if (!scratchKnocked) {
-					G.player.mouseRotationEnabled = true;
-					G.player.mouseTranslationEnabled = true;
-					G.player.jumpingEnabled = true;
-					G.player.throwingEnabled = true;
-				}
+				if (!scratchKnocked) G.player.Thaw();
 			} else {
 				scratchKnocked = false;
 				G.player.mouseRotationEnabled = true;
