@@ -408,7 +408,6 @@ public class TAWindowBase : MonoBehaviour
     public static void LowerGameHUD(int _gameHUDIdx)
     {
         PostAnAction(100 + _gameHUDIdx);
-        gameHUDIdx = _gameHUDIdx;
     }
     
     public static void RaiseWinnerFrame()
