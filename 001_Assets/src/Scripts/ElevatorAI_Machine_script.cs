@@ -81,7 +81,7 @@ public class ElevatorAI_Machine_script : MonoBehaviour {
 		mode = -1;
 	}
 
-	public static void ExpandBounds(Bounds bounds,GameObject obj) {
+	public static void ExpandBounds(ref Bounds bounds,GameObject obj) {
 		Bounds b = obj.renderer.bounds;
 		Vector3 min = b.min;
 		Vector3 max = b.max;
