@@ -61,7 +61,7 @@ public class MiscTopShadow_script : MonoBehaviour {
 		
 		target = transform.parent.gameObject;
 		
-		SetLayerRecursively(target.transform,0);
+		SetLayerRecursively(target.transform,13);
 		
 		targetLayer = 13;
 
